@@ -1,0 +1,18 @@
+using System.Windows.Media;
+
+namespace FunctionListDialog
+{
+  using Microsoft.Windows.Controls.Ribbon;
+
+  /// <summary>
+  /// Draws exactly like RibbonSplitButton, since OnRender only defers to the base.
+  /// </summary>
+  public class RedSplitButton : RibbonSplitButton
+  {
+    protected override void OnRender(DrawingContext drawingContext)
+    {
+
+      base.OnRender(drawingContext);
+    }
+  }
+}
