@@ -1,4 +1,3 @@
-using MindFusion.Charting.Wpf.DataSeriesHandling;
 using System.Windows;
 using System.Windows.Controls;
 using WPF.Controls;

@@ -6,8 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
-using RedAccess;
-using MindFusion.Charting.Wpf;
+using WPF.Controls;
 
 namespace TelvoVio
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using WPF.Controls;
-using WPF.CommonClass;
 
 namespace TelvoVio {
     public class SurfaceAxesChangedEventArgs {

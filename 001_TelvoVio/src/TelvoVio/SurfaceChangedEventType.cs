@@ -1,4 +1,3 @@
-using MindFusion.Charting.Wpf;
 
 namespace TelvoVio
 {

@@ -5,10 +5,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using RedColorPicker;
 using WPF.Controls;
-using MindFusion.Charting.Wpf;
 
 namespace TelvoVio
 {

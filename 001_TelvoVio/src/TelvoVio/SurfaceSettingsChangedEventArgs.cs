@@ -1,6 +1,5 @@
 using System;
 
-using MindFusion.Charting.Wpf;
 using System.Windows.Media;
 
 namespace TelvoVio

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Media;
 
-namespace AlraVio
+namespace TelvoVio
 {
     public static class MediaDye
     {
@@ -125,5 +125,10 @@ namespace AlraVio
         public static Color StartPageColor { get; } = Color.FromArgb(255, 0, 102, 170);
         public static Brush StartColorBrush { get; } = new SolidColorBrush(StartPageColor);
 
+
+        /// <summary>
+        /// gray, for controls that the free edition greys out
+        /// </summary>
+        public static Brush DisabledForegroundBrush { get; } = new SolidColorBrush(Color.FromRgb(160, 160, 160));
     }
 }

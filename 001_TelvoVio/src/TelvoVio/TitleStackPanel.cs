@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TelvoVio
+{
+    /// <summary>
+    /// The title row of a settings panel.
+    /// </summary>
+    public class TitleStackPanel : StackPanel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace WPF.Controls
+{
+    public class RedButton : Button
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls.Ribbon;
+
+namespace WPF.Controls
+{
+    public class RedRibbonMenuButton : RibbonMenuButton
+    {
+    }
+}
