@@ -1,0 +1,23 @@
+using System.Windows.Controls.Ribbon;
+
+namespace WPF.Controls
+{
+    /// <summary>
+    /// The ribbon toggle button of the box tool boxes (anchor, bold, transparent, ...). Its
+    /// mouse-over and pressed backgrounds follow WindowColors.SetColors; a value set on the button
+    /// itself replaces them.
+    /// </summary>
+    public class RedRibbonToggleButton : RibbonToggleButton
+    {
+        public RedRibbonToggleButton()
+        {
+            SetResourceReference(MouseOverBackgroundProperty, WindowColors.MouseOverBackgroundKey);
+            SetResourceReference(PressedBackgroundProperty, WindowColors.PressedBackgroundKey);
+        }
+
+        /// <summary>
+        /// A plain CLR property, so it cannot be bound or styled.
+        /// </summary>
+        public string HelpLink { get; set; }
+    }
+}
