@@ -5,7 +5,7 @@ using System.Numerics;
  * big - maxDigits 和 exponent只适用于bignumber系统
  * val - nat 和 exponent只适合于普通系统（有一定的限制，比如exponent只允许为0
  * */
-namespace EvbeTra
+namespace AlraVio
 {
     public static class BigNumber //数值库
     {

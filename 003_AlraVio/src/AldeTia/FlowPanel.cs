@@ -265,7 +265,7 @@ namespace AldeTia
             }
             catch(Exception e)
             {
-                AlraVio.MainWindow.StatusText = e.Message;
+                Alravio.MainWindow.StatusText = e.Message;
                 Console.Beep();
             }
         }

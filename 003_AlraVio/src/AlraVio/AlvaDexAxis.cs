@@ -1,17 +1,13 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Alravio.Labeling;
 using System.Windows.Shapes;
 using Point = System.Windows.Point;
-using Alravio.Control;
 using System.Windows.Ink;
 using System.Windows.Media.Effects;
 using Color = System.Windows.Media.Color;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using Binding = System.Windows.Data.Binding;
-using Alravio.DialogBoxes;
-using Labeling;
 using NorbeNo;
 
 namespace Alravio {

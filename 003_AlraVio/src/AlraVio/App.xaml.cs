@@ -20,12 +20,12 @@ namespace AlraVio
         {
             // MainWindow.Self must already be set when a XAML menu raises this event, or the call
             // fails.
-            AlraVio.MainWindow.Self.FileSave_Click(sender, e);
+            Alravio.MainWindow.Self.FileSave_Click(sender, e);
         }
 
         private void Help_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            AlraVio.MainWindow.Self.Help_MouseUp(sender, e);
+            Alravio.MainWindow.Self.Help_MouseUp(sender, e);
         }
     }
 }

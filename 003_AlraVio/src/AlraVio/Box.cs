@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Alravio.Library;
+using UndoAction = AlraVio.UndoAction;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;

@@ -1,4 +1,7 @@
-namespace AlraVio
+// Callers name this class both CX and TelvoVio.CX.
+global using CX = TelvoVio.CX;
+
+namespace TelvoVio
 {
     /// <summary>
     /// Unicode math characters and conversions between them and TChar, which stores symbols as

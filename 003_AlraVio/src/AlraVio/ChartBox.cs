@@ -13,8 +13,6 @@ namespace Alravio {
 	using System.ComponentModel;
 	using Microsoft.Win32;
 	using TelvoVio = TelvoVio;
-	using WPF.RCPanel;
-	using ClipFlux;
 	using WPF.Controls;
 
 	public class ChartBox : Box {
@@ -96,7 +94,7 @@ namespace Alravio {
 			}
 
 
-		public TelvoVio.ChartToolBox ChartToolBar = null;
+		public ChartToolBox ChartToolBar = null;
 
 		private static object _ActualCharBox;
 
@@ -1265,7 +1263,7 @@ namespace Alravio {
 			AxisXReferenceName = new TChar[NameLen64];
 			SizeChanged += Chartbox_Resize;
 			Box.ActualBoxChanged += ChartBox_ActualBoxChanged;
-			ChartToolBar = new TelvoVio.ChartToolBox( );
+			ChartToolBar = new ChartToolBox( );
 			MainWindow.AddToolBar(ChartToolBar);
 			BackgroundStyle = ChartBackgroundStyle.Default;
 			referenceNumber = Global.idCounter;
@@ -1599,8 +1597,8 @@ namespace Alravio {
 				tag = ( sender as RedRibbonButton ).Name;
 			else if ( sender is RedRibbonToggleButton )
 				tag = ( sender as RedRibbonToggleButton ).Name;
-			else if ( sender is Microsoft.Windows.Controls.Ribbon.RibbonMenuItem )
-				tag = ( sender as Microsoft.Windows.Controls.Ribbon.RibbonMenuItem ).Name;
+			else if ( sender is System.Windows.Controls.Ribbon.RibbonMenuItem )
+				tag = ( sender as System.Windows.Controls.Ribbon.RibbonMenuItem ).Name;
 			switch ( tag ) {
 				case "BtnClose": {
 					FreeBox();

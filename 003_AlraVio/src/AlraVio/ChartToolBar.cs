@@ -4,7 +4,7 @@ using System.Windows.Media;
 using System.Windows;
 using WPF.Controls;
 using System.Windows.Input;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 using Alravio;
 

@@ -1,7 +1,6 @@
 namespace Alravio
 {
     using DisplayChart;
-    using MindFusion.Charting.Wpf;
     using TelvoVio;
     using System;
     using System.Collections.Generic;

@@ -349,11 +349,11 @@ namespace AlraVio
             {
                 if (e.Region == "German")
                 {
-                    BtnAnchor.ToolTip = new TelvoVio.RedToolTip() { Title = ToolTips.AnchorTitle, Description = ToolTips.AnchorDescription};
+                    BtnAnchor.ToolTip = new WPF.Controls.RedToolTip() { Title = ToolTips.AnchorTitle, Description = ToolTips.AnchorDescription};
                 }
                 else
                 {
-                    BtnAnchor.ToolTip = new TelvoVio.RedToolTip() { Title = ToolTips.AnchorTitle, Description = ToolTips.AnchorDescription };
+                    BtnAnchor.ToolTip = new WPF.Controls.RedToolTip() { Title = ToolTips.AnchorTitle, Description = ToolTips.AnchorDescription };
                 }
             }
         #endregion

@@ -13,8 +13,6 @@ using System.Reflection;
 using ExcelInterop = Microsoft.Office.Interop.Excel;
 using Microsoft.Win32;
 using WPF.Controls;
-using WPF.Controls.Dialogs;
-using WPF.Controls.Helpers;
 namespace Alravio
 {
     /// <summary>
@@ -31,7 +29,7 @@ namespace Alravio
         public Box AnchorBox { get; set; } = null;
         public TChar[] tokenName = null;
         public String pathName { get; set; } = "";
-        public TelvoVio.ExcelToolBox ToolBar;
+        public ExcelToolBox ToolBar;
         int viewTop = 0;
         public bool IsColumnCounter = true;
         public bool IsTemp = false;
@@ -144,12 +142,12 @@ namespace Alravio
             Canvas.SetTop(view, viewTop);
 
 
-            ToolBar = new TelvoVio.ExcelToolBox();
+            ToolBar = new ExcelToolBox();
             MainWindow.AddToolBar(ToolBar);
             // A box created inside another box starts in the anchored state.
             if (parent != Box.Worksheet) ToolBar.SetAnchorState();
 
-            ToolBar.ButtonClick += new TelvoVio.ExcelToolBox.BtnEventHandler(ToolBar_ButtonCloseClick);
+            ToolBar.ButtonClick += new ExcelToolBox.BtnEventHandler(ToolBar_ButtonCloseClick);
             // Closing the main window also closes a floating window, which moves the grid back
             // into the box.
             MainWindow.Self.Closed += new EventHandler(MainWindow_Closed);
@@ -716,7 +714,7 @@ namespace Alravio
 
         void Window_UseExcelBoxSelection(object sender, RoutedEventArgs e)
         {
-            this.ToolBar.UseSelection = (sender as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton).IsChecked.GetValueOrDefault();
+            this.ToolBar.UseSelection = (sender as System.Windows.Controls.Ribbon.RibbonToggleButton).IsChecked.GetValueOrDefault();
         }
 
         void MainWindow_Closed(object sender, EventArgs e)

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.ComponentModel;
-using Microsoft.Windows.Controls.Ribbon;
-using RCNum;
+using System.Windows.Controls.Ribbon;
 
 namespace AlraVio
 {

@@ -1,4 +1,3 @@
-using AlvaDexApi;
 using EvbeTra;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using AlvaDexCalc;
 using System;
 using System.Collections.Generic;
 using System.Numerics;

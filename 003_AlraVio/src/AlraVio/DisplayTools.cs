@@ -1,6 +1,5 @@
 using System.Numerics;
 using System.Windows.Threading;
-using RCExtension;
 using System.Windows;
 using System.Windows.Media;
 

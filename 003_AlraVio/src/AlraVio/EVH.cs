@@ -5,19 +5,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
-using DbUsernameAndPassword;
 using Microsoft.Win32;
 using Winforms = System.Windows.Forms;
 
-using namespaceStoriesList;
 
-using StringOps;
-using UndoOperations;
 
 using AldeTia;
 using RCPanel;
-using RCPanel.Speller;
-using Alravio.Language;
 using EvbeTra;
 
 namespace Alravio

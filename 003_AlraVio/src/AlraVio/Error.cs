@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Printing;
 
 using Winforms = System.Windows.Forms;
-using RawInput_dll;
 
 using EvbeTra;
 using System.Numerics;

@@ -215,7 +215,7 @@ namespace AlraVio
         private void Window_UseExcelBoxSelection(object sender, System.Windows.RoutedEventArgs e)
         {
             // The sender must be a RibbonToggleButton. Any other sender throws here.
-            _UseSelection = (sender as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton).IsChecked == true;
+            _UseSelection = (sender as System.Windows.Controls.Ribbon.RibbonToggleButton).IsChecked == true;
         }
 
         #region IDisposable Members
@@ -311,38 +311,38 @@ namespace AlraVio
                 UseSelectionDescription = "Only the selected range is used in a calculation.";
             }
 
-            (BtnClose.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.BoxCloseToolTip.Title;
-            (BtnClose.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.BoxCloseToolTip.Description;
-            (BtnBringToFront.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.BringToFrontTitle;
-            (BtnBringToFront.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.BringToFrontDescription;
-            (BtnSendToBack.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.SendToBackTitle;
-            (BtnSendToBack.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.SendToBackDescription;
-            (BtnAnchor.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.AnchorTitle;
-            (BtnAnchor.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.AnchorDescription;
-            (BtnExcelFrame.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Title = dbBoxTitle;
-            (BtnExcelFrame.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Description = dbBoxDescription;
-            (BtnUseSelection.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Title = UseSelectionTitle;
-            (BtnUseSelection.ToolTip as Microsoft.Windows.Controls.Ribbon.RibbonToolTip).Description = UseSelectionDescription;
+            (BtnClose.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.BoxCloseToolTip.Title;
+            (BtnClose.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.BoxCloseToolTip.Description;
+            (BtnBringToFront.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.BringToFrontTitle;
+            (BtnBringToFront.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.BringToFrontDescription;
+            (BtnSendToBack.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.SendToBackTitle;
+            (BtnSendToBack.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.SendToBackDescription;
+            (BtnAnchor.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.AnchorTitle;
+            (BtnAnchor.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.AnchorDescription;
+            (BtnExcelFrame.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = dbBoxTitle;
+            (BtnExcelFrame.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = dbBoxDescription;
+            (BtnUseSelection.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = UseSelectionTitle;
+            (BtnUseSelection.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = UseSelectionDescription;
         }
 
         private void InitToolTips()
         {
-            BtnClose.ToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+            BtnClose.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnClose.ToolTip);
 
-            BtnBringToFront.ToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+            BtnBringToFront.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnBringToFront.ToolTip);
 
-            BtnSendToBack.ToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+            BtnSendToBack.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnSendToBack.ToolTip);
 
-            BtnAnchor.ToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+            BtnAnchor.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnAnchor.ToolTip);
 
-            BtnExcelFrame.ToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+            BtnExcelFrame.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnExcelFrame.ToolTip);
 
-            BtnUseSelection.ToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+            BtnUseSelection.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnUseSelection.ToolTip);
 
             // This is set last, so the handler never sees half-created tooltips.

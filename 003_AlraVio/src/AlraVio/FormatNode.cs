@@ -8,9 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Threading;
 using System.Media;
 
-using AlvaDexApi;
 using RCPanel;
-using RCNum;
 using System.Printing;
 using EvbeTra;
 using static System.Net.Mime.MediaTypeNames;
@@ -19,10 +17,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Media3D;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using MathNet.Numerics;
-using EvbeTra.Systems;
-using EvbeTra.Random;
-using EvbeTra.Trig;
-using EvbeTra.Functions;
 using System.Runtime.CompilerServices;
 using System.Windows.Automation;
 using EvbeTra.Units;
@@ -44,7 +38,7 @@ namespace Alravio
 
         public int places = 0;
         public string unitName = "";
-        public EvbeTra.Units.Unit unit = null;
+        public Unit unit = null;
 
         public string format = "";
 

@@ -10,7 +10,7 @@ namespace Alravio
     /// Holds the active shortcut table as static fields. One of the InitKeyboard methods has to run
     /// before they are read, and each later call overwrites the same fields for the whole program.
     /// </summary>
-    public static class Keyboard 
+    public static class MathKeyboard
     {
 	    /// <summary>
 	    /// Key codes per layout. The S and L constants of a bracket are equal, so the small and

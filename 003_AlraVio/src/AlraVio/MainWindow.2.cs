@@ -15,19 +15,15 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Numerics;
 
-using WmpShared.Controls;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 
 using NorbeNo;
 using NorbeNo.Properties;
-using AlvaDexApi;
 using TelvoVio;
 using EvbeTra;
 
-using RCap = Alravio.AttachmentProperty;
-using Alravio.Resources;
 using Point = System.Windows.Point;
 
 namespace Alravio
@@ -452,8 +448,6 @@ namespace Alravio
         }
         #endregion gradian
 
-        CommandBinding bindingSetRemark;
-
         void InitCommandSetRemark()
         {
             // Associate the command with the event handlers.
@@ -502,8 +496,6 @@ namespace Alravio
                 }
             }
         }
-
-        CommandBinding bindingClearRemark;
 
         void InitCommandClearRemark()
         {
@@ -579,8 +571,6 @@ namespace Alravio
         }
 
         #region ToolTipRegion
-
-        private static string _toolTipRegion;
 
         /// <summary>
         /// Setting this updates the language, tooltip texts and check marks and raises both events.
@@ -739,7 +729,7 @@ namespace Alravio
                             }
                             else
                             {
-                                Microsoft.Windows.Controls.Ribbon.RibbonMenuItem item = new Microsoft.Windows.Controls.Ribbon.RibbonMenuItem();
+                                System.Windows.Controls.Ribbon.RibbonMenuItem item = new System.Windows.Controls.Ribbon.RibbonMenuItem();
                                 item.Name = "RibbonMenuTooltip_" + name2;
                                 item.Header = name2;
                                 item.Click += RibbonMenuTooltipUniversal_Click;
@@ -773,7 +763,7 @@ namespace Alravio
                 }
                 else
                 {
-                    name = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)sender).Header.ToString();
+                    name = ((System.Windows.Controls.Ribbon.RibbonMenuItem)sender).Header.ToString();
                 }
 
                 XmlToolTips.ReadToolTips(name);
@@ -814,7 +804,7 @@ namespace Alravio
             {
                 _keyboardMode = value;
                 SetKeyboardRegionCheckark(value);
-                Keyboard.InitKeyboard(value);
+                MathKeyboard.InitKeyboard(value);
                 Settings.Default.KeyboardRegion = (int)value;
             }
         }
@@ -1001,7 +991,6 @@ namespace Alravio
         #endregion pipes
 
         #region new
-        CommandBinding bindingNewLabel;
 
         void InitCommandNewLabel()
         {

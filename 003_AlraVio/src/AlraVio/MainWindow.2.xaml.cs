@@ -1,5 +1,3 @@
-using LibEditor;
-using Printing;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -20,20 +18,13 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Xml.Linq;
-using Alravio.Arithmeticum;
 using WPF.Controls;
-using WPF.Pipes;
-using WPFAnimation;
 using Image = System.Windows.Controls.Image;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using Point = System.Windows.Point;
-using ScreenLib;
 using TelvoVio;
-using LibMath;
 using NorbeNo.Properties;
-using WPF.Matrix;
-using ItemsRepeater = Alravio.Arithmeticum.ItemsRepeater;
 
 namespace Alravio {
     /// <summary>

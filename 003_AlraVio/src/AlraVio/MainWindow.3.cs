@@ -12,7 +12,6 @@ using System.Windows.Media;
 using System.Resources;
 using Alravio.Properties;
 using System.Windows.Controls.Ribbon;
-using RedValues5;
 using EvbeTra;
 using TelvoVio;
 

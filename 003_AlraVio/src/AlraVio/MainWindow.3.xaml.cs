@@ -14,28 +14,19 @@ using System.Printing;
 using System.Reflection;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using CrabEffects;
-using CrabPanels.BoxModel;
-using CrabPanels.TwoDimensional;
-using AlvaDex;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using TelvoVio;
 using Alravio;
 using RedColorPicker;
 using Microsoft.Win32;
-using RedChart;
 using WPF.Controls;
 using EvbeTra;
 using System.Collections.ObjectModel;
-using FrameState;
 using Media = System.Windows.Media;
 using System.Net.NetworkInformation;
 using System.Windows.Interop;
 using System.Threading;
 using IO = System.IO;
-using FiledIO;
-using NetSpell.SpellChecker;
-using NetSpell.SpellChecker.Dictionary;
 
 namespace Alravio
 {
@@ -696,9 +687,9 @@ namespace Alravio
 
         #region ribbon tootip preparation
 
-        private Microsoft.Windows.Controls.Ribbon.RibbonToolTip RibbonMenuButtonPrefixToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+        private System.Windows.Controls.Ribbon.RibbonToolTip RibbonMenuButtonPrefixToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
 
-        private Microsoft.Windows.Controls.Ribbon.RibbonToolTip RibbonMenuItemPrefixAutoToolTip = new Microsoft.Windows.Controls.Ribbon.RibbonToolTip();
+        private System.Windows.Controls.Ribbon.RibbonToolTip RibbonMenuItemPrefixAutoToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
 
         #endregion
         #region private KeyGestures

@@ -14,12 +14,8 @@ using Path = System.IO.Path;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using RowDefinition = System.Windows.Controls.RowDefinition;
-using AlvaDexApi;
 using TelvoVio;
-using RedTools;
 using WPF.Controls;
-using WorksheetTools;
-using HelpTools;
 using NorbeNo;
 
 namespace Alravio
@@ -225,10 +221,6 @@ namespace Alravio
         }
 
         public delegate void ChangeWindowColorEventHandler(object sender, ChangeWindowColorEventArgs e);
-
-        public delegate void StartCalculationEventHandler(object sender, EventArgs e);
-
-        public delegate void ResetCalculatorEventHandler(object sender, EventArgs e);
 
         public static class BinaryStructConverter
         {

@@ -93,14 +93,14 @@ namespace AlraVio {
             } else if (sender is System.Windows.Controls.ComboBox) {
                 Tools.OpenOnlineHelp((sender as ComboBox).Name, true);
 
-            } else if (sender is Microsoft.Windows.Controls.Ribbon.RibbonMenuButton) {
-                Tools.OpenOnlineHelp((sender as Microsoft.Windows.Controls.Ribbon.RibbonMenuButton).Name, true);
+            } else if (sender is System.Windows.Controls.Ribbon.RibbonMenuButton) {
+                Tools.OpenOnlineHelp((sender as System.Windows.Controls.Ribbon.RibbonMenuButton).Name, true);
             } else if (sender is TextBox) {
                 Tools.OpenOnlineHelp((sender as TextBox).Name, true);
             } else if (sender is TextBlock) {
                 Tools.OpenOnlineHelp((sender as TextBlock).Name, true);
-            } else if (sender is Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem) {
-                Tools.OpenOnlineHelp((sender as Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem).Name, true);
+            } else if (sender is System.Windows.Controls.Ribbon.RibbonApplicationMenuItem) {
+                Tools.OpenOnlineHelp((sender as System.Windows.Controls.Ribbon.RibbonApplicationMenuItem).Name, true);
             } else {
                 // Any sender type not listed opens the general manual.
                 Tools.OpenOnlineHelp("Manual", true);

@@ -11,7 +11,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Xps;
 using Microsoft.Win32;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 using WPF.Controls;
 using RCPanel;
@@ -101,7 +101,7 @@ namespace Alravio
         public bool[] ComboBoxPrefixNameChecked = null;
         FileStream readFile;
         string[] commandLineArgs;
-        public static Microsoft.Windows.Controls.Ribbon.RibbonToolTip CutToolTip;
+        public static System.Windows.Controls.Ribbon.RibbonToolTip CutToolTip;
 
         /// <summary>
         /// A client connection for this application.

@@ -7,19 +7,15 @@ using System.Windows.Media.Animation;
 using System.IO;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using AlvaDex.Alravio;
-using AlvaDex.Tools;
 using System.Windows.Input;
 using System.Windows.Interop;
 
 
-using AlvaDex.Alravio.Texteditor;
 using Microsoft.Win32;
 using System.Collections.Generic;
 
 
 
-using AlvaDex.Tools;
 using WPF;
 using Application = System.Windows.Forms.Application;
 
@@ -27,9 +23,7 @@ using System.Drawing.Printing;
 using System.Printing;
 
 using NorbeNo.Properties;
-using AlvaDex.Alravio.NumericTools;
 using WPF.Controls;
-using AlvaDex.PrintLayout;
 
 
 namespace Alravio
@@ -41,18 +35,6 @@ namespace Alravio
   {
 
     #region Print Methods
-
-    private void CheckBoxCenter_Click(object sender, RoutedEventArgs e)
-    {
-      // Removing the previous canvas first keeps the panel at one preview page. On the first call
-      // PreviewCanvas is null and nothing is removed.
-      if (PreviewCanvas != null) PreviewWindow.MainPanel.Children.Remove(PreviewCanvas);
-      PreviewCanvas = CreatePrinterPage(PrintPreviewWindow.printDialog, PrintPreviewWindow.page, 0.5);
-      PreviewWindow.MainPanel.Children.Add(PreviewCanvas);
-      // This must run after PreviewCanvas is reassigned, because it sets alignment and margin on
-      // the new canvas, not the removed one.
-      SetPreViewAlignments();
-    }
 
     /// <summary>
     /// When centered, the margin is zero. Otherwise the page sits top-left, offset by the printer
@@ -193,9 +175,9 @@ namespace Alravio
       {
         Tools.OpenOnlineHelp((sender as ComboBox).Name, true);
       }
-      else if (sender is Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)
+      else if (sender is System.Windows.Controls.Ribbon.RibbonMenuButton)
       {
-        Tools.OpenOnlineHelp((sender as Microsoft.Windows.Controls.Ribbon.RibbonMenuButton).Name, true);
+        Tools.OpenOnlineHelp((sender as System.Windows.Controls.Ribbon.RibbonMenuButton).Name, true);
       }
       else if (sender is TextBox)
       {
@@ -205,9 +187,9 @@ namespace Alravio
       {
         Tools.OpenOnlineHelp((sender as TextBlock).Name, true);
       }
-      else if (sender is Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem)
+      else if (sender is System.Windows.Controls.Ribbon.RibbonApplicationMenuItem)
       {
-        Tools.OpenOnlineHelp((sender as Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem).Name, true);
+        Tools.OpenOnlineHelp((sender as System.Windows.Controls.Ribbon.RibbonApplicationMenuItem).Name, true);
       }
       else
       {

@@ -1,10 +1,5 @@
 using Microsoft.Win32;
-using Microsoft.Windows.Controls.Ribbon;
-using RC;
-using NorbeNo.Controls;
-using NorbeNo.Language;
-using NorbeNo.Tools;
-using NorbeNo.Windows;
+using System.Windows.Controls.Ribbon;
 using System;
 using System.IO;
 using System.Windows;

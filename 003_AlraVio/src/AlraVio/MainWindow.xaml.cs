@@ -7,34 +7,13 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FormatVisualDesign;
 using RCPanel;
-using Microsoft.Windows.Controls.Ribbon;
-using MathFunctions;
-using MathFonts;
-using RCMenu;
-using RCButton;
-using MenuDesign;
-using DeclareBox;
-using DiagramDesign;
-using FlowDesign;
+using System.Windows.Controls.Ribbon;
 
-using ControlAid;
-using ResultDesign;
-using NevronDesign;
-using RedTextbox;
-using TextBoxWPF;
-using CommandUndo;
 using AldeTia;
-using CrabUtilities;
-using RCBasics;
-using SupportTools;
-using SliderBox;
 using EvbeTra;
-using WorkSheetDesign;
 using Point = System.Windows.Point;
 using TextBox = System.Windows.Controls.TextBox;
-using DebugDesign;
 
 namespace Alravio
 {

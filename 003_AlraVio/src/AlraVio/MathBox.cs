@@ -10,10 +10,8 @@ using WPF.Controls;
 using FunctionListDialog;
 using VKeyboard;
 using TelvoVio;
-using CX = TelvoVio.CX;
 using EvbeTra;
 using EvbeTra.Units;
-using MediaDye = TelvoVio.MediaDye;
 
 namespace Alravio
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms.Integration;
 using System.Speech.Recognition;
 using System;
 using EvbeTra;
-using WPFVisifire.Charts;
 
 namespace Alravio {
 

@@ -1,9 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
-using AlvaDex4;
 using EvbeTra;
-using AlvaDexsStandardClasses;
-using AlvaDexDyeClasses;
 using NorbeNo.Properties;
 using System.Windows;
 

@@ -1994,106 +1994,106 @@ namespace AlraVio
                     if (list[i] == null) list[i] = new Number();
                     switch (si)
                     {
-                        case OpId.oiAbs:
+                        case OpId.Abs:
                             this.list[i].Abs(a.list[i]);
                             break;
                         case OpId.Add:
                             this.list[i].Add(a.list[i]);
                             break;
-                        case OpId.oiArcCos:
+                        case OpId.ArcCos:
                             this.list[i].ArcCos(a.list[i]);
                             break;
                         case OpId.ArcSin:
                             this.list[i].ArcSin(a.list[i]);
                             break;
-                        case OpId.oiArcTan:
+                        case OpId.ArcTan:
                             this.list[i].ArcTan(a.list[i]);
                             break;
-                        case OpId.oiCeil:
+                        case OpId.Ceil:
                             this.list[i].Ceil(a.list[i]);
                             break;
-                        case OpId.oiCos:
+                        case OpId.Cos:
                             this.list[i].Cos(a.list[i]);
                             break;
-                        case OpId.oiCosh:
+                        case OpId.Cosh:
                             this.list[i].Cosh(a.list[i]);
                             break;
-                        case OpId.oiCot:
+                        case OpId.Cot:
                             this.list[i].Cot(a.list[i]);
                             break;
-                        case OpId.oiDeg:
+                        case OpId.Deg:
                             this.list[i].Deg(a.list[i]);
                             break;
-                        case OpId.oiExp:
+                        case OpId.Exp:
                             this.list[i].Exp(a.list[i]);
                             break;
-                        case OpId.oiFloor:
+                        case OpId.Floor:
                             this.list[i].Floor(a.list[i]);
                             break;
-                        case OpId.oiFrac:
+                        case OpId.Frac:
                             this.list[i].Frac(a.list[i]);
                             break;
-                        case OpId.oiInt:
+                        case OpId.Int:
                             this.list[i].Int(a.list[i]);
                             break;
-                        case OpId.oiLog:
+                        case OpId.Log:
                             this.list[i].Log(a.list[i]);
                             break;
-                        case OpId.oiLog2:
+                        case OpId.Log2:
                             this.list[i].Log2(a.list[i]);
                             break;
-                        case OpId.oiLog8:
+                        case OpId.Log8:
                             this.list[i].Log8(a.list[i]);
                             break;
-                        case OpId.oiLog10:
+                        case OpId.Log10:
                             this.list[i].Log10(a.list[i]);
                             break;
-                        case OpId.oiLg:
+                        case OpId.Lg:
                             this.list[i].Lg(a.list[i]);
                             break;
-                        case OpId.oiLog16:
+                        case OpId.Log16:
                             this.list[i].Log16(a.list[i]);
                             break;
-                        case OpId.oiLn:
+                        case OpId.Ln:
                             this.list[i].Ln(a.list[i]);
                             break;
-                        case OpId.oiNot:
+                        case OpId.Not:
                             this.list[i].Not(a.list[i]);
                             break;
-                        case OpId.oiRad:
+                        case OpId.Rad:
                             this.list[i].Rad(a.list[i]);
                             break;
-                        case OpId.oiRnd:
+                        case OpId.Rnd:
                             this.list[i].Rnd(a.list[i]);
                             break;
-                        case OpId.oiRoot:
+                        case OpId.Root:
                             this.list[i].Root(a.list[i]);
                             break;
-                        case OpId.oiRound:
+                        case OpId.Round:
                             this.list[i].Round(a.list[i]);
                             break;
-                        case OpId.oiSign:
+                        case OpId.Sign:
                             this.list[i].Sign(a.list[i]);
                             break;
                         case OpId.Sin:
                             this.list[i].Sin(a.list[i]);
                             break;
-                        case OpId.oiSinh:
+                        case OpId.Sinh:
                             this.list[i].Sinh(a.list[i]);
                             break;
-                        case OpId.oiSqr:
+                        case OpId.Sqr:
                             this.list[i].Sqr(a.list[i]);
                             break;
-                        case OpId.oiSqrt:
+                        case OpId.Sqrt:
                             this.list[i].Sqrt(a.list[i]);
                             break;
-                        case OpId.oiTrunc:
+                        case OpId.Trunc:
                             this.list[i].Trunc(a.list[i]);
                             break;
-                        case OpId.oiTan:
+                        case OpId.Tan:
                             this.list[i].Tan(a.list[i]);
                             break;
-                        case OpId.oiTanh:
+                        case OpId.Tanh:
                             this.list[i].Tanh(a.list[i]);
                             break;
                         case OpId.Real:
@@ -2821,7 +2821,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiExp))
+            if (!Field(a, OpId.Exp))
             {
 
                 try
@@ -2910,7 +2910,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiSqr))
+            if (!Field(a, OpId.Sqr))
             {
                 if (!Error.IsError())
                 {
@@ -2957,7 +2957,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiSqrt))
+            if (!Field(a, OpId.Sqrt))
             {
                 if (!Error.IsError())
                 {
@@ -2993,7 +2993,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiRoot))
+            if (!Field(a, OpId.Root))
             {
                 if (!Error.IsError())
                 {
@@ -3104,7 +3104,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiTrunc))
+            if (!Field(a, OpId.Trunc))
             {
                 if (!Error.IsError())
                 {
@@ -3139,7 +3139,7 @@ namespace AlraVio
         {
 
             if (this == a) a = new Number(this);
-            if (!Field(a, OpId.oiAbs))
+            if (!Field(a, OpId.Abs))
             {
                 if (!Error.IsError())
                 {
@@ -3183,7 +3183,7 @@ namespace AlraVio
         {
 
             if (this == a) a = new Number(this);
-            if (!Field(a, OpId.oiInt))
+            if (!Field(a, OpId.Int))
             {
 
                 if (!Error.IsError())
@@ -3242,7 +3242,7 @@ namespace AlraVio
         {
 
             if (this == a) a = new Number(this);
-            if (!Field(a, OpId.oiFrac))
+            if (!Field(a, OpId.Frac))
             {
                 if (!Error.IsError())
                 {
@@ -3278,7 +3278,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiFloor))
+            if (!Field(a, OpId.Floor))
             {
                 if (!Error.IsError())
                 {
@@ -3313,7 +3313,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiCeil))
+            if (!Field(a, OpId.Ceil))
             {
                 if (!Error.IsError())
                 {
@@ -3351,7 +3351,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiRound))
+            if (!Field(a, OpId.Round))
             {
                 if (!Error.IsError())
                 {
@@ -3389,7 +3389,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiRnd))
+            if (!Field(a, OpId.Rnd))
             {
                 if (!Error.IsError())
                 {
@@ -3492,7 +3492,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiSign))
+            if (!Field(a, OpId.Sign))
             {
                 if (!Error.IsError())
                 {
@@ -3624,7 +3624,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiRad))
+            if (!Field(a, OpId.Rad))
             {
                 if (!Error.IsError())
                 {
@@ -3663,7 +3663,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiDeg))
+            if (!Field(a, OpId.Deg))
             {
                 if (!Error.IsError())
                 {
@@ -3700,7 +3700,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiGon))
+            if (!Field(a, OpId.Gon))
             {
                 if (!Error.IsError())
                 {
@@ -3889,7 +3889,7 @@ namespace AlraVio
         {
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiSinh))
+            if (!Field(a, OpId.Sinh))
             {
                 try
                 {
@@ -3916,7 +3916,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiCos))
+            if (!Field(a, OpId.Cos))
             {
 
                 if (!Error.IsError())
@@ -4033,7 +4033,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiArcCos))
+            if (!Field(a, OpId.ArcCos))
             {
                 if (!Error.IsError())
                 {
@@ -4079,7 +4079,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiArcTan))
+            if (!Field(a, OpId.ArcTan))
             {
 
                 if (!Error.IsError())
@@ -4113,7 +4113,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiCosh))
+            if (!Field(a, OpId.Cosh))
             {
                 if (!Error.IsError())
                 {
@@ -4155,7 +4155,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiCot))
+            if (!Field(a, OpId.Cot))
             {
                 if (!Error.IsError())
                 {
@@ -4205,7 +4205,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiTan))
+            if (!Field(a, OpId.Tan))
             {
                 if (!Error.IsError())
                 {
@@ -4235,7 +4235,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiTanh))
+            if (!Field(a, OpId.Tanh))
             {
 
                 if (!Error.IsError())
@@ -4777,7 +4777,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiLog10))
+            if (!Field(a, OpId.Log10))
             {
                 if (CheckEndless(a.typeFlag)) return;
                 try
@@ -4821,7 +4821,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiLog))
+            if (!Field(a, OpId.Log))
             {
 
                 try
@@ -4855,7 +4855,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiLg))
+            if (!Field(a, OpId.Lg))
             {
                 try
                 {
@@ -4888,7 +4888,7 @@ namespace AlraVio
         public void Log2(Number a)
         {
             if (this == a) a = new Number(this);
-            if (!Field(a, OpId.oiLog2))
+            if (!Field(a, OpId.Log2))
             {
 
                 try
@@ -4924,7 +4924,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiLog8))
+            if (!Field(a, OpId.Log8))
             {
 
                 try
@@ -4959,7 +4959,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiLog16))
+            if (!Field(a, OpId.Log16))
             {
 
                 try
@@ -4995,7 +4995,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiLn))
+            if (!Field(a, OpId.Ln))
             {
 
                 try
@@ -5033,7 +5033,7 @@ namespace AlraVio
 
             if (this == a) a = new Number(this);
 
-            if (!Field(a, OpId.oiNot))
+            if (!Field(a, OpId.Not))
             {
 
                 try
@@ -5621,6 +5621,26 @@ namespace AlraVio
             if (this == n1) n1 = new Number(this);
             DSort(n1, column);
             return true;
+        }
+        public bool Text(List<Number> n)
+        {
+            if (n.Count == 1 && n[0].list != null)
+                _Text(n[0].list);
+            else
+                _Text(n);
+            return true;
+        }
+        private void _Text(List<Number> n)
+        {
+            int i = 0;
+            this.CreateList(0);
+            foreach (Number a in n)
+            {
+                // Each element is converted through the text accessor, so numbers become their
+                // ToString form.
+                list.Add(new Number { text = n[i].text });
+                i++;
+            }
         }
 
         public void TextSort_(int column)

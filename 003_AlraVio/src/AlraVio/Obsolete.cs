@@ -10,7 +10,6 @@ using System.Data;
 using System.Data.Odbc;
 using System.Data.OleDb;
 using System.Reflection;
-using AlvaDex;
 using NorbeNo.Properties;
 using System.Net;
 using Microsoft.Win32;
@@ -130,7 +129,7 @@ namespace Alravio
             // Make sure all used assemblies are loaded
             Assembly asm = Assembly.Load("RCNum");
             asm = Assembly.Load("RCPanel");
-            EvbeTra.Number n = new EvbeTra.Number();
+            Number n = new Number();
         }
 
         public static void ShowStartPage()

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using AlvaDexApi;
-using WorksheetTools;
 
 namespace Alravio
 {

@@ -6,7 +6,6 @@ using System.Windows.Media;
 
 
 using EvbeTra;
-using AlvaDexPA;
 using System.Speech.Synthesis;
 
 namespace Alravio

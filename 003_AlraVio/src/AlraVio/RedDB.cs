@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
-using RPanels;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Shapes;
-using ColorPicker;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using AlvaDexApi;
 
 namespace Alravio
 {

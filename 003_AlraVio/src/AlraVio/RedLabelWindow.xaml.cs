@@ -5,7 +5,7 @@
 
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
 using System.ComponentModel;
 

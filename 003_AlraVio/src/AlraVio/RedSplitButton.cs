@@ -2,7 +2,7 @@ namespace Alravio
 {
     #region Using Directives
 
-    using Microsoft.Windows.Controls.Ribbon;
+    using System.Windows.Controls.Ribbon;
     using System.Windows.Media;
 
     #endregion

@@ -1,6 +1,4 @@
-using AlvaDexApi;
 using TelvoVio;
-using TelvoVio.Tools;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Numerics;
 using EvbeTra;
-using CX = TelvoVio.CX;
 
 namespace Alravio
 {

@@ -5,10 +5,6 @@ using System.Collections.ObjectModel;
 
 namespace Alravio
 {
-    /// <summary>
-    /// switches between German and English voice format
-    /// </summary>
-    public enum VoiceFormat { English, Deutsch }
 
     /// <summary>
     /// Interaction logic for SpeakerWindow.xaml

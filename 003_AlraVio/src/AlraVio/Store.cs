@@ -8,11 +8,9 @@ namespace Alravio {
     using System.Windows.Controls;
     using System.Windows.Media;
     using TelvoVio;
-    using AlvaDexApi;
     using System.Drawing;
     using System.Windows.Media.Imaging;
     using System.Windows.Documents;
-    using AlvaDexDialogs;
 
     using Brushes = System.Windows.Media.Brushes;
     using Image = System.Windows.Controls.Image;

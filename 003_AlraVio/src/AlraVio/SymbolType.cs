@@ -7,7 +7,6 @@ using Path = System.Windows.Shapes.Path;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using VerticalAlignment = System.Windows.VerticalAlignment;
 using TextAlignment = System.Windows.TextAlignment;
-using Labeling;
 using System.Speech.Synthesis;
 
 namespace Alravio {

@@ -7,8 +7,6 @@ using System.Windows.Media;
 using VKeyboard;
 using TelvoVio;
 using WPF.Controls;
-using R = NorbeNo.Properties.Resources;
-using AlvaDex;
 
 namespace Alravio
 {

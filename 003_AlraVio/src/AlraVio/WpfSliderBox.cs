@@ -11,8 +11,6 @@ using System.Xml.Serialization;
 using System.IO;
 using Microsoft.Win32;
 using EvbeTra;
-using static Alravio.RedStrings;
-using ExtSlider;
 using WPF.Controls;
 using TelvoVio;
 

@@ -1,6 +1,4 @@
 using System.Windows;
-using Alravio.Control;
-using Modeling;
 using Alravio;
 
 namespace Alravio {

@@ -8,7 +8,7 @@ namespace Alravio
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Threading;
-    using Microsoft.Windows.Controls.Ribbon;
+    using System.Windows.Controls.Ribbon;
     using System.Windows.Media;
 
     /// <summary>

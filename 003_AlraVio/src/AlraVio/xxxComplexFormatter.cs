@@ -1,7 +1,5 @@
 using System;
 using System.Numerics;
-using RCExtension;
-using RCNum;
 
 namespace AlraVio
 {

@@ -46,11 +46,11 @@ namespace CalbeLia
 		/// </summary>
 		public bool [,] moveBits;
 
-		public AlraVio.MathBox mathBox;
+		public Alravio.MathBox mathBox;
 
 		int dummy;
 
-		public AlraVio.MathCanvas canvas
+		public Alravio.MathCanvas canvas
 		{
 			get {return mathBox.canvas;}
 		}
@@ -386,11 +386,11 @@ namespace CalbeLia
 	        rootInfo = null;
 	        moveBits = null;
             TextCursorPositionChanged -= TextGrid_TextCursorPositionChanged;
-            AlraVio.MainWindow.ResetCalculator -= new AlraVio.MainWindow.ResetCalculatorEventHandler(MainWindow_ResetCalculator);
+            Alravio.MainWindow.ResetCalculator -= new Alravio.MainWindow.ResetCalculatorEventHandler(MainWindow_ResetCalculator);
             disposed=true;
         }
         
-        public TextGrid(AlraVio.MathBox mb)
+        public TextGrid(Alravio.MathBox mb)
 		{
 			// mathBox must be set before Init. The canvas property and the cursor setters read it.
 			mathBox = mb;
@@ -398,7 +398,7 @@ namespace CalbeLia
                 TextCursorPositionChanged += TextGrid_TextCursorPositionChanged;
 			Init();
 			dummy = Marshal.SizeOf(textCell[0, 0]);
-			AlraVio.MainWindow.ResetCalculator += new AlraVio.MainWindow.ResetCalculatorEventHandler(MainWindow_ResetCalculator);
+			Alravio.MainWindow.ResetCalculator += new Alravio.MainWindow.ResetCalculatorEventHandler(MainWindow_ResetCalculator);
 			ACounter = MathBox.Counter;
         }
  #endregion

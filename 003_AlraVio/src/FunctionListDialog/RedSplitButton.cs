@@ -2,7 +2,7 @@ using System.Windows.Media;
 
 namespace FunctionListDialog
 {
-  using Microsoft.Windows.Controls.Ribbon;
+  using System.Windows.Controls.Ribbon;
 
   /// <summary>
   /// Draws exactly like RibbonSplitButton, since OnRender only defers to the base.

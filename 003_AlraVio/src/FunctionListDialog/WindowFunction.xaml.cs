@@ -6,13 +6,11 @@ namespace FunctionListDialog
   using System.Windows.Controls;
   using System.Windows.Automation.Peers;
   using System.Windows.Automation.Provider;
-  using Microsoft.Windows.Controls.Ribbon;
+  using System.Windows.Controls.Ribbon;
 
   using WPF.Controls;
 
-  using UI;
 
-  using MediaPoint;
   /// <summary>
   /// Interaction logic for WindowFunctions.xaml
   /// </summary>

@@ -320,7 +320,7 @@ namespace FunctionListDialog
 				mb = MathBox.ActiveMathBox;
 
 				// Only the first character of s is sent, so an empty s throws.
-				AlraVio.WindowSymbols.SendUnicodeChar(this, Key.A, s[0], ModifierKeys.None);
+				Alravio.WindowSymbols.SendUnicodeChar(this, Key.A, s[0], ModifierKeys.None);
 
 				mb.Refresh();
 

@@ -3,10 +3,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using WPFVisifire.Charting;
 using WPF.Controls;
 using System.Windows.Media.Animation;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace FunctionListDialog
 {

@@ -6,9 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Resources;
 using Microsoft.Win32;
-using NumericArray;
 using WPF.Controls;
-using WPF.Layout;
 
 namespace FunctionListDialog {
 	/// <summary>

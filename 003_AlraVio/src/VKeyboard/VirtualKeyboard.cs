@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Numerics;
-using AlvaDexApi;
 using AlraVio;
 using NorbeNo.Properties;
 using System.ComponentModel;

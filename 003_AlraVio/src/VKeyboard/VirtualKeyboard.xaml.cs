@@ -1,4 +1,3 @@
-using AlvaDexApi;
 using NorbeNo.Properties;
 using System.Windows;
 using System.Windows.Controls;

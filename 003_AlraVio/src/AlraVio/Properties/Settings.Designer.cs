@@ -1,6 +1,6 @@
 using System.Configuration;
 
-namespace AlraVio.Properties {
+namespace NorbeNo.Properties {
     internal sealed class Settings {
         
         public Settings() {
