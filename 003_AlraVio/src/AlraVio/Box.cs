@@ -1261,7 +1261,7 @@ namespace Alravio
         /// <param name="b">Die darunter liegende Box</param>
         public void DockToMathbox(Box b)
         {
-            ((this.Parent as MathBox).Children.Remove(this));
+            (this.Parent as MathBox).Children.Remove(this);
             (b as MathBox).Children.Add(this);
             FrameLeft = FrameLeft - b.FrameLeft;
             FrameTop = FrameTop - b.FrameTop;

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using WPF.Controls;
+using TelvoVio;
 
 namespace AlraVio
 {

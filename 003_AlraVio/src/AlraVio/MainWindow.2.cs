@@ -15,9 +15,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Numerics;
 
-using MathNet.Numerics;
-using MathNet.Numerics.LinearAlgebra;
-using MathNet.Numerics.LinearAlgebra.Double;
 
 using NorbeNo;
 using NorbeNo.Properties;

@@ -1449,7 +1449,8 @@ namespace Alravio
                 else
                 {
                     // A name found in classList leaves result false and sets no message here.
-                    var classNr = Array.FindIndex(classList.ToArray(), item => item.name == n.name);
+                    string name = n.name;
+                    var classNr = Array.FindIndex(classList.ToArray(), item => item.name == name);
                     if (classNr < 0)
                     {
                         if (list != null && list.parent != null)

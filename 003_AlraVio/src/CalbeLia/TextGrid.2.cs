@@ -2342,7 +2342,7 @@ namespace CalbeLia
                         if ((box as MathBox).textGrid.MathBoxRowPosition >= actRow)
                         {
                             MathBox mb = box as MathBox;
-                            Point pos = mb.CellPosition(mb.textGrid.MathBoxColPosition, mb.textGrid.MathBoxRowPosition + 1);
+                            Point pos = MathBox.CellPosition(mb.textGrid.MathBoxColPosition, mb.textGrid.MathBoxRowPosition + 1);
                             mb.FrameTop = pos.Y;
                         }
                     }
@@ -2358,7 +2358,7 @@ namespace CalbeLia
                         if ((box as MathBox).textGrid.MathBoxRowPosition >= MathBoxRowPosition)
                         {
                             MathBox mb = box as MathBox;
-                            Point pos = mb.CellPosition(mb.textGrid.MathBoxColPosition, mb.textGrid.MathBoxRowPosition + 1);
+                            Point pos = MathBox.CellPosition(mb.textGrid.MathBoxColPosition, mb.textGrid.MathBoxRowPosition + 1);
                             mb.SetRasterPosition(pos.X, pos.Y);
                         }
                     }
@@ -2402,7 +2402,7 @@ namespace CalbeLia
                     if ((box as MathBox).textGrid.MathBoxRowPosition > MathBoxRowPosition)
                     {
                         MathBox mb = box as MathBox;
-                        Point pos = mb.CellPosition(mb.textGrid.MathBoxColPosition, mb.textGrid.MathBoxRowPosition - 1);
+                        Point pos = MathBox.CellPosition(mb.textGrid.MathBoxColPosition, mb.textGrid.MathBoxRowPosition - 1);
                         mb.SetRasterPosition(pos.X, pos.Y);
                     }
                 }
