@@ -130,5 +130,42 @@ namespace TelvoVio
         /// gray, for controls that the free edition greys out
         /// </summary>
         public static Brush DisabledForegroundBrush { get; } = new SolidColorBrush(Color.FromRgb(160, 160, 160));
+
+        /// <summary>
+        /// the window colour schemes: white, light, blue and dark
+        /// </summary>
+        public static Color WindowWhiteOver { get; } = Color.FromArgb(255, 232, 239, 247);
+        public static Color WindowWhitePressed { get; } = Color.FromArgb(255, 201, 224, 247);
+        public static Color WindowLight { get; } = Color.FromArgb(255, 223, 233, 245);
+        public static Color WindowLightOver { get; } = Color.FromArgb(255, 252, 242, 200);
+        public static Color WindowLightPressed { get; } = Color.FromArgb(255, 250, 220, 150);
+        public static Brush WindowLightBrush { get; } = new SolidColorBrush(WindowLight);
+        public static Color WindowLightTool { get; } = Color.FromArgb(255, 240, 244, 250);
+        public static Brush WindowLightToolBrush { get; } = new SolidColorBrush(WindowLightTool);
+        public static Color WindowBlue { get; } = Color.FromArgb(255, 43, 87, 154);
+        public static Color WindowDark { get; } = Color.FromArgb(255, 60, 60, 60);
+        public static Color WindowDarkOver { get; } = Color.FromArgb(255, 90, 90, 90);
+        public static Color WindowDarkPressed { get; } = Color.FromArgb(255, 120, 120, 120);
+
+        /// <summary>
+        /// light blue, behind a checked menu item
+        /// </summary>
+        public static Brush CheckedMenuBackground { get; } = new SolidColorBrush(CheckedBtnColor);
+
+        /// <summary>
+        /// almost white
+        /// </summary>
+        public static Brush ToolTipBackcolor { get; } = new SolidColorBrush(Color.FromRgb(250, 250, 250));
+
+        /// <summary>
+        /// dark green, for the prefix letters of a result
+        /// </summary>
+        public static Brush PrefixBrush { get; } = new SolidColorBrush(Color.FromRgb(0, 128, 64));
+
+        /// <summary>
+        /// the grid cursor: black in insert mode, red in override mode
+        /// </summary>
+        public static Brush InsertCursorBrush { get; } = Brushes.Black;
+        public static Brush OverrideCursorBrush { get; } = Brushes.Red;
     }
 }

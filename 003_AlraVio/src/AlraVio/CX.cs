@@ -329,6 +329,29 @@ namespace TelvoVio
 
         }
 
+        static System.Collections.Generic.Dictionary<char, char> symbolToUnicode;
+
+        /// <summary>
+        /// The inverse of UnicodeToSymbol for symbol-flagged characters: 'a' gives 'α' and 'Ö'
+        /// gives '√'. A character with no symbol form comes back unchanged.
+        /// </summary>
+        public static char SymbolToUnicode(char c)
+        {
+            if (symbolToUnicode == null)
+            {
+                symbolToUnicode = new System.Collections.Generic.Dictionary<char, char>();
+                string candidates = "√⎡⎢⎣⎤⎥⎦";
+                for (char u = 'Α'; u <= 'Ϛ'; u++) candidates += u;
+                foreach (char u in candidates)
+                {
+                    TChar t = UnicodeToSymbol(u);
+                    if ((t.flags & CharFlagSet.Symbol) != 0) symbolToUnicode[t.baseChar] = u;
+                }
+            }
+            char result;
+            return symbolToUnicode.TryGetValue(c, out result) ? result : c;
+        }
+
         /// <summary>
         /// This is a static field, not a const, so its value can be changed at run time.
         /// </summary>

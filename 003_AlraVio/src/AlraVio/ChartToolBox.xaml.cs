@@ -44,7 +44,7 @@ namespace Alravio
             // Applies the current tooltip language now, then subscribes for later changes.
             // InitToolTips must run first because this handler casts each button's ToolTip to
             // RedToolTip.
-            MainWindow_ToolTipRegionChanged(new ToolTipRegionChangedEventArgs() { Region = MainWindow.toolTipRegion });
+            MainWindow_ToolTipRegionChanged(new ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
             // The event is reached through the MainWindow type, so the subscription keeps this
             // toolbar alive until Dispose removes it.
             MainWindow.ToolTipRegionChangeFinished += new MainWindow.ToolTipRegionChangeFinishedEventHandler(MainWindow_ToolTipRegionChanged);
@@ -175,7 +175,7 @@ namespace Alravio
                 }
                 else
                 {
-                    MainWindow.statusText = "Circular reference";
+                    MainWindow.StatusText = "Circular reference";
                     Console.Beep();
                     return;
                 }
@@ -242,7 +242,7 @@ namespace Alravio
         private void BtnSeries_Click(object sender, RoutedEventArgs e)
         {
             MainWindow.OpenChartTypeDialog(chartBox);
-            MainWindow.ChartTypePanelColor = Dye.ToolbarBackColor;
+            MainWindow.SetChartTypePanelColor(Dye.ToolbarBackColor);
             Box.BringToFront(MainWindow.ChartTypeDockPanel);
         }
 

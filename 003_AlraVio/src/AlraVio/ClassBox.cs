@@ -172,7 +172,7 @@ namespace AlraVio
             Background = Brushes.Transparent;
 
             // Applied once directly so the tooltip exists before the first region change event.
-            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.toolTipRegion });
+            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
             MainWindow.ToolTipRegionChangeFinished += MainWindow_ToolTipRegionChanged;
            
         }
@@ -286,7 +286,7 @@ namespace AlraVio
                 }
                 else
                 {
-                    MainWindow.statusText = "Circular reference";
+                    MainWindow.StatusText = "Circular reference";
                     System.Console.Beep();
                     // Returns before unsubscribing, so after a circular pick the handler stays
                     // armed and the user can choose another box while the flash continues.

@@ -855,7 +855,7 @@ namespace Alravio
             MathCopy(tg, ref selection);
             MathDeleteSelection(tg, selection);
 
-            tg.mathBox.RefreshList.Add(new RefreshItem(tg.SelectRect.Rect));
+            tg.mathBox.RefreshList.Add(new RefreshItem(tg.selectRect.Rect));
         }
 
         public static void MathDeleteSelection(TextGrid tg)
@@ -863,9 +863,9 @@ namespace Alravio
             if (!tg.Selected)
                 return;
             // Widened in place on the grid's own selection before deleting.
-            ResizeSelection(tg, ref tg.SelectRect);
-            MathDeleteSelection(tg, tg.SelectRect);
-            tg.mathBox.RefreshList.Add(new RefreshItem(tg.SelectRect.Rect));
+            ResizeSelection(tg, ref tg.selectRect);
+            MathDeleteSelection(tg, tg.selectRect);
+            tg.mathBox.RefreshList.Add(new RefreshItem(tg.selectRect.Rect));
         }
 
         /// <summary>

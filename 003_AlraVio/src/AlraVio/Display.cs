@@ -1647,7 +1647,7 @@ namespace Alravio
             rb.textGrid.actRow = 2;
             WriteValue(rb, sd, 0, false, false);
 
-            rb.textGrid.TestForSlash(1, 1);
+            rb.textGrid.TestForSlash(1, 1, false);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace AlraVio
             // constructor has already returned without doing anything.
             dbBox = dbTableBox;
             InitToolTips();
-            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.toolTipRegion });
+            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace AlraVio
             MainWindow.ToolTipRegionChangeFinished += new MainWindow.ToolTipRegionChangeFinishedEventHandler(MainWindow_ToolTipRegionChanged);
             // ToolTipsReady is still false here, so this call returns at once. A toolbox built
             // with the empty constructor never gets tooltip text.
-            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.toolTipRegion });
+            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
             MainWindow.Self.Closed += new EventHandler(MainWindow_Closed);
         }
 
@@ -118,7 +118,7 @@ namespace AlraVio
                 }
                 else
                 {
-                    MainWindow.statusText = "Circular reference";
+                    MainWindow.StatusText = "Circular reference";
                     System.Console.Beep();
                     // Returning early keeps the handler subscribed, so the user can still pick
                     // another box.

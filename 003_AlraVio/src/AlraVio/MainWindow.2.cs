@@ -208,10 +208,10 @@ namespace Alravio
 
             TextGrid grid = mb.textGrid;
 
-            int left = grid.SelectRect.left;
-            int right = grid.SelectRect.right;
-            int top = grid.SelectRect.top;
-            int bottom = grid.SelectRect.bottom;
+            int left = grid.selectRect.left;
+            int right = grid.selectRect.right;
+            int top = grid.selectRect.top;
+            int bottom = grid.selectRect.bottom;
 
             int col = grid.actCol;
             int row = grid.actRow;
@@ -475,9 +475,9 @@ namespace Alravio
             {
                 if (r.textGrid.Selected)
                 {
-                    for (int col = r.textGrid.SelectRect.left; col <= r.textGrid.SelectRect.right; col++)
+                    for (int col = r.textGrid.selectRect.left; col <= r.textGrid.selectRect.right; col++)
                     {
-                        for (int row = r.textGrid.SelectRect.top; row <= r.textGrid.SelectRect.bottom; row++)
+                        for (int row = r.textGrid.selectRect.top; row <= r.textGrid.selectRect.bottom; row++)
                         {
                             // Unlike sub and super, the remark flag is set on every cell in the
                             // rectangle, including empty ones.
@@ -487,7 +487,7 @@ namespace Alravio
 
                     // Queued while SelectRect still holds the selection, because RemoveSelection
                     // follows.
-                    r.RefreshList.Add(new RefreshItem(r.textGrid.SelectRect.LeftTop, r.textGrid.SelectRect.RightButton));
+                    r.RefreshList.Add(new RefreshItem(r.textGrid.selectRect.LeftTop, r.textGrid.selectRect.RightButton));
                     r.RemoveSelection();
                     r.Refresh();
                 }
@@ -523,9 +523,9 @@ namespace Alravio
             {
                 if (r.textGrid.Selected)
                 {
-                    for (int col = r.textGrid.SelectRect.left; col <= r.textGrid.SelectRect.right; col++)
+                    for (int col = r.textGrid.selectRect.left; col <= r.textGrid.selectRect.right; col++)
                     {
-                        for (int row = r.textGrid.SelectRect.top; row <= r.textGrid.SelectRect.bottom; row++)
+                        for (int row = r.textGrid.selectRect.top; row <= r.textGrid.selectRect.bottom; row++)
                         {
                             // Clears the remark flag on every cell in the rectangle. Cells without
                             // it are unaffected.
@@ -533,7 +533,7 @@ namespace Alravio
                         }
                     }
 
-                    r.RefreshList.Add(new RefreshItem(r.textGrid.SelectRect.LeftTop, r.textGrid.SelectRect.RightButton));
+                    r.RefreshList.Add(new RefreshItem(r.textGrid.selectRect.LeftTop, r.textGrid.selectRect.RightButton));
                     r.RemoveSelection();
                     r.Refresh();
                 }

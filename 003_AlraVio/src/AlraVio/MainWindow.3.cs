@@ -767,9 +767,9 @@ namespace Alravio
 
       if (Box.Worksheet.textGrid.IsSelected)
       {
-        DataRect.Location = MathBox.CellPosition(Box.Worksheet.textGrid.SelectRect.left, Box.Worksheet.textGrid.SelectRect.top);
+        DataRect.Location = MathBox.CellPosition(Box.Worksheet.textGrid.selectRect.left, Box.Worksheet.textGrid.selectRect.top);
             
-        Rect r2 = MathBox.CellRect(Box.Worksheet.textGrid.SelectRect.right, Box.Worksheet.textGrid.SelectRect.bottom);
+        Rect r2 = MathBox.CellRect(Box.Worksheet.textGrid.selectRect.right, Box.Worksheet.textGrid.selectRect.bottom);
 
         // The +1 makes the right and bottom cells inclusive. A left of 10 with r2.Right at 110
         // gives a width of 101.

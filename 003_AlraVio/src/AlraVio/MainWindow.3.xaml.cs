@@ -261,7 +261,7 @@ namespace Alravio
 
         public static ChartTypePanel ChartTypeDockPanel { get; set; }
 
-        private static void SetChartTypePanelColor(Brush brush)
+        public static void SetChartTypePanelColor(Brush brush)
         {
             if (ChartTypeDockPanel != null)
             {

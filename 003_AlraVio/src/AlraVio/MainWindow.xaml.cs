@@ -114,7 +114,7 @@ namespace Alravio
             else if (MathBox.ActiveMathBox != null)
             {
                 // The grid is redrawn after the cut, and the selection is removed after that.
-                CrabClipboard.MathCut(MathBox.ActualMathBox.textGrid, MathBox.ActualMathBox.textGrid.SelectRect);
+                CrabClipboard.MathCut(MathBox.ActualMathBox.textGrid, MathBox.ActualMathBox.textGrid.selectRect);
                 MathBox.ActualMathBox.Refresh();
                 MathBox.ActualMathBox.RemoveSelection();
             }
@@ -175,7 +175,7 @@ namespace Alravio
             {
                 // SelectRect is passed by reference, so MathCopy can change the selection
                 // rectangle.
-                CrabClipboard.MathCopy(MathBox.ActualMathBox.textGrid, ref MathBox.ActualMathBox.textGrid.SelectRect);
+                CrabClipboard.MathCopy(MathBox.ActualMathBox.textGrid, ref MathBox.ActualMathBox.textGrid.selectRect);
             }
             else if (Box.ActualBox is ResultTableBox)
             {

@@ -1987,8 +1987,8 @@ namespace Alravio
                 {
                     Children.Remove(Selection);
                 }
-                Point p1 = CellPosition(textGrid.SelectRect.left, textGrid.SelectRect.top);
-                Point p2 = CellPosition(textGrid.SelectRect.right, textGrid.SelectRect.bottom);
+                Point p1 = CellPosition(textGrid.selectRect.left, textGrid.selectRect.top);
+                Point p2 = CellPosition(textGrid.selectRect.right, textGrid.selectRect.bottom);
                 Selection = new Image();
                 Selection.Name = "selection";
                 GeometryDrawing gd = new GeometryDrawing();

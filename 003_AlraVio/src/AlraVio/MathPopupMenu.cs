@@ -82,7 +82,7 @@ namespace Alravio
 			// earlier content.
 			if (selMathbox != null)
 			{
-				CrabClipboard.MathCut(selMathbox.textGrid, selMathbox.textGrid.SelectRect);
+				CrabClipboard.MathCut(selMathbox.textGrid, selMathbox.textGrid.selectRect);
 				selMathbox.Refresh();
 			}
 			else CrabClipboard.Clear();
@@ -92,7 +92,7 @@ namespace Alravio
 		{
 			MathBox selMathbox = MathBox.FindSelectedBox();
 
-			if (selMathbox != null) CrabClipboard.MathCopy(selMathbox.textGrid, ref selMathbox.textGrid.SelectRect);
+			if (selMathbox != null) CrabClipboard.MathCopy(selMathbox.textGrid, ref selMathbox.textGrid.selectRect);
 			else CrabClipboard.Clear();
 		}
 

@@ -639,14 +639,14 @@ namespace Alravio
         {
             if (mathBox.textGrid.Selected)
             {
-                for (int w = mathBox.textGrid.SelectRect.left; w <= mathBox.textGrid.SelectRect.right; w++)
+                for (int w = mathBox.textGrid.selectRect.left; w <= mathBox.textGrid.selectRect.right; w++)
                 {
-                    for (int h = mathBox.textGrid.SelectRect.top; h <= mathBox.textGrid.SelectRect.bottom; h++)
+                    for (int h = mathBox.textGrid.selectRect.top; h <= mathBox.textGrid.selectRect.bottom; h++)
                     {
                         mathBox.textGrid.textCell[w, h].flags |= CharFlagSet.Rem;
                     }
                 }
-                mathBox.RefreshList.Add(new RefreshItem(mathBox.textGrid.SelectRect.LeftTop, mathBox.textGrid.SelectRect.RightButton));
+                mathBox.RefreshList.Add(new RefreshItem(mathBox.textGrid.selectRect.LeftTop, mathBox.textGrid.selectRect.RightButton));
             }
             else
             {
@@ -671,15 +671,15 @@ namespace Alravio
         {
             if (mathBox.textGrid.Selected)
             {
-                for (int w = mathBox.textGrid.SelectRect.left; w <= mathBox.textGrid.SelectRect.right; w++)
+                for (int w = mathBox.textGrid.selectRect.left; w <= mathBox.textGrid.selectRect.right; w++)
                 {
-                    for (int h = mathBox.textGrid.SelectRect.top; h <= mathBox.textGrid.SelectRect.bottom; h++)
+                    for (int h = mathBox.textGrid.selectRect.top; h <= mathBox.textGrid.selectRect.bottom; h++)
                     {
                         // The &= ~ clears only the Rem bit and leaves the other flags as they are.
                         mathBox.textGrid.textCell[w, h].flags &= ~CharFlagSet.Rem;
                     }
                 }
-                mathBox.RefreshList.Add(new RefreshItem(mathBox.textGrid.SelectRect.LeftTop, mathBox.textGrid.SelectRect.RightButton));
+                mathBox.RefreshList.Add(new RefreshItem(mathBox.textGrid.selectRect.LeftTop, mathBox.textGrid.selectRect.RightButton));
             }
             else
             {

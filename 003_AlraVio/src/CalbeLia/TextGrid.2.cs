@@ -2283,7 +2283,7 @@ namespace CalbeLia
 		/// to what the cursor sits on: fraction line, numerator, denominator or plain text. Nothing
 		/// happens when no content follows on the row.
 		/// </summary>
-		private void DeleteCol()
+		public void DeleteCol()
 		{
 			if ((textCell[actCol, actRow].flags & CharFlagSet.Rem) != 0)
 			{
@@ -2382,10 +2382,10 @@ namespace CalbeLia
                 if (box != mathBox && box is MathBox && (box as MathBox).textGrid.MathBoxRowPosition == MathBoxRowPosition)
                 {
                     Console.Beep();
-                    if (MainWindow.toolTipRegion != "German")
-                        MainWindow.statusText = "Can not delete a line containing the additional formulas";
+                    if (MainWindow.ToolTipRegion != "German")
+                        MainWindow.StatusText = "Can not delete a line containing the additional formulas";
                     else
-                        MainWindow.statusText = "Eine Zeile die zusätzliche Formeln enthält kann nicht gelöscht werden";
+                        MainWindow.StatusText = "Eine Zeile die zusätzliche Formeln enthält kann nicht gelöscht werden";
                     return;
                 }
                 box = box.next;
@@ -3481,7 +3481,7 @@ namespace CalbeLia
 			}
 			catch (Exception e)
 			{
-				MainWindow.statusText = 3036.ToString("# Selection: ") + e.Message;
+				MainWindow.StatusText = 3036.ToString("# Selection: ") + e.Message;
 			}
 		}
 
@@ -3503,14 +3503,14 @@ namespace CalbeLia
 		}
 
 	    ///<summary>
-	    ///Only one-line variables are at the cursor
+	    ///Only one-line variables are at the cursor, or offset columns from it
 		///</summary>
-		public string GetNameOnPosition()
+		public string GetNameOnPosition(int offset)
 		{
 			// Collects the run of letters and digits around the cursor. Cells flagged Symbol get
 			// an ESC character in front. Leading non-letters are removed afterwards.
 			string v = "";
-			int iCol = actCol;
+			int iCol = actCol + offset;
 			int iRow = actRow;
 
 		    if (textCell[iCol, iRow].baseChar == 214)
@@ -3552,6 +3552,50 @@ namespace CalbeLia
 		}
 
 		/// <summary>
+		/// Shows the worksheet tool tip of the function whose name ends offset columns from the
+		/// cursor, e.g. -2 right after a function was inserted as "sin(|)".
+		/// </summary>
+		public void ShowWorksheetToolTip(int offset)
+		{
+			string name = GetNameOnPosition(offset);
+			if (name != "")
+				FunctionListDialog.WindowFunctions.ShowTextToolTip(mathBox, name);
+		}
+
+		/// <summary>
+		/// A box with a row above and below the main row, as fractions need.
+		/// </summary>
+		public bool IsMultiLine
+		{
+			get { return rowCount > 1; }
+		}
+
+		/// <summary>
+		/// Adds the row above the main row the way TestForSlash does; the content stays in place on
+		/// screen. The row below is added with AppendRow.
+		/// </summary>
+		public void MakeMultiLine()
+		{
+			InsertTopRow();
+			CursorDown(true);
+			mathBox.FrameTop -= MathFonts.RowHeight;
+			MathBoxRowPosition--;
+		}
+
+		/// <summary>
+		/// The last column of the fraction bar that starts at col, or col when no bar is there.
+		/// </summary>
+		public int FindSlashEnd(int col, int row)
+		{
+			if ((textCell[col, row].flags & CharFlagSet.Slash) != 0)
+			{
+				while (col < highCol && (textCell[col + 1, row].flags & CharFlagSet.Slash) != 0)
+					col++;
+			}
+			return col;
+		}
+
+		/// <summary>
 		/// text needs room for the name plus one empty TChar, which ends it. The selection must be
 		/// a single row starting on a letter. The name runs from its first character left of that
 		/// point.
@@ -3563,7 +3607,7 @@ namespace CalbeLia
 			if (selectRect.top != selectRect.bottom)
 			{
 				Console.Beep();
-				MainWindow.statusText = "Invalid reference";
+				MainWindow.StatusText = "Invalid reference";
 				return false;
 			}
 
@@ -3575,7 +3619,7 @@ namespace CalbeLia
 				if (!char.IsLetter(textCell[iCol, iRow].baseChar))
 				{
 					Console.Beep();
-					MainWindow.statusText = "Invalid reference";
+					MainWindow.StatusText = "Invalid reference";
 					return false;
 				}
 			}
@@ -4835,7 +4879,7 @@ namespace CalbeLia
 						else
 						{
 							Console.Beep();
-							MainWindow.statusText = "This function is available only in the full version";
+							MainWindow.StatusText = "This function is available only in the full version";
 							return;
 						}
 						e.Handled = true;
@@ -4864,7 +4908,7 @@ namespace CalbeLia
 			if(Global.IsDemoFile)
 			{
 				Console.Beep();
-				MainWindow.statusText = "Demo mode: Keyboard disabled";
+				MainWindow.StatusText = "Demo mode: Keyboard disabled";
 			}
 			else
 			{
