@@ -14,7 +14,7 @@ namespace Alravio
     /// <summary>
     /// A Canvas that is also a node of the static doubly linked list headed by BoxList.
     /// </summary>
-    public class Box:Canvas,IDisposable
+    public partial class Box:Canvas,IDisposable
     {
         #region private variables
         private bool disposed { get; set; }=false;

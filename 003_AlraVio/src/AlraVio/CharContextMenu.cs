@@ -1,5 +1,6 @@
 using AlraVio;
 using TelvoVio;
+using Tools = Alravio.Tools;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,5 @@
 using TelvoVio;
+using Tools = Alravio.Tools;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -205,7 +205,7 @@ namespace Alravio
             int j = listBox.SelectedIndex;
             if (j < 0) return;
             Number n=  listBox.Items[j] as Number;
-            if((NumberTypeFlagSet.List&n.typeFlag)!=0)
+            if((NumTypeFlagSet.List&n.typeFlag)!=0)
             {
                 int i;
                 if((EvbeTra.NumberOptionsFlagSet.ListHead&n.options)!=0)

@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Documents;
 using RedColorPicker;
 using TelvoVio;
+using Tools = Alravio.Tools;
 using WPF.Controls;
 
 namespace AlraVio

@@ -729,7 +729,7 @@ namespace AlraVio
             while (right <= tg.highCol)
             {
                 if ((((tg.textCell[right, aRow].long64 != 0) && ((tg.textCell[right, aRow].flags & (CharFlagSet.cfMacroChar | CharFlagSet.cfFunctionalChar)) == 0))
-                    || ((tg.rootInfo[right, aRow].extendFlags & CalcRootExtendFlagSet.crRightOrigin)!=0))
+                    || ((tg.rootInfo[right, aRow].extendFlags & ExtendFlagSet.crRightOrigin)!=0))
                     || stringStart )
                 {
                     Result = true;

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Printing;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Xps.Serialization;
 
@@ -103,6 +105,149 @@ namespace Alravio
         public static KeyCode slash;
 
         /// <summary>
+        /// A pending subscript or superscript: set when the toggle finds no character to change,
+        /// so the characters typed next get the flag, and cleared by the next toggle.
+        /// </summary>
+        public static bool SubMode = false;
+        public static bool SuperMode = false;
+
+        /// <summary>
+        /// True while the key being handled is the keypad's decimal key, which types '.' whatever
+        /// the layout says.
+        /// </summary>
+        public static bool IsNumberDot = false;
+
+        /// <summary>
+        /// The Ctrl state a virtual keyboard click sends along; it counts as a held Ctrl key.
+        /// </summary>
+        public static bool IsVirtualControlKey = false;
+
+        public static bool IsShiftKey
+        {
+            get { return Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift); }
+        }
+
+        public static bool IsControlKey
+        {
+            get { return IsVirtualControlKey || Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl); }
+        }
+
+        public static bool IsAltKey
+        {
+            get { return Keyboard.IsKeyDown(Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt); }
+        }
+
+        /// <summary>
+        /// The digit row and punctuation keys of each layout, by virtual key code: the first
+        /// character without shift, the second with shift. Letters, the keypad and the space bar
+        /// type the same in every layout. The tables follow the Windows layouts, so a key code
+        /// already stands for the key labelled with that letter or digit.
+        /// </summary>
+        static readonly Dictionary<int, string> usLayout = new Dictionary<int, string>
+        {
+            { 0x30, "0)" }, { 0x31, "1!" }, { 0x32, "2@" }, { 0x33, "3#" }, { 0x34, "4$" },
+            { 0x35, "5%" }, { 0x36, "6^" }, { 0x37, "7&" }, { 0x38, "8*" }, { 0x39, "9(" },
+            { 0xba, ";:" }, { 0xbb, "=+" }, { 0xbc, ",<" }, { 0xbd, "-_" }, { 0xbe, ".>" },
+            { 0xbf, "/?" }, { 0xc0, "`~" }, { 0xdb, "[{" }, { 0xdc, "\\|" }, { 0xdd, "]}" },
+            { 0xde, "'\"" }, { 0xe2, "\\|" }
+        };
+
+        static readonly Dictionary<int, string> deLayout = new Dictionary<int, string>
+        {
+            { 0x30, "0=" }, { 0x31, "1!" }, { 0x32, "2\"" }, { 0x33, "3§" }, { 0x34, "4$" },
+            { 0x35, "5%" }, { 0x36, "6&" }, { 0x37, "7/" }, { 0x38, "8(" }, { 0x39, "9)" },
+            { 0xba, "üÜ" }, { 0xbb, "+*" }, { 0xbc, ",;" }, { 0xbd, "-_" }, { 0xbe, ".:" },
+            { 0xbf, "#'" }, { 0xc0, "öÖ" }, { 0xdb, "ß?" }, { 0xdc, "^°" }, { 0xdd, "´`" },
+            { 0xde, "äÄ" }, { 0xe2, "<>" }
+        };
+
+        static readonly Dictionary<int, string> itLayout = new Dictionary<int, string>
+        {
+            { 0x30, "0=" }, { 0x31, "1!" }, { 0x32, "2\"" }, { 0x33, "3£" }, { 0x34, "4$" },
+            { 0x35, "5%" }, { 0x36, "6&" }, { 0x37, "7/" }, { 0x38, "8(" }, { 0x39, "9)" },
+            { 0xba, "èé" }, { 0xbb, "+*" }, { 0xbc, ",;" }, { 0xbd, "-_" }, { 0xbe, ".:" },
+            { 0xbf, "ù§" }, { 0xc0, "òç" }, { 0xdb, "'?" }, { 0xdc, "\\|" }, { 0xdd, "ì^" },
+            { 0xde, "à°" }, { 0xe2, "<>" }
+        };
+
+        /// <summary>
+        /// Brazilian ABNT2; 0xc1 is its extra '/' key.
+        /// </summary>
+        static readonly Dictionary<int, string> pobLayout = new Dictionary<int, string>
+        {
+            { 0x30, "0)" }, { 0x31, "1!" }, { 0x32, "2@" }, { 0x33, "3#" }, { 0x34, "4$" },
+            { 0x35, "5%" }, { 0x36, "6¨" }, { 0x37, "7&" }, { 0x38, "8*" }, { 0x39, "9(" },
+            { 0xba, "çÇ" }, { 0xbb, "=+" }, { 0xbc, ",<" }, { 0xbd, "-_" }, { 0xbe, ".>" },
+            { 0xbf, ";:" }, { 0xc0, "'\"" }, { 0xc1, "/?" }, { 0xdb, "´`" }, { 0xdc, "]}" },
+            { 0xdd, "[{" }, { 0xde, "~^" }, { 0xe2, "\\|" }
+        };
+
+        /// <summary>
+        /// The table of the layout the last InitKeyboard call chose.
+        /// </summary>
+        static Dictionary<int, string> layout = usLayout;
+
+        /// <summary>
+        /// The character key types with the Shift, Ctrl and Caps Lock state of the moment, under
+        /// the layout the last InitKeyboard call chose.
+        /// </summary>
+        public static char GetCharFromKey(Key key)
+        {
+            return GetCharFromKeyCode(KeyInterop.VirtualKeyFromKey(key), IsShiftKey, IsControlKey, Keyboard.IsKeyToggled(Key.CapsLock));
+        }
+
+        /// <summary>
+        /// A shortcut of the layout comes first: the bracket keys give their brackets, the slash
+        /// key '/', and the power key the layout's power character (ch), which the math box
+        /// turns into a superscript ('6' with Ctrl in US). Any other key gives its own character:
+        /// a letter in upper case when exactly one of shift and capsLock is on, the digit row and
+        /// punctuation from the layout table. Keys that type nothing give '\0'.
+        /// </summary>
+        public static char GetCharFromKeyCode(int keyCode, bool shift, bool control, bool capsLock)
+        {
+            if (Matches(br1SmallOpen, keyCode, shift, control) || Matches(br1LargeOpen, keyCode, shift, control))
+                return '(';
+            if (Matches(br1SmallClose, keyCode, shift, control) || Matches(br1LargeClose, keyCode, shift, control))
+                return ')';
+            if (Matches(br2SmallOpen, keyCode, shift, control) || Matches(br2LargeOpen, keyCode, shift, control))
+                return '[';
+            if (Matches(br2SmallClose, keyCode, shift, control) || Matches(br2LargeClose, keyCode, shift, control))
+                return ']';
+            if (Matches(br3SmallOpen, keyCode, shift, control) || Matches(br3LargeOpen, keyCode, shift, control))
+                return '{';
+            if (Matches(br3SmallClose, keyCode, shift, control) || Matches(br3LargeClose, keyCode, shift, control))
+                return '}';
+            if (Matches(power, keyCode, shift, control))
+                return (char)power.ch;
+            if (Matches(slash, keyCode, shift, control))
+                return '/';
+
+            if (keyCode >= 'A' && keyCode <= 'Z')
+                return shift != capsLock ? (char)keyCode : char.ToLower((char)keyCode);
+            // Keypad digits 0x60 to 0x69.
+            if (keyCode >= 0x60 && keyCode <= 0x69)
+                return (char)('0' + keyCode - 0x60);
+            switch (keyCode)
+            {
+                case 0x20: return ' ';
+                case 0x6a: return '*';
+                case 0x6b: return '+';
+                case 0x6d: return '-';
+                case 0x6e: return '.';
+                case 0x6f: return '/';
+            }
+            string pair;
+            if (layout.TryGetValue(keyCode, out pair))
+                return shift ? pair[1] : pair[0];
+            return '\0';
+        }
+
+        static bool Matches(KeyCode k, int keyCode, bool shift, bool control)
+        {
+            return k.keyCode == keyCode && k.shift == shift && k.control == control;
+        }
+
+        /// <summary>
         /// A mode without a case here leaves every shortcut as the previous call set it.
         /// </summary>
         public static void InitKeyboard(KeyboardMode km)
@@ -130,6 +275,8 @@ namespace Alravio
         /// </summary>
         public static void InitKeyboardUS()
         {
+            layout = usLayout;
+
             // ch is the byte value of the character, e.g. '9' gives 57. Convert.ToByte throws
             // OverflowException for a char above 255, so only single-byte characters fit.
             br1SmallOpen.ch = Convert.ToByte('9');
@@ -205,6 +352,7 @@ namespace Alravio
             
             // This must come first. Moving it below the overrides would put the US codes back.
             InitKeyboardUS();
+            layout = deLayout;
 
             br1SmallOpen.ch = Convert.ToByte('8');
             br1SmallOpen.keyCode = deBr1SOpen;
@@ -240,6 +388,7 @@ namespace Alravio
         {
             // Must come first, as in InitKeyboardDE, or the Italian overrides are lost.
             InitKeyboardUS();
+            layout = itLayout;
 
             br1SmallOpen.ch = Convert.ToByte('8');
             br1SmallOpen.keyCode = itBr1SOpen;
@@ -299,6 +448,7 @@ namespace Alravio
         public static void InitKeyboardPOB()
         {
             InitKeyboardUS();
+            layout = pobLayout;
 
             br2LargeOpen.ch = Convert.ToByte('[');
             br2LargeOpen.keyCode = pobBr2LOpen;

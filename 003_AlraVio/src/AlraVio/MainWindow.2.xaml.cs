@@ -920,6 +920,7 @@ namespace Alravio {
             var          calc   = new MathBox(width, height);
             
             Box.Worksheet = calc;
+            Global.calculatorBox = calc;
             calc.IsWorkSheet = true;
 
             // The original and current counts are set to the same 250, so the worksheet starts at

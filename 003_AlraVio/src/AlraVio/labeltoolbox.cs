@@ -13,6 +13,7 @@ using System.Windows.Controls.Ribbon;
 
 using WPF.Controls;
 using TelvoVio;
+using Tools = Alravio.Tools;
 
 using System.ComponentModel;
 

@@ -38,10 +38,13 @@ namespace CalbeLia
     }
 
     /// <summary>
-    /// Each mark is a single distinct bit from 1 to 1 &lt;&lt; 24, so marks combine with | and are
-    /// tested with &amp;.
+    /// Each mark is a single distinct bit, so marks combine with | and are tested with &amp;; a
+    /// second name of a mark has the same value. Bits 0-7 are packed into TChar.dblChar, so no
+    /// mark is added there. Store saves flags as int, and TChar.dblChar's setter rewrites bits 0-7
+    /// and keeps bits 8-31 only, so the marks cells are given (Rism, Star, Error) sit in bits
+    /// 25-30. Bit 31 stays free: an int with it set would widen to a negative long.
     /// </summary>
-    public enum CharFlagSet
+    public enum CharFlagSet : long
     {
         Symbol = 1,
         Slash = 2,
@@ -67,7 +70,32 @@ namespace CalbeLia
         Rem = 2097152,
         Hal = 4194304,
         FunctionCall = 8388608,
-        NoFunction = 16777216
+        NoFunction = 16777216,
+        Rism = 1L << 25,                // centre cell of a large bracket
+        Star = 1L << 26,                // top and bottom cells of a large bracket
+        Error = 1L << 27,
+        cfMatrixWithBracket = 1L << 28,
+        Prefix = 1L << 29,
+        cfMacroChar = 1L << 30,
+        cfFunctionalChar = 1L << 32,
+        cfMatrixDem = 1L << 33,
+        cfUpper = 1L << 34,
+        cfBottom = 1L << 35,
+        cfOutsideLeft = 1L << 36,
+        cfBase = 1L << 37,
+        cfRoot = 1L << 38,
+        FractionalGroup = 1L << 39,
+        cfFractionBar = 1L << 40,
+        cfOverLine = 1L << 41,
+        cfUnderLine = 1L << 42,
+        Fractal = 1L << 43,
+        Root = 1L << 44,
+        Sml = 1L << 45,
+        hal = Hal,
+        comment = Rem,
+        Sup = Super,
+        cfPower = Super,                // the scanner's name for superscript (exponent) cells
+        cfSubscript = Sub
     }
 
 
@@ -111,11 +139,13 @@ namespace CalbeLia
         dwRoot4 = 4,
         dwRoot5 = 5,
         dwRoot6 = 6,
-        dwRootMax = 7
+        dwRootMax = 7,
+        dwRoot7 = dwRootMax
     }
 
     public enum ExtendFlagSet
     {
+        crRightOrigin = 0x0001,
         efUserUnlock = 0x0002,
         ef2 = 0x0004,
         ef3 = 0x0008,
