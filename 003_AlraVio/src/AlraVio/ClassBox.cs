@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RedFlow;
 using WPFPlus.Controls;
 using System.Windows.Controls;
 using System.Windows;

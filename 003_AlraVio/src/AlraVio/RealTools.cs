@@ -9,6 +9,11 @@ namespace Alravio
     public static class RealTools
     {
         /// <summary>
+        /// The language of messages, set with MainWindow.ToolTipRegion.
+        /// </summary>
+        public static Lingo Lingo = Lingo.english;
+
+        /// <summary>
         /// Each slot i of the first max arguments may hold a list only where flags[i] is true.
         /// flags needs at least max entries. Checking stops at the first offending argument.
         /// </summary>
