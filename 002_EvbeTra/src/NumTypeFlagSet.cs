@@ -29,4 +29,20 @@ public enum NumTypeFlagSet
     /// 65536 equals 0x10000, one bit above Indices; it pairs with tfNil at position 16.
     /// </summary>
     Nil =65536,
+
+    /// <summary>
+    /// Other names callers use, each with the value of the flag it means, not a bit of its own:
+    /// Bool is Boolean, Null and NULL are Nil, Indexable is List (a value with elements). Number is
+    /// a plain number other than Decimal (Real, Long or Infinity) and NMERIC any plain number.
+    /// RCDATETIME and RCTIME are Long: a date or time value is a number of ticks (Number.DTime)
+    /// and has no flag of its own.
+    /// </summary>
+    Bool = Boolean,
+    Null = Nil,
+    NULL = Nil,
+    Indexable = List,
+    Number = Real | Long | Infinity,
+    NMERIC = Number | Decimal,
+    RCDATETIME = Long,
+    RCTIME = Long,
 }

@@ -14,11 +14,14 @@ public enum NumberOptions {
     ListItem,
     Free,
     MoreDimension,
-    CanList
+    CanList,
+    Global,
+    IsPrefix
 }
 
 /// <summary>
-/// CanList, the highest flag, is 128, so every combination fits in one byte.
+/// Watch to CanList fit in one byte; Global and IsPrefix take the next two bits. withLabel is
+/// another name for Trace: a number shown in the debugger's trace list.
 /// </summary>
 [Flags]
 public enum NumberOptionsFlagSet {
@@ -29,5 +32,8 @@ public enum NumberOptionsFlagSet {
     ListItem=16,
     Free=32,
     MoreDimension=64,
-    CanList=128
+    CanList=128,
+    Global=256,
+    IsPrefix=512,
+    withLabel=Trace
 }

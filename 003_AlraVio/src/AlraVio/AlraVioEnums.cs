@@ -144,7 +144,13 @@ public enum TokenFlagSet
     RectSelected = 262144,     // rectangle in 2D selectet
     ParallelTask = 524288,
 
-    IsPrefix = 2097152
+    IsPrefix = 2097152,
+    DistanceCalc = 4194304,     // not calculated in the last pass of Calculator.Execute
+    NewDim = 8388608,           // list op list gives the outer product (NumberTools.newDimension)
+    NoAssign = 16777216,        // newDimension while FindIdentifier evaluates the variable
+    Removed = 33554432,         // FindIdentifier refuses the name (e118)
+    System = 67108864,          // the system entry among entries of the same name
+    IsResult = 134217728        // the term's result is shown in a result box
 
 };
 
@@ -184,7 +190,13 @@ public enum TokenFlags
     ParallelTask,
     Temp,
 
-    IsPrefix
+    IsPrefix,
+    DistanceCalc,
+    NewDim,
+    NoAssign,
+    Removed,
+    System,
+    IsResult
 
 };
 

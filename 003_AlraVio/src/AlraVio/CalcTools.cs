@@ -33,6 +33,21 @@ namespace Alravio
             bw_RunWorkerCompleted(null, null);
         }
 
+        /// <summary>
+        /// True once the user has asked the calculation worker to stop: reports e115 (user break)
+        /// and sets Number.IsUserBreak, so the loops of the calculation end.
+        /// </summary>
+        public static bool UserBreak()
+        {
+            if (NumberTools.bgWorker != null && NumberTools.bgWorker.CancellationPending)
+            {
+                Number.IsUserBreak = true;
+                Error.UseErrorPos(EN.e115);
+                return true;
+            }
+            return false;
+        }
+
         static private bool _IsBGWorkerBussy = false;
         static public bool IsBGWorkerBussy
         {

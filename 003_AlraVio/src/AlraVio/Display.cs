@@ -3122,7 +3122,7 @@ namespace Alravio
                 tk = ListTools.gridList.GetFirstTerm();
                 while (tk != null)
                 {
-                    if ((tk.flags & NumberFlagSet.IsResult) != 0)
+                    if ((tk.flags & TokenFlagSet.IsResult) != 0)
                     {
                         Error.SetErrorPos(tk.col, tk.row, tk.box);
 

@@ -519,6 +519,15 @@ namespace Alravio
             }
         }
 
+        /// <summary>
+        /// The position of a token in any box: a math box takes column and row, another box only
+        /// the column as text position.
+        /// </summary>
+        public static void SetErrorPos(int col, int row, Box mb)
+        {
+            SetErrorPos(col, row, mb, null);
+        }
+
         public static void SetErrorPos(int col, int row, MathBox mb)
         {
             // Like the error number, the first position wins. Use ResetErrorPos to move it

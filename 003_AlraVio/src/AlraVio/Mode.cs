@@ -11,6 +11,13 @@ namespace Alravio {
    /// </summary>
    public static class Mode {
 
+    /// <summary>
+    /// The accuracy and angle modes Number calculates in; the one state is NumberTools.MathMode
+    /// and NumberTools.triMode, read here under the names Number uses.
+    /// </summary>
+    public static MathAccuracyMode mathMode { get { return NumberTools.MathMode; } }
+    public static TriMode triMode { get { return NumberTools.triMode; } }
+
     static bool mAskLater = false;
     public static bool askLater {  get { return mAskLater; } set { mAskLater = value; } }
 

@@ -573,6 +573,14 @@ namespace AlraVio
             }
         }
 
+        /// <summary>
+        /// The name callers use for mathClass.
+        /// </summary>
+        public MathClass MathClassObj
+        {
+            get { return mathClass; }
+        }
+
         public PlotPoint3D plotPoint3D
         {
             get
@@ -737,6 +745,25 @@ namespace AlraVio
                 real = value;
                 typeFlag = NumTypeFlagSet.Real;
             }
+        }
+
+        /// <summary>
+        /// The names callers use for val, nat and exponent.
+        /// </summary>
+        public double Val
+        {
+            get { return val; }
+            set { val = value; }
+        }
+
+        public Int64 Long
+        {
+            get { return nat; }
+        }
+
+        public Int32 Exponent
+        {
+            get { return exponent; }
         }
 
         public decimal dec
@@ -1537,6 +1564,31 @@ namespace AlraVio
             return !Number.IsNull(n);
         }
 
+        /// <summary>
+        /// Set by CalcTools.UserBreak once the user has stopped the calculation, and cleared when
+        /// the next one starts; the calculation loops test it to end early.
+        /// </summary>
+        static public bool IsUserBreak { get; set; }
+
+        static public bool IsList(Number n)
+        {
+            return (n.typeFlag & NumTypeFlagSet.List) != 0;
+        }
+
+        static public bool IsString(Number n)
+        {
+            return (n.typeFlag & NumTypeFlagSet.String) != 0;
+        }
+
+        /// <summary>
+        /// A single number that Display writes as a value (Real, Long, Infinity or Decimal); not a
+        /// list, text, complex, boolean or endless value.
+        /// </summary>
+        static public bool IsValue(Number n)
+        {
+            return (n.typeFlag & (NumTypeFlagSet.Number | NumTypeFlagSet.Decimal)) != 0;
+        }
+
         //
         // Extended operator with comparation Reseult
         //
@@ -1620,6 +1672,43 @@ namespace AlraVio
                 this.list[i] = new Number();
             }
             typeFlag = NumTypeFlagSet.List;
+        }
+
+        /// <summary>
+        /// Makes this a list of the given values, e.g. the data MathNet.Numerics.Generate returns.
+        /// </summary>
+        public void DblListToNumber(double[] d)
+        {
+            CreateList(d.Length);
+            for (int i = 0; i < d.Length; i++)
+            {
+                list[i].Read(d[i]);
+            }
+        }
+
+        /// <summary>
+        /// Arguments: count, start, end. Makes this a list of count evenly spaced values from start
+        /// to end, both included; for example 5, 0, 2 gives 0, 0.5, 1, 1.5, 2.
+        /// </summary>
+        public bool LinearSpace(List<Number> n)
+        {
+            if (RealTools.ParameterCounter(n, 3, 3))
+            {
+                DblListToNumber(MathNet.Numerics.Generate.LinearSpaced((int)n[0].nat, n[1].val, n[2].val));
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Reads the first four arguments as two points, (n0, n1) and (n2, n3).
+        /// </summary>
+        static public void TwoPairLoader(List<Number> n, ref Number x1, ref Number y1, ref Number x2, ref Number y2)
+        {
+            x1.Read(n[0]);
+            y1.Read(n[1]);
+            x2.Read(n[2]);
+            y2.Read(n[3]);
         }
 
         public void DestroyField()
@@ -2409,7 +2498,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.Add))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -2480,7 +2569,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.Sub))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -2549,7 +2638,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.Mul))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -2607,7 +2696,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.Slash))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -2685,6 +2774,20 @@ namespace AlraVio
         }
 
         /// <summary>
+        /// Mul and Slash under the names Display calls them by; Token has its own forms for
+        /// ProCalc.
+        /// </summary>
+        public void Mulf(Number a, Number b)
+        {
+            Mul(a, b);
+        }
+
+        public void Slashf(Number a, Number b)
+        {
+            Slash(a, b);
+        }
+
+        /// <summary>
         /// Integer quotient. In Double and Decimal modes the operands are truncated to int first,
         /// for example 7.9 div 2 = 3. A zero divisor yields Endless.
         /// </summary>
@@ -2696,7 +2799,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.Div))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -2760,7 +2863,7 @@ namespace AlraVio
             if (!Field(a, b, OpId.Mod))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -2858,7 +2961,7 @@ namespace AlraVio
             if (!Field(a, b, OpId.Power))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -2912,7 +3015,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Sqr))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -2959,7 +3062,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Sqrt))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -2995,7 +3098,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Root))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -3106,7 +3209,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Trunc))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -3141,7 +3244,7 @@ namespace AlraVio
             if (this == a) a = new Number(this);
             if (!Field(a, OpId.Abs))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -3186,7 +3289,7 @@ namespace AlraVio
             if (!Field(a, OpId.Int))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3244,7 +3347,7 @@ namespace AlraVio
             if (this == a) a = new Number(this);
             if (!Field(a, OpId.Frac))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -3280,7 +3383,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Floor))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3315,7 +3418,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Ceil))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3353,7 +3456,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Round))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -3391,7 +3494,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Rnd))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3494,7 +3597,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Sign))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3626,7 +3729,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Rad))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3665,7 +3768,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Deg))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -3702,7 +3805,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Gon))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3919,7 +4022,7 @@ namespace AlraVio
             if (!Field(a, OpId.Cos))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -3985,7 +4088,7 @@ namespace AlraVio
             if (!Field(a, OpId.ArcSin))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -4035,7 +4138,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.ArcCos))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -4082,7 +4185,7 @@ namespace AlraVio
             if (!Field(a, OpId.ArcTan))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -4115,7 +4218,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Cosh))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -4157,7 +4260,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Cot))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -4207,7 +4310,7 @@ namespace AlraVio
 
             if (!Field(a, OpId.Tan))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -4238,7 +4341,7 @@ namespace AlraVio
             if (!Field(a, OpId.Tanh))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -5413,7 +5516,7 @@ namespace AlraVio
             if (!Field(a, b, OpId.AndBit))
             {
 
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
                     try
                     {
@@ -5451,7 +5554,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.OrBit))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -5489,7 +5592,7 @@ namespace AlraVio
 
             if (!Field(a, b, OpId.XorBit))
             {
-                if (!Error.IsError())
+                if (!Error.IsError)
                 {
 
                     try
@@ -6211,7 +6314,7 @@ namespace AlraVio
                 {
                     this.Read(a.list[i]);
                 }
-                if (Error.IsError()) return;
+                if (Error.IsError) return;
             }
         }
 
@@ -6283,7 +6386,7 @@ namespace AlraVio
                 {
                     this.Read(a.list[i]);
                 }
-                if (Error.IsError()) return;
+                if (Error.IsError) return;
             }
         }
 
@@ -6947,7 +7050,7 @@ namespace AlraVio
                 {
                     this.Add(a.list[i]);
                 }
-                if (Error.IsError())
+                if (Error.IsError)
                 {
                     return;
                 }
@@ -7918,7 +8021,7 @@ namespace AlraVio
                 {
                     this.Mul(new Number(this), a.list[i]);
                 }
-                if (Error.IsError()) return;
+                if (Error.IsError) return;
             }
         }
 
@@ -8150,7 +8253,7 @@ namespace AlraVio
 
             Number det = new Number();
             det.Det(x);
-            if (!Error.IsError())
+            if (!Error.IsError)
             {
                 if (!Number.IsNull(det.val))
                 {

@@ -14,6 +14,32 @@ namespace Alravio
         public static Lingo Lingo = Lingo.english;
 
         /// <summary>
+        /// Ends the current calculation step with an error text in the message language (de for
+        /// German, en otherwise), followed by name if one is given, e.g. "Invalid argument Y". It
+        /// throws; the catch of the running calculation passes the text to Error.UseErrorTextPos.
+        /// </summary>
+        public static void ArgError(string de, string en, string name)
+        {
+            string s = Lingo == Lingo.german ? de : en;
+            if (name.Trim() != "") s = s.Trim() + " " + name.Trim();
+            throw new Exception(s);
+        }
+
+        public static void ArgError(string de, string en)
+        {
+            ArgError(de, en, "");
+        }
+
+        /// <summary>
+        /// As above, with the error position set first to column col, row row of box.
+        /// </summary>
+        public static void ArgError(int col, int row, Box box, string de, string en, string name)
+        {
+            Error.SetErrorPos(col, row, box);
+            ArgError(de, en, name);
+        }
+
+        /// <summary>
         /// Each slot i of the first max arguments may hold a list only where flags[i] is true.
         /// flags needs at least max entries. Checking stops at the first offending argument.
         /// </summary>
