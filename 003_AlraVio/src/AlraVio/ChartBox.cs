@@ -1532,6 +1532,8 @@ namespace Alravio {
 					AxisYReferenceName = selName;
 					AxisYReferenceBox = mb;
 					SetTitle( Tools.TxToUnicode( selName ) );
+					// An open Y axis panel shows the new reference, so its next change keeps it.
+					SyncAxisYPanel( );
 					}
 				}
 			ChartToolBar.XBtnRefY.StopFlash( false );
@@ -1575,6 +1577,7 @@ namespace Alravio {
 					AxisXReferenceBox = mb;
 					// Picking an X reference sets the X axis title, not the chart title.
 					AxisXTitle = Tools.TxToUnicode(selName);
+					SyncAxisXPanel( );
 					}
 				}
 			ChartToolBar.XBtnRefX.StopFlash( false );
@@ -1597,6 +1600,8 @@ namespace Alravio {
 				tag = ( sender as RedRibbonButton ).Name;
 			else if ( sender is RedRibbonToggleButton )
 				tag = ( sender as RedRibbonToggleButton ).Name;
+			else if ( sender is TelvoVio.XToggleButton )
+				tag = ( sender as TelvoVio.XToggleButton ).Name;
 			else if ( sender is System.Windows.Controls.Ribbon.RibbonMenuItem )
 				tag = ( sender as System.Windows.Controls.Ribbon.RibbonMenuItem ).Name;
 			switch ( tag ) {

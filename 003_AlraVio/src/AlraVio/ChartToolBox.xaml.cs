@@ -11,9 +11,14 @@ namespace Alravio
     using System.Windows.Input;
     using WPF.Controls;
 
+    /// <summary>
+    /// The tool bar of a chart box. Every button and menu item is passed on to the box with
+    /// ChartToolBoxButtonClick, the clicked control as sender; the box tells them apart by name
+    /// and sets the check marks back through the Set methods. The anchor and reference buttons
+    /// are toggle buttons that flash while the box waits for the user to pick a box.
+    /// </summary>
     public partial class ChartToolBox : RedToolBarTray, IDisposable
     {
-        public ChartBox chartBox { get; set; }
         private bool _IsAnchored;
         private bool disposed = false;
 
@@ -21,12 +26,6 @@ namespace Alravio
         public ChartToolBox()
         {
             InitializeComponent();
-        }
-
-        public ChartToolBox(ChartBox cb)
-            : this()
-        {
-            chartBox = cb;
             // In the free edition these features are disabled but stay visible.
             if (Global.versionCtrl == VersionsControl.Free)
             {
@@ -68,35 +67,88 @@ namespace Alravio
         }
         #endregion
 
+        public XToggleButton XBtnAnchor
+        {
+            get { return BtnAnchor; }
+        }
+
+        public XToggleButton XBtnRefY
+        {
+            get { return BtnReferenceY; }
+        }
+
+        public XToggleButton XBtnRefX
+        {
+            get { return BtnReferenceX; }
+        }
+
+        #region Button click
+        /// <summary>
+        /// Raised for every button and menu item with the clicked control as sender.
+        /// </summary>
+        public event RoutedEventHandler ChartToolBoxButtonClick;
+
+        private void OnChartToolBoxButtonClick(object sender, RoutedEventArgs e)
+        {
+            if (ChartToolBoxButtonClick != null)
+            {
+                ChartToolBoxButtonClick(sender, e);
+            }
+        }
+        #endregion
+
         #region Settings Status
         /// <summary>
-        /// The legend state is read from the chart box, while 3D, labels and axes come from the
-        /// event arguments.
+        /// Sets the check marks of 3D, labels, legend and axes from the chart box's settings.
         /// </summary>
         public void InitSettingStatus(ChartSettingsChangedEventArgs e)
         {
             BtnShow3d.IsChecked = e.View3D;
             BtnShowLabels.IsChecked = e.LabelEnabled;
-            BtnShowLegend.IsChecked = chartBox.showLegend;
+            BtnShowLegend.IsChecked = e.ShowLegend;
             BtnShowAxis.IsChecked = e.AxisEnabled;
+        }
+
+        public void SetShowLegend(bool b)
+        {
+            BtnShowLegend.IsChecked = b;
+        }
+
+        public void Set3DCheckmark(bool b)
+        {
+            BtnShow3d.IsChecked = b;
+        }
+
+        public void SetShowLabels(bool b)
+        {
+            BtnShowLabels.IsChecked = b;
+        }
+
+        public void SetShowAxis(bool b)
+        {
+            BtnShowAxis.IsChecked = b;
+        }
+
+        public void SetShowGrid(bool b)
+        {
+            BtnShowGrid.IsChecked = b;
         }
         #endregion
 
         #region Settings Buttons
         private void BtnClose_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.FreeBox();
-            MainWindow.RemoveToolBar(this);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnSendToBack_Click(object sender, RoutedEventArgs e)
         {
-            Box.SendToBack(chartBox);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnBringToFront_Click(object sender, RoutedEventArgs e)
         {
-            Box.BringToFront(chartBox);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         public bool IsAnchored
@@ -117,29 +169,12 @@ namespace Alravio
             }
         }
 
+        /// <summary>
+        /// The chart box anchors or detaches itself and lets the button flash while it waits.
+        /// </summary>
         private void BtnAnchor_Click(object sender, RoutedEventArgs e)
         {
-            if (IsAnchored)
-            {
-                Box b = chartBox.Parent as Box;
-                b.Children.Remove(chartBox);
-                // This reverses the offset applied when anchoring. Adding the parent's position
-                // turns relative coordinates back into worksheet coordinates before the chart
-                // moves to the worksheet. For example, 200,150 inside a box at 100,50 gives
-                // 300,200.
-                chartBox.left += b.left;
-                chartBox.top += b.top;
-                Box.Worksheet.Children.Add(chartBox);
-                BtnAnchor.Background = Brushes.Transparent;
-                IsAnchored = false;
-            }
-            else
-            {
-                // Anchoring is not done here. The chart is reparented only when the user next
-                // selects a box, which is handled in Box_ActualBoxChanged.
-                Box.ActualBoxChanged += new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
-                StartFlash();
-            }
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         public void SetAnchorStatus()
@@ -148,265 +183,142 @@ namespace Alravio
             BtnAnchor.Background = MediaDye.CheckedBtnBackground;
         }
 
-        /// <summary>
-        /// One-shot handler for the next box selection after the anchor button starts flashing.
-        /// Picking the worksheet itself only unsubscribes, which cancels anchoring. Picking another
-        /// box moves the chart into it.
-        /// </summary>
-        void Box_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
-        {
-            if (sender != Box.Worksheet)
-            {
-                Box b = sender as Box;
-                // A chart cannot be anchored to itself or to one of its own children. The early
-                // return keeps the handler subscribed, so the user can still pick another box
-                // while the flash runs.
-                if (!chartBox.IsChild(b) && b != chartBox)
-                {
-                    // in other box
-                    Box c = chartBox.Parent as Box;
-                    c.Children.Remove(chartBox);
-                    // The chart's position becomes relative to its new parent. For example, a
-                    // chart at 300,200 dropped into a box at 100,50 ends up at 200,150 inside it.
-                    chartBox.left -= b.left;
-                    chartBox.top -= b.top;
-                    b.Children.Add(chartBox);
-                    IsAnchored = true;
-                }
-                else
-                {
-                    MainWindow.StatusText = "Circular reference";
-                    Console.Beep();
-                    return;
-                }
-
-                // The completion handler is detached before the flash is stopped, so it cannot
-                // later reset the background to transparent and undo the anchored look.
-                FlashAnimation.Completed -= new EventHandler(FlashAnimation_Completed);
-                FlashAnimation.BeginAnimation(SolidColorBrush.ColorProperty, null);
-                BtnAnchor.Background = MediaDye.CheckedBtnBackground;
-            }
-
-            Box.ActualBoxChanged -= new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
-        }
-
-        private ColorAnimation FlashAnimation { get; set; }
-
-        private void StartFlash()
-        {
-            // Subtracting a color with alpha 255 and zero RGB removes the full alpha and leaves
-            // the RGB channels as they are. The flash therefore fades the checked color between
-            // opaque and fully transparent.
-            Color c2 = Color.Subtract(MediaDye.CheckedBtnColor, Color.FromArgb(255, 0, 0, 0));
-            FlashAnimation = new ColorAnimation(MediaDye.CheckedBtnColor, c2, new Duration(TimeSpan.FromMilliseconds(250)));
-            // Each fade takes 250 ms and AutoReverse makes each on-off cycle 500 ms. Repeating for
-            // 10 s gives about 20 blinks, after which Completed ends the anchoring wait.
-            FlashAnimation.RepeatBehavior = new RepeatBehavior(TimeSpan.FromSeconds(10));
-            FlashAnimation.AutoReverse = true;
-            FlashAnimation.Completed += new EventHandler(FlashAnimation_Completed);
-            // A new brush is needed because Brushes.Transparent is frozen and cannot be animated.
-            BtnAnchor.Background = new SolidColorBrush();
-            BtnAnchor.Background.BeginAnimation(SolidColorBrush.ColorProperty, FlashAnimation);
-        }
-
-        /// <summary>
-        /// Runs when 10 s pass without a box being chosen. It clears the flash and stops listening
-        /// for box changes, so a later selection no longer anchors the chart.
-        /// </summary>
-        void FlashAnimation_Completed(object sender, EventArgs e)
-        {
-            BtnAnchor.Background = Brushes.Transparent;
-            Box.ActualBoxChanged -= new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
-        }
-
         private void BtnUndock_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.Undock_Click(sender, e);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.SaveChart();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnPrint_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.chart.Print();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnCopy_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.CopyChart();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
+        /// <summary>
+        /// The chart box opens the chart type panel; it gets the tool bar colour here.
+        /// </summary>
         private void BtnSeries_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow.OpenChartTypeDialog(chartBox);
+            OnChartToolBoxButtonClick(sender, e);
             MainWindow.SetChartTypePanelColor(Dye.ToolbarBackColor);
-            Box.BringToFront(MainWindow.ChartTypeDockPanel);
         }
 
         private void BtnReferenceY_Click(object sender, RoutedEventArgs e)
         {
-            ChartBox.ChartYReference(chartBox);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnReferenceX_Click(object sender, RoutedEventArgs e)
         {
-            ChartBox.ChartXReference(chartBox);
+            OnChartToolBoxButtonClick(sender, e);
         }
         #endregion
 
         #region Chart Type buttons
         private void BtnSettings_Click(object sender, RoutedEventArgs e)
         {
-            // A null panel means no new panel was returned. In that case the existing dock panel
-            // is only brought to front below.
-            Panel p = ChartSettingsBase.OpenChartSettingsDialog(chartBox);
-            if (p != null)
-            {
-                Global.window.ContentGrid.Children.Add(p);
-                ChartSettingsBase.PanelBrush = Dye.ToolbarBackColor;
-                chartBox.SyncSettingsPanel();
-            }
-            Box.BringToFront(ChartSettingsBase.ChartSettingDockPanel);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnLines_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.primSeriesType = ChartType.FastLine;
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnArea_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.primSeriesType = ChartType.Area;
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnColumns_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.primSeriesType = ChartType.Column;
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnPie_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.primSeriesType = ChartType.Pie;
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnSettingsY_Click(object sender, RoutedEventArgs e)
         {
-                        // Same pattern as the chart settings dialog: a returned panel is added to
-                        // the window and synced, and the dock panel is raised either way.
-                        Panel p = ChartAxisYBase.OpenChartAxisYDialog(chartBox);
-            if (p != null)
-            {
-                Global.window.ContentGrid.Children.Add(p);
-                ChartAxisYBase.PanelBrush = Dye.ToolbarBackColor;
-                chartBox.SyncAxisYPanel();
-            }
-            Box.BringToFront(ChartAxisYBase.ChartAxisYPanel);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnSettingsX_Click(object sender, RoutedEventArgs e)
         {
-
-            // Same pattern as the chart settings dialog: a returned panel is added to the window
-            // and synced, and the dock panel is raised either way.
-            Panel p = ChartAxisXBase.OpenChartAxisXDialog(chartBox);
-            if (p != null)
-            {
-                Global.window.ContentGrid.Children.Add(p);
-                ChartAxisXBase.PanelBrush = Dye.ToolbarBackColor;
-                chartBox.SyncAxisXPanel();
-            }
-            Box.BringToFront(ChartAxisXBase.ChartAxisXPanel);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnLegendSettings_Click(object sender, RoutedEventArgs e)
         {
-            // Same pattern as the chart settings dialog: a returned panel is added to the window
-            // and synced, and the dock panel is raised either way.
-            Panel p = ChartSeriesBase.OpenChartSeriesDialog(this);
-            if (p != null)
-            {
-                ChartSeriesBase.PanelBrush = Dye.ToolbarBackColor;
-                Global.window.ContentGrid.Children.Add(p);
-                chartBox.SyncLegendPanel();
-            }
-            Box.BringToFront(ChartSeriesBase.ChartSeriesDockPanel);
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         /// <summary>
-        /// The check marks are refreshed on every open, so they reflect background changes made
-        /// outside this menu.
+        /// Checks the item of the given background style ("Flat", "SingleBorder", "Color" or
+        /// "Default"); another name checks none.
         /// </summary>
-        private void BtnBackgroundSettings_DropDownOpened(object sender, EventArgs e)
+        public void SetBGCheckMark(string style)
         {
-            SetBGCheckMark();
-        }
-
-        /// <summary>
-        /// Exactly one item is checked when the current style is one of the four listed. If it is
-        /// none of them, no item is checked.
-        /// </summary>
-        private void SetBGCheckMark()
-        {
-            ItemBackgroundFlat.IsChecked = chartBox.BackgroundStyle == ChartBackgroundStyle.Flat;
-            ItemBackgroundDefault.IsChecked = chartBox.BackgroundStyle == ChartBackgroundStyle.Default;
-            ItemBackgroundColor.IsChecked = chartBox.BackgroundStyle == ChartBackgroundStyle.Color;
-            ItemBackgroundSingleBorder.IsChecked = chartBox.BackgroundStyle == ChartBackgroundStyle.SingleBorder;
+            ItemBackgroundFlat.IsChecked = style == "Flat";
+            ItemBackgroundDefault.IsChecked = style == "Default";
+            ItemBackgroundColor.IsChecked = style == "Color";
+            ItemBackgroundSingleBorder.IsChecked = style == "SingleBorder";
         }
 
         private void ItemBackgroundFlat_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.BackgroundStyle = ChartBackgroundStyle.Flat;
-            SetBGCheckMark();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void ItemBackgroundSingleBorder_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.BackgroundStyle = ChartBackgroundStyle.SingleBorder;
-            SetBGCheckMark();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void ItemBackgroundColor_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.BackgroundStyle = ChartBackgroundStyle.Color;
-            SetBGCheckMark();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void ItemBackgroundDefault_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.BackgroundStyle = ChartBackgroundStyle.Default;
-            SetBGCheckMark();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnShowLegend_Click(object sender, RoutedEventArgs e)
         {
-            // Each toggle flips the chart box's own state rather than reading the button's
-            // IsChecked. SyncSettingsPanel then updates an open settings panel to match.
-            chartBox.showLegend = !chartBox.showLegend;
-            chartBox.SyncSettingsPanel();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnShowAxis_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.AxisEnabled = !chartBox.AxisEnabled;
-            chartBox.SyncSettingsPanel();
+            OnChartToolBoxButtonClick(sender, e);
+        }
+
+        private void BtnShowGrid_Click(object sender, RoutedEventArgs e)
+        {
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnShowLabels_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.LabelEnabled = !chartBox.LabelEnabled;
-            chartBox.SyncSettingsPanel();
+            OnChartToolBoxButtonClick(sender, e);
         }
 
         private void BtnShow3d_Click(object sender, RoutedEventArgs e)
         {
-            chartBox.View3d = !chartBox.View3d;
-            // The button is set from the chart's actual value, so it cannot drift from the chart
-            // state.
-            BtnShow3d.IsChecked = chartBox.View3d;
-            chartBox.SyncSettingsPanel();
+            OnChartToolBoxButtonClick(sender, e);
         }
         #endregion
 
@@ -431,6 +343,7 @@ namespace Alravio
             BtnBackgroundSettings.ToolTip = new RedToolTip();
             BtnShowLegend.ToolTip = new RedToolTip();
             BtnShowAxis.ToolTip = new RedToolTip();
+            BtnShowGrid.ToolTip = new RedToolTip();
             BtnShowLabels.ToolTip = new RedToolTip();
             BtnShow3d.ToolTip = new RedToolTip();
         }
@@ -480,6 +393,9 @@ namespace Alravio
             string title17 = "Show axes";
             string description17;
 
+            string title20 = "Show grid";
+            string description20;
+
             string title18 = "Show labels";
             string description18;
 
@@ -506,6 +422,7 @@ namespace Alravio
                 description15 = "Ändert den Hintergrund der Chartbox.";
                 description16 = "Schaltet die Legende ein und aus.";
                 description17 = "Schaltet die Achsen ein und aus";
+                description20 = "Schaltet die Gitterlinien ein und aus.";
                 description18 = "Schaltet Labels an den Datenpunkten ein oder aus.";
                 description19 = "Schaltet 3D Design ein oder aus.";
             }
@@ -526,6 +443,7 @@ namespace Alravio
                 description15 = "Change chart background.";
                 description16 = "Show or hide legend.";
                 description17 = "Show or hide axes.";
+                description20 = "Show or hide grid lines.";
                 description18 = "Show or hide labels at data points.";
                 description19 = "Displays charts in 3D-design.";
             }
@@ -585,6 +503,9 @@ namespace Alravio
 
             (BtnShowAxis.ToolTip as RedToolTip).Title = title17;
             (BtnShowAxis.ToolTip as RedToolTip).Description = description17;
+
+            (BtnShowGrid.ToolTip as RedToolTip).Title = title20;
+            (BtnShowGrid.ToolTip as RedToolTip).Description = description20;
 
             (BtnShowLabels.ToolTip as RedToolTip).Title = title18;
             (BtnShowLabels.ToolTip as RedToolTip).Description = description18;

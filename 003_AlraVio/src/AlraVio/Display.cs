@@ -343,13 +343,13 @@ namespace Alravio
                             }
                             else
                             {
-                                DisplayTools.WriteTextToLabel(lb, "{Field}");
+                                DisplayTools.WriteTextToLabel(lb, "{Field}", false);
                             }
 
                         }
                         else
                         {
-                            DisplayTools.WriteTextToLabel(lb, lb.referenceText + " ?");
+                            DisplayTools.WriteTextToLabel(lb, lb.referenceText + " ?", lb.symbol);
                         }
                     }
                 }

@@ -9,6 +9,7 @@ using RedColorPicker;
 using TelvoVio;
 using Tools = Alravio.Tools;
 using WPF.Controls;
+using RedTextBox = Alravio.RedTextBox;
 
 namespace AlraVio
 {

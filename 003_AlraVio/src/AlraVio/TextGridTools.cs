@@ -20,7 +20,7 @@ namespace Alravio {
 			if (textGrid != null) {
 				textGrid.actCol = storeColPos;
 				textGrid.actRow = storeRowPos;
-				if (textGrid.mathBox.CanFocus) {
+				if (textGrid.mathBox.Focusable) {
 					textGrid.mathBox.Focus();
 					Global.actualMathBox = textGrid.mathBox;
 				}

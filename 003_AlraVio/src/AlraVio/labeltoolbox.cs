@@ -14,6 +14,7 @@ using System.Windows.Controls.Ribbon;
 using WPF.Controls;
 using TelvoVio;
 using Tools = Alravio.Tools;
+using RedTextBox = WPF.Controls.RedTextBox;
 
 using System.ComponentModel;
 

@@ -127,7 +127,11 @@ namespace CalbeLia
         dsRoot4 = 16,
         dsRoot5 = 32,
         dsRoot6 = 64,
-        dsRootMax = 128
+        dsRootMax = 128,
+        /// <summary>
+        /// The sign cell of a drawn root, which TextGrid marks with dsRootBase.
+        /// </summary>
+        dsRootZ1 = dsRootBase
     }
 
     public enum DrawRootBits

@@ -463,7 +463,7 @@ namespace NorbeNo.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.DefaultSettingValueAttribute("10")]
         public int LastChartType {
             get {
                 return ((int)(this["LastChartType"]));

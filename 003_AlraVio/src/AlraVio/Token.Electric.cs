@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+
+namespace AlraVio
+{
+    /// <summary>
+    /// Electric functions and the functions whose meaning the program does not define. Those
+    /// report e127 at the function name and leave the token Nil (NotAvailable): the function
+    /// window only writes their argument count, and no text, comment or class in the program
+    /// states what they compute or in which order they take their arguments.
+    /// </summary>
+    public partial class Token
+    {
+        /// <summary>
+        /// Electro(ask, ...): the electric circuit class ElectroBasic (U, I, R, P, ...), read by
+        /// GetMfParms.
+        /// </summary>
+        public bool Electro(List<Number> temp)
+        {
+            return new ClassElectric.ElectroBasic().Execute(this, temp);
+        }
+
+        public bool ElectroLC(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool ElectroAC(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        /// <summary>
+        /// RCTime(R, C): the time constant τ = R·C of an RC circuit.
+        /// </summary>
+        public bool RCTime(List<Number> temp)
+        {
+            if (!Args(temp, 2, 2)) return false;
+            Mul(temp[0], temp[1]);
+            return true;
+        }
+
+        public bool RCLoad(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool RCUnload(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Capa(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        /// <summary>
+        /// Coil, Coilz and Coilf (kind 1, 0 and 2).
+        /// </summary>
+        public bool Coil(List<Number> temp, int kind)
+        {
+            return NotAvailable();
+        }
+
+        public bool Lineres(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Rectify1(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Rectify2(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Extern(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Func3D(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool RedTest(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Color(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+
+        public bool Length(List<Number> temp)
+        {
+            return NotAvailable();
+        }
+    }
+}
