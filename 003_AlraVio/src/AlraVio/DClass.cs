@@ -2,7 +2,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Controls.Ribbon;
 
-namespace AlraVio
+namespace Alravio
 {
     /// <summary>
     /// Each of these menu items carries the value it stands for.

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Excel = Microsoft.Office.Interop.Excel;
 using TelvoVio;
 using WPF.Controls;
 using Microsoft.Win32;
