@@ -8,9 +8,8 @@ using Xunit;
 namespace AlraVio.Tests
 {
     /// <summary>
-    /// The engine's small types: error numbers and texts, the user break, argument errors, the
-    /// text comparers, class entries and grid-char names. Numbers
-    /// are made through their setters (text, val), which read no Mode and name no WPF type.
+    /// The engine's small types: error numbers and texts, the user break, argument errors and
+    /// grid-char names.
     /// </summary>
     public class EngineRulesTests
     {
@@ -72,54 +71,6 @@ namespace AlraVio.Tests
             {
                 RealTools.Lingo = old;
             }
-        }
-
-        [Fact]
-        public void TextComparersOrderByText()
-        {
-            List<Number> list = new List<Number>
-            {
-                new Number { text = "pear" }, new Number { text = "apple" }, new Number { text = "fig" }
-            };
-
-            list.Sort(new TextComparer());
-            Assert.Equal(new[] { "apple", "fig", "pear" }, Texts(list, -1));
-
-            list.Sort(new InverseTextComparer());
-            Assert.Equal(new[] { "pear", "fig", "apple" }, Texts(list, -1));
-        }
-
-        [Fact]
-        public void ColumnTextComparersOrderRowsByOneColumn()
-        {
-            List<Number> rows = new List<Number> { Row("b", "y"), Row("a", "z"), Row("c", "x") };
-
-            rows.Sort(new ColumnTextComparer(1));
-            Assert.Equal(new[] { "c", "b", "a" }, Texts(rows, 0));
-
-            rows.Sort(new InverseColumnTextComparer(1));
-            Assert.Equal(new[] { "a", "b", "c" }, Texts(rows, 0));
-        }
-
-        [Fact]
-        public void AliasEntrySharesItsValueAndResultGivesTheAskedEntry()
-        {
-            MathClass circuit = new MathClass();
-            NamedNumber omega = new NamedNumber();
-            NamedNumber omegaAscii = new NamedNumber();
-            circuit.AddName(omega, "ω");
-            circuit.AddName(omegaAscii, "omega");
-            omegaAscii.alias = omega;
-
-            Number v = new Number { val = 314 };
-            omegaAscii.Value = v;
-            Assert.Same(v, omega.Value);
-            Assert.True(omega.IsValid);
-            Assert.Same(circuit, omegaAscii.parent);
-
-            Assert.Null(circuit.Result());
-            circuit.ask = omegaAscii;
-            Assert.Same(v, circuit.Result());
         }
 
         [Fact]

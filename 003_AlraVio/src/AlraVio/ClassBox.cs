@@ -27,8 +27,8 @@ namespace AlraVio
         public ClassBox(double x, double y, Panel parent)
             : base() 
         {
-            left = x;
-            top = y;
+            FrameLeft = x;
+            FrameTop = y;
 
             boxType = Box.BoxType.Class;
 
@@ -245,8 +245,8 @@ namespace AlraVio
                 // keeps it at the same place on screen.
                 Box b = labelBox.Parent as Box;
                 b.Children.Remove(labelBox);
-                labelBox.left += b.left;
-                labelBox.top += b.top;
+                labelBox.FrameLeft += b.FrameLeft;
+                labelBox.FrameTop += b.FrameTop;
                 Box.Worksheet.Children.Add(labelBox);
                 BtnAnchor.Background = Brushes.Transparent;
                 IsAnchored = false;
@@ -277,8 +277,8 @@ namespace AlraVio
                     (labelBox.Parent as Box).Children.Remove(labelBox);
                     // Moving into a box makes the coordinates relative to it, so the box offset is
                     // subtracted; the unanchor path adds it back.
-                    labelBox.left -= b.left;
-                    labelBox.top -= b.top;
+                    labelBox.FrameLeft -= b.FrameLeft;
+                    labelBox.FrameTop -= b.FrameTop;
                     b.Children.Add(labelBox);
 
                     IsAnchored = true;

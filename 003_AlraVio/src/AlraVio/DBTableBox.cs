@@ -214,13 +214,19 @@ namespace Alravio
                         break;
                 }
             }
-            else if (e.Source is RedRibbonToggleButton)
+            else if (e.Source is TelvoVio.XToggleButton)
             {
-                switch ((e.Source as RedRibbonToggleButton).HelpLink)
+                switch ((e.Source as TelvoVio.XToggleButton).HelpLink)
                 {
                     case "Anchor":
                         BtnAnchor_Click(sender, e);
                         break;
+                }
+            }
+            else if (e.Source is RedRibbonToggleButton)
+            {
+                switch ((e.Source as RedRibbonToggleButton).HelpLink)
+                {
                     case "ExcelWindow":
                         BtnExcelFrame_Click(sender, e);
                         break;

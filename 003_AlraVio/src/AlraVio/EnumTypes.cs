@@ -8,7 +8,11 @@ namespace Alravio
     Nil,
     Free,
     Plus,
-    Design
+    Design,
+    /// <summary>
+    /// Above every edition: CheckVersion runs for all editions below it.
+    /// </summary>
+    Compact
   }
 
   public enum TrialMode

@@ -7,61 +7,61 @@ using System.Windows.Controls;
 
 namespace AlraVio
 {
+    /// <summary>
+    /// The tool bar of a table box. Close, send to back, bring to front, anchor and the table
+    /// window button are passed on to the box with ButtonClick, the clicked button as sender; the
+    /// box tells them apart by their HelpLink and sets the anchor and window check marks back.
+    /// The use-selection button is kept here. The header and background menus, shown only for a
+    /// result table, are passed on with ResultTableClick.
+    /// </summary>
     public partial class ExcelToolBox : WPF.Controls.RedToolBarTray
     {
-        /// <summary>
-        /// Constructor with DBTableBox
-        /// </summary>
-        /// <param name="dbTableBox">DBTableBox</param>
-        public ExcelToolBox(DBTableBox dbTableBox)
-            : this()
-        {
-            // Order matters: InitToolTips creates the tooltip objects and sets ToolTipsReady, so
-            // only the handler call after it fills in any text. The identical call in the empty
-            // constructor has already returned without doing anything.
-            dbBox = dbTableBox;
-            InitToolTips();
-            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
-        }
-
         /// <summary>
         /// Empty Constructor
         /// </summary>
         public ExcelToolBox()
         {
             InitializeComponent();
-            // These static events keep this toolbox reachable until Dispose removes the handlers.
+            // Order matters: InitToolTips creates the tooltip objects and sets ToolTipsReady, so
+            // only the handler call after it fills in any text.
+            InitToolTips();
+            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
+            // This static event keeps this toolbox reachable until Dispose removes the handler.
             // Removing works with a new delegate because delegates compare equal by target and
             // method.
             MainWindow.ToolTipRegionChangeFinished += new MainWindow.ToolTipRegionChangeFinishedEventHandler(MainWindow_ToolTipRegionChanged);
-            // ToolTipsReady is still false here, so this call returns at once. A toolbox built
-            // with the empty constructor never gets tooltip text.
-            MainWindow_ToolTipRegionChanged(new TelvoVio.ToolTipRegionChangedEventArgs() { Region = MainWindow.ToolTipRegion });
-            MainWindow.Self.Closed += new EventHandler(MainWindow_Closed);
         }
 
+        #region Button click
+        public delegate void BtnEventHandler(object sender, RoutedEventArgs e);
         /// <summary>
-        /// The table window is a separate window, so it is closed together with the main window.
+        /// Raised for close, send to back, bring to front, anchor and the table window button,
+        /// with the clicked button as sender and as e.Source.
         /// </summary>
-        private void MainWindow_Closed(object sender, EventArgs e)
+        public event BtnEventHandler ButtonClick;
+
+        private void OnButtonClick(object sender, RoutedEventArgs e)
         {
-            if (window != null)
-                window.Close();
+            if (ButtonClick != null)
+            {
+                ButtonClick(sender, e);
+            }
         }
+        #endregion
 
         private void BtnClose_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            dbBox.FreeBox();
+            OnButtonClick(sender, e);
         }
 
         private void BtnSendToBack_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Box.SendToBack(dbBox);
+            OnButtonClick(sender, e);
         }
 
         private void BtnBringToFront_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Box.BringToFront(dbBox);
+            OnButtonClick(sender, e);
         }
         //////// Anchor the box in mathboxes /////////////
         /// <summary>
@@ -73,161 +73,137 @@ namespace AlraVio
             BtnAnchor.Background = MediaDye.CheckedBtnBackground;
         }
 
+        public TelvoVio.XToggleButton XBtnAnchor
+        {
+            get { return BtnAnchor; }
+        }
+
+        /// <summary>
+        /// The table box anchors or detaches itself and lets the button flash while it waits.
+        /// </summary>
         private void BtnAnchor_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            if (IsAnchored)
+            OnButtonClick(sender, e);
+        }
+
+        #region Result table menus
+        public delegate void ResultTableEventHandler(object sender, ResultTableEventArgs e);
+        /// <summary>
+        /// Raised when a header or background item is chosen, with the chosen value.
+        /// </summary>
+        public event ResultTableEventHandler ResultTableClick;
+
+        private void OnResultTableClick(ResultTableEventArgs e)
+        {
+            if (ResultTableClick != null)
             {
-                // While anchored, dbBox.Parent must be a Box. Adding the parent offsets turns the
-                // box-relative position into worksheet coordinates.
-                Box b = dbBox.Parent as Box;
-                b.Children.Remove(dbBox);
-                dbBox.left += b.left;
-                dbBox.top += b.top;
-                Box.Worksheet.Children.Add(dbBox);
-                BtnAnchor.Background = System.Windows.Media.Brushes.Transparent;
-                IsAnchored = false;
-            }
-            else
-            {
-                // Anchoring waits for the next box the user selects. The flash shows that this
-                // waiting mode is active.
-                Box.ActualBoxChanged += new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
-                StartFlash();
+                ResultTableClick(this, e);
             }
         }
 
-        void Box_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
+        private void MenuTableHeader_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Selecting the worksheet ends the wait without anchoring, and the flash is left to
-            // run out.
-            if (sender != Box.Worksheet)
+            TelvoVio.HeaderVisibility header = TelvoVio.HeaderVisibility.Auto;
+            if (sender == MenuHeaderNone)
             {
-                Box b = sender as Box;
-                // Anchoring into dbBox itself or into one of its own children would create a
-                // cycle.
-                if (!dbBox.IsChild(b) && b != dbBox)
-                {
-                    Box parent = dbBox.Parent as Box;
-                    parent.Children.Remove(dbBox);
-                    // This converts the position to coordinates relative to b, the reverse of the
-                    // unanchor step. For example, left 300 with b.left 100 becomes 200.
-                    dbBox.left -= b.left;
-                    dbBox.top -= b.top;
-                    b.Children.Add(dbBox);
-                    IsAnchored = true;
-                }
-                else
-                {
-                    MainWindow.StatusText = "Circular reference";
-                    System.Console.Beep();
-                    // Returning early keeps the handler subscribed, so the user can still pick
-                    // another box.
-                    return;
-                }
-                // Detaching Completed first stops the timeout handler from later resetting the
-                // background to transparent after a successful anchor.
-                FlashAnimation.Completed -= new EventHandler(FlashAnimation_Completed);
-                FlashAnimation.BeginAnimation(System.Windows.Media.SolidColorBrush.ColorProperty, null);
-                BtnAnchor.Background = MediaDye.CheckedBtnBackground;
+                header = TelvoVio.HeaderVisibility.None;
             }
-            Box.ActualBoxChanged -= new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
+            else if (sender == MenuHeaderShow)
+            {
+                header = TelvoVio.HeaderVisibility.Show;
+            }
+            OnResultTableClick(new ResultTableEventArgs() { EventType = TelvoVio.TableEventType.Header, ShowHeader = header });
+            CheckTableHeaderMenu(header);
         }
 
-        private System.Windows.Media.Animation.ColorAnimation FlashAnimation { get; set; }
-        private void StartFlash()
+        private void MenuTableBackground_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Subtracting (255,0,0,0) leaves the RGB unchanged and only lowers alpha, for example
-            // from 255 to 0. The flash therefore fades between the checked color and fully
-            // transparent.
-            System.Windows.Media.Color invertedColor = System.Windows.Media.Color.Subtract(MediaDye.CheckedBtnColor, System.Windows.Media.Color.FromArgb(255, 0, 0, 0));
-            FlashAnimation = new System.Windows.Media.Animation.ColorAnimation(MediaDye.CheckedBtnColor, invertedColor,
-                                                                                        new Duration(TimeSpan.FromMilliseconds(250)));
-
-            // Each half-cycle takes 250 ms and AutoReverse is on, so one blink lasts 500 ms,
-            // giving about 20 blinks. After 10 s Completed fires and acts as the timeout for
-            // picking an anchor box.
-            FlashAnimation.RepeatBehavior = new System.Windows.Media.Animation.RepeatBehavior(TimeSpan.FromSeconds(10));
-            FlashAnimation.AutoReverse = true;
-            FlashAnimation.Completed += new EventHandler(FlashAnimation_Completed);
-            // A fresh brush is required because Brushes.Transparent is frozen and cannot be
-            // animated.
-            BtnAnchor.Background = new System.Windows.Media.SolidColorBrush();
-            BtnAnchor.Background.BeginAnimation(System.Windows.Media.SolidColorBrush.ColorProperty, FlashAnimation);
+            TelvoVio.TableBackground background = TelvoVio.TableBackground.Transparent;
+            if (sender == MenuBackgroundWhite)
+            {
+                background = TelvoVio.TableBackground.White;
+            }
+            else if (sender == MenuBackgroundRows)
+            {
+                background = TelvoVio.TableBackground.Rows;
+            }
+            OnResultTableClick(new ResultTableEventArgs() { EventType = TelvoVio.TableEventType.Background, Background = background });
+            CheckTableBackgroundMenu(background);
         }
 
-        void FlashAnimation_Completed(object sender, EventArgs e)
+        /// <summary>
+        /// Checks the header item of the given value and unchecks the others.
+        /// </summary>
+        public void CheckTableHeaderMenu(TelvoVio.HeaderVisibility header)
         {
-            // On timeout IsAnchored is unchanged, and the wait for a box selection ends.
-            BtnAnchor.Background = System.Windows.Media.Brushes.Transparent;
-            Box.ActualBoxChanged -= new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
+            MenuHeaderNone.IsChecked = header == TelvoVio.HeaderVisibility.None;
+            MenuHeaderShow.IsChecked = header == TelvoVio.HeaderVisibility.Show;
+            MenuHeaderAuto.IsChecked = header == TelvoVio.HeaderVisibility.Auto;
         }
+
+        /// <summary>
+        /// Checks the background item of the given value and unchecks the others.
+        /// </summary>
+        public void CheckTableBackgroundMenu(TelvoVio.TableBackground background)
+        {
+            MenuBackgroundTransparent.IsChecked = background == TelvoVio.TableBackground.Transparent;
+            MenuBackgroundWhite.IsChecked = background == TelvoVio.TableBackground.White;
+            MenuBackgroundRows.IsChecked = background == TelvoVio.TableBackground.Rows;
+        }
+        #endregion
 
         private void BtnUseSelection_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            _UseSelection = !_UseSelection;
+            SetUseSelection(!_UseSelection);
+        }
+
+        /// <summary>
+        /// Sets the flag and keeps the button background in step with it.
+        /// </summary>
+        public void SetUseSelection(bool b)
+        {
+            _UseSelection = b;
             if (_UseSelection)
             {
-                BtnUseSelection.Background = MediaDye.CheckedBtnBackground;
+                ButtonUseSelection.Background = MediaDye.CheckedBtnBackground;
             }
             else
             {
-                BtnUseSelection.Background = System.Windows.Media.Brushes.Transparent;
+                ButtonUseSelection.Background = System.Windows.Media.Brushes.Transparent;
             }
         }
 
+        /// <summary>
+        /// The table box moves its grid into a separate window and back, and sets the check mark
+        /// with SetWindowCheckmark.
+        /// </summary>
         private void BtnExcelFrame_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // The position is read before the box is removed from its parent.
-            Point pos = dbBox.GetScreenPosition();
-            // BoxParent is stored so that Window_Unloaded can put the box back into the same
-            // panel.
-            BoxParent = dbBox.Parent as Panel;
-            BoxParent.Children.Remove(dbBox);
-            pos.X += Canvas.GetLeft(BoxParent);
-            pos.Y += Canvas.GetTop(BoxParent);
-            window = new ExcelWindow(pos.X, pos.Y);
-            window.Width = dbBox.width;
-            window.Height = dbBox.height;
-            // A WPF element can have only one parent, so the view must leave the box before the
-            // window hosts it.
-            dbBox.Children.Remove(dbBox.view);
-            window.SetContent(dbBox.view);
-            window.Unloaded += new System.Windows.RoutedEventHandler(Window_Unloaded);
-            window.UseExcelBoxSelection += new ExcelWindow.UseExcelBoxSelectionEventHandler(Window_UseExcelBoxSelection);
-            window.Visibility = Visibility.Visible;
-            if (dbBox.fileName != "") window.Title = "Excel file: " + dbBox.fileName;
-            else if (dbBox.token != null) window.Title = "Result of: " + dbBox.token.name;
+            OnButtonClick(sender, e);
         }
 
-        void Window_Unloaded(object sender, System.Windows.RoutedEventArgs e)
+        public void SetWindowCheckmark(bool b)
         {
-            // This reverses the detach: the view goes back into the box, then the box goes back
-            // into its old panel.
-            dbBox.Children.Add(dbBox.view);
-            BoxParent.Children.Add(dbBox);
-
-            // The window may have resized the view, so it is fitted back to the box minus margins.
-            // For example, width 400 with MarginsH 10 gives 390.
-            dbBox.view.Width = dbBox.width - Box.MarginsH;
-            dbBox.view.Height = dbBox.height - Box.MarginsV;
+            ButtonExternWindow.IsChecked = b;
         }
 
-        private void Window_UseExcelBoxSelection(object sender, System.Windows.RoutedEventArgs e)
+        /// <summary>
+        /// The text beside the buttons names what the table shows (an Excel file or a result).
+        /// </summary>
+        public void SetReferenceText(string text)
         {
-            // The sender must be a RibbonToggleButton. Any other sender throws here.
-            _UseSelection = (sender as System.Windows.Controls.Ribbon.RibbonToggleButton).IsChecked == true;
+            TextBlockReferenceName.Text = text;
         }
 
         #region IDisposable Members
 
         public void Dispose()
         {
-            // The guard makes repeated calls do nothing. The table window is not closed here.
+            // The guard makes repeated calls do nothing.
             if (disposed)
                 return;
 
             MainWindow.ToolTipRegionChangeFinished -= new MainWindow.ToolTipRegionChangeFinishedEventHandler(MainWindow_ToolTipRegionChanged);
-            MainWindow.Self.Closed -= new EventHandler(MainWindow_Closed);
 
             disposed = true;
         }
@@ -235,8 +211,6 @@ namespace AlraVio
         #endregion
 
         #region private properties and fields
-        private DBTableBox dbBox;
-        
         private bool _IsAnchored;
         /// <summary>
         /// The setter keeps the button background in step with the flag. It needs BtnAnchor to
@@ -270,13 +244,13 @@ namespace AlraVio
             {
                 return _UseSelection;
             }
+            set
+            {
+                SetUseSelection(value);
+            }
         }
 
         private bool disposed = false;
-        #endregion
-        #region public properties and fields
-        public ExcelWindow window = null;
-        public Panel BoxParent = null;
         #endregion
 
         #region tooltips
@@ -299,16 +273,26 @@ namespace AlraVio
             string UseSelectionTitle = "Use selection";
             string UseSelectionDescription;
 
+            string TableHeaderTitle = "Table header";
+            string TableHeaderDescription;
+
+            string TableBackgroundTitle = "Table background";
+            string TableBackgroundDescription;
+
             // Any region other than "German" falls back to English.
             if (e.Region == "German")
             {
                 dbBoxDescription = "Tabellen werden in einem separaten Fenster angezeigt.";
                 UseSelectionDescription = "In einer Berechnung wird nur der selektierte Bereich verwendet.";
+                TableHeaderDescription = "Kopfzeile und -spalte der Tabelle: keine, immer oder automatisch bei großen Tabellen.";
+                TableBackgroundDescription = "Hintergrund der Tabelle: transparent, weiß oder mit abwechselnd gefärbten Zeilen.";
             }
             else
             {
                 dbBoxDescription = "Tables are displayed in a separate window.";
                 UseSelectionDescription = "Only the selected range is used in a calculation.";
+                TableHeaderDescription = "Header row and column of the table: none, always or automatically for large tables.";
+                TableBackgroundDescription = "Background of the table: transparent, white or with alternately coloured rows.";
             }
 
             (BtnClose.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.BoxCloseToolTip.Title;
@@ -319,10 +303,14 @@ namespace AlraVio
             (BtnSendToBack.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.SendToBackDescription;
             (BtnAnchor.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = ToolTips.AnchorTitle;
             (BtnAnchor.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = ToolTips.AnchorDescription;
-            (BtnExcelFrame.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = dbBoxTitle;
-            (BtnExcelFrame.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = dbBoxDescription;
-            (BtnUseSelection.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = UseSelectionTitle;
-            (BtnUseSelection.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = UseSelectionDescription;
+            (ButtonExternWindow.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = dbBoxTitle;
+            (ButtonExternWindow.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = dbBoxDescription;
+            (ButtonUseSelection.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = UseSelectionTitle;
+            (ButtonUseSelection.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = UseSelectionDescription;
+            (ButtonShowHeader.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = TableHeaderTitle;
+            (ButtonShowHeader.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = TableHeaderDescription;
+            (ButtonTableBackground.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Title = TableBackgroundTitle;
+            (ButtonTableBackground.ToolTip as System.Windows.Controls.Ribbon.RibbonToolTip).Description = TableBackgroundDescription;
         }
 
         private void InitToolTips()
@@ -339,11 +327,17 @@ namespace AlraVio
             BtnAnchor.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
             ToolTips.SetBorder(BtnAnchor.ToolTip);
 
-            BtnExcelFrame.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
-            ToolTips.SetBorder(BtnExcelFrame.ToolTip);
+            ButtonExternWindow.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
+            ToolTips.SetBorder(ButtonExternWindow.ToolTip);
 
-            BtnUseSelection.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
-            ToolTips.SetBorder(BtnUseSelection.ToolTip);
+            ButtonUseSelection.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
+            ToolTips.SetBorder(ButtonUseSelection.ToolTip);
+
+            ButtonShowHeader.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
+            ToolTips.SetBorder(ButtonShowHeader.ToolTip);
+
+            ButtonTableBackground.ToolTip = new System.Windows.Controls.Ribbon.RibbonToolTip();
+            ToolTips.SetBorder(ButtonTableBackground.ToolTip);
 
             // This is set last, so the handler never sees half-created tooltips.
             ToolTipsReady = true;

@@ -69,7 +69,7 @@ namespace Alravio
                     {
                         if (Number.IsValue(n[x]) && n[x].Val > 0)
                         {
-                            figureId = n[x].Int;
+                            figureId = (int)n[x].nat;
                             argstart = x;
                             break;
                         }
@@ -475,14 +475,14 @@ namespace Alravio
             // both axes. For example, 3+4i gives (0,4), (3,4), (3,0).
             Number N1 = new();
             N1.CreateList(3);
-            N1.box = mathbox;
+            N1.box = (Box)mathbox;
             N1.list[0].Read(0);
             N1.list[1].Read(ni.Real);
             N1.list[2].Read(ni.Real);
 
             Number N2 = new();
             N2.CreateList(3);
-            N2.box = mathbox;
+            N2.box = (Box)mathbox;
             N2.list[0].Read(ni.Imaginary);
             N2.list[1].Read(ni.Imaginary);
             N2.list[2].Read(0);
@@ -493,7 +493,7 @@ namespace Alravio
             Nxy.Insert(0, N2);  // y
             Nxy.Insert(0, N1);  // x
             // set marker
-            Nxy.Add(new Number("dash") { box = mathbox });
+            Nxy.Add(new Number("dash") { box = (Box)mathbox });
 
             // These lists hold real values, so the nested Plot takes the list path and does not
             // enter PlotComplex again.
@@ -502,13 +502,13 @@ namespace Alravio
             // The second series is a line with circle markers from the origin to (Re, Im).
             Number N3 = new();
             N3.CreateList(2);
-            N3.box = mathbox;
+            N3.box = (Box)mathbox;
             N3.list[0].Read(0);
             N3.list[1].Read(ni.Real);
 
             Number N4 = new();
             N4.CreateList(2);
-            N4.box = mathbox;
+            N4.box = (Box)mathbox;
             N4.list[0].Read(0);
             N4.list[1].Read(ni.Imaginary);
 
@@ -516,8 +516,8 @@ namespace Alravio
 
             Narg.Insert(0, N4); // y
             Narg.Insert(0, N3); // x
-            Narg.Add(new Number("marker:circle") { box = mathbox });
-            Narg.Add(new Number("line") { box = mathbox });
+            Narg.Add(new Number("marker:circle") { box = (Box)mathbox });
+            Narg.Add(new Number("line") { box = (Box)mathbox });
 
             Plot(Narg);             // the others
 
@@ -554,7 +554,7 @@ namespace Alravio
             int idx = int.MinValue;
             if (n.Count > 1 && Number.IsValue(n[1]))
             {
-                idx = n[1].Int;
+                idx = (int)n[1].nat;
             }
 
             // Minimum
@@ -620,7 +620,7 @@ namespace Alravio
             // scalar as the figure id.
             Number Nx = new ()
             {
-                box = mathbox
+                box = (Box)mathbox
             };
             Nx.CreateList(2);
             Nx.list[0].Read(x1);
@@ -628,7 +628,7 @@ namespace Alravio
 
             Number Ny = new ()
             {
-                box = mathbox
+                box = (Box)mathbox
             };
             Ny.CreateList(2);
             Ny.list[0].Read(y1);
@@ -637,9 +637,9 @@ namespace Alravio
             List<Number> r = new ();         // return list
             r.Add(Nx);                  // x
             r.Add(Ny);                  // y
-            if (idx > 0) r.Add(new Number((double)idx) { box = mathbox });
-            r.Add(new Number("line") { box = mathbox });        // marker
-            r.Add(new Number(color) { box = mathbox });
+            if (idx > 0) r.Add(new Number((double)idx) { box = (Box)mathbox });
+            r.Add(new Number("line") { box = (Box)mathbox });        // marker
+            r.Add(new Number(color) { box = (Box)mathbox });
             return r;
         }
 
@@ -716,7 +716,7 @@ namespace Alravio
             // third number is optional for plot number
             if (n.Count > 2)
             #pragma warning disable CS8629
-                SetFixXAxis(x1, x2, n[2].Int);
+                SetFixXAxis(x1, x2, (int)n[2].nat);
             #pragma warning restore CS8629
             else
                 SetFixXAxis(x1, x2);
@@ -773,7 +773,7 @@ namespace Alravio
 
             // third number is optional for plot number
             if (n.Count > 2)
-                SetFixYAxis(y1, y2, n[2].Int);
+                SetFixYAxis(y1, y2, (int)n[2].nat);
             else
                 SetFixYAxis(y1, y2);
         }

@@ -459,7 +459,7 @@ namespace AlraVio
         /// </summary>
         public bool Point(List<Number> temp)
         {
-            MathClass mc = NewShape("x", "y");
+            MathClass mc = new GeometricClasses.Point();
             return ShapeResult(temp, mc, () => { });
         }
 
@@ -469,7 +469,7 @@ namespace AlraVio
         /// </summary>
         public bool Straight(List<Number> temp)
         {
-            MathClass mc = NewShape("a", "b", "l", "m", "n", "α|alpha");
+            MathClass mc = new GeometricClasses.Straight();
             return ShapeResult(temp, mc, () =>
             {
                 NamedNumber a = mc.names.Find(x => x.name == "a");

@@ -12,7 +12,7 @@ namespace FunctionListDialog {
 	/// <summary>
 	/// Interaction logic for WindowFunctions.xaml
 	/// </summary>
-	public partial class WindowFunctions : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+	public partial class WindowFunctions : System.Windows.Window {
 
 		/// <summary>
 		/// setting the new tooltip language parameter and translating words
@@ -488,5 +488,23 @@ namespace FunctionListDialog {
 		private static RedXToolTip TTDb10 { get; set; }
 		private static RedXToolTip TTRdb10 { get; set; }
 		private static RedXToolTip TTDb20 { get; set; }
+
+		/// <summary>
+		/// Makes the shared tool tips of the function buttons for the region: one per TT property,
+		/// titled with the function name the property carries, and listed by lower-case name for
+		/// the worksheet tips that ShowTextToolTip shows.
+		/// </summary>
+		public static void InitStaticToolTips(string region)
+		{
+			Dict.Clear();
+			foreach (System.Reflection.PropertyInfo p in typeof(WindowFunctions).GetProperties(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			{
+				if (p.PropertyType != typeof(RedXToolTip) || !p.Name.StartsWith("TT")) continue;
+				string name = p.Name.Substring(2);
+				RedXToolTip tt = new RedXToolTip { Title = name, German = region == "German" };
+				p.SetValue(null, tt);
+				Dict[name.ToLower()] = tt;
+			}
+		}
 	}
 }
