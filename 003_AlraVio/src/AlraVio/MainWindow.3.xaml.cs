@@ -623,6 +623,7 @@ namespace Alravio
             ChartAxisYBase.Closed += new ChartAxisYBase.ChartAxisClosedHandler(ChartAxisYBase_Closed);
 
             ColorPicker.OpenColorPanel += new ColorPicker.OpenColorPanelEventHandler(ColorPicker_OpenColorPanel);
+            TelvoVio.Tools.RightMouseHelpClick += (s, help) => Tools.OpenOnlineHelp(help.Help, true);
             ToolTipRegionChanged += new ToolTipRegionChangedEventHandler(MainWindow_ToolTipRegionChanged);
 
             PipeMonitorBase.PipeCountChanged += new PipeMonitorBase.PipeCountChangedEventHandler(PipeMonitorBase_PipeCountChanged);
