@@ -107,6 +107,7 @@ namespace Alravio
             while (tail.next != null) tail = tail.next;
             pendingResult = null;
             seen = new HashSet<string>();
+            AddSliderTerms();
 
             // Empty tokens are kept: the one after '"' is the text of an empty string.
             for (int i = 0; i <= stream.Count; i++)
@@ -393,6 +394,21 @@ namespace Alravio
                 seg[i].next = i + 1 < seg.Count ? seg[i + 1] : null;
             }
             return seg.Count > 0 ? seg[0] : null;
+        }
+
+        /// <summary>
+        /// A slider box's name is a variable of the worksheet: its term holds the slider position
+        /// and is the token Calculator.SetSliderValues sets from the slider's reference.
+        /// </summary>
+        private void AddSliderTerms()
+        {
+            for (Box b = Box.BoxList; b != null; b = b.next)
+            {
+                WpfSliderBox slider = b as WpfSliderBox;
+                if (slider == null || string.IsNullOrEmpty(slider.sliderName)) continue;
+                slider.token = NewTerm(new Token { box = b }, slider.sliderName, SymbolIdent.Variable, SymbolType.stName);
+                slider.token.Read(slider.RedSlider.Value);
+            }
         }
 
         private Token NewTerm(Token at, string name, SymbolIdent id, SymbolType typ)

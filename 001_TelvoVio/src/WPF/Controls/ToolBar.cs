@@ -3,25 +3,13 @@ using System.Windows;
 namespace WPF.Controls
 {
     /// <summary>
-    /// A WPF ToolBar whose grip thumb and overflow button can be hidden. Visible leaves the part
-    /// to the template (which itself hides the thumb of a locked tool bar and the overflow button
-    /// when nothing overflows); Hidden or Collapsed hides it. The template parts are found by their
-    /// names ToolBarThumb and OverflowButton; a template without them is left unchanged.
+    /// A WPF ToolBar whose overflow button can be hidden. Visible leaves the part to the template
+    /// (which itself hides the overflow button when nothing overflows); Hidden or Collapsed hides it.
+    /// The template part is found by its name OverflowButton; a template without it is left unchanged.
     /// </summary>
     public class ToolBar : System.Windows.Controls.ToolBar
     {
-        Visibility isThumbVisible = Visibility.Visible;
         Visibility isOverflowButtonVisible = Visibility.Visible;
-
-        public Visibility IsThumbVisible
-        {
-            get { return isThumbVisible; }
-            set
-            {
-                isThumbVisible = value;
-                SetPartVisibility("ToolBarThumb", value);
-            }
-        }
 
         public Visibility IsOverflowButtonVisible
         {
@@ -39,7 +27,6 @@ namespace WPF.Controls
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            SetPartVisibility("ToolBarThumb", isThumbVisible);
             SetPartVisibility("OverflowButton", isOverflowButtonVisible);
         }
 
