@@ -201,6 +201,7 @@ namespace Alravio
         MessageBox.Show("The freeware version of this sofware is expired\n" +
           "Download an update from www.calculator-updates.example", "License alert");
         Close();
+        Environment.Exit(0);
       }
       if ((expireLeft.Days < 30) && (expireLeft.Days > 0))
       {

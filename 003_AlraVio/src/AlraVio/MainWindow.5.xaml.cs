@@ -120,11 +120,11 @@ namespace Alravio
       // English one.
       if (ToolTipRegion == "German")
       {
-        System.Diagnostics.Process.Start("http://www.calculator-manual.example/de/manual/");
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.calculator-manual.example/de/manual/") { UseShellExecute = true });
       }
       else
       {
-        System.Diagnostics.Process.Start("http://www.calculator-manual.example/en/manual/");
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.calculator-manual.example/en/manual/") { UseShellExecute = true });
       }
 
 

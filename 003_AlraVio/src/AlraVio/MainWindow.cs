@@ -183,7 +183,7 @@ namespace Alravio
         {
             // Each new worksheet runs as a separate process, and no state is shared with this
             // window.
-            System.Diagnostics.Process.Start("AlvaDex.exe");
+            System.Diagnostics.Process.Start(Environment.ProcessPath);
         }
         #endregion
 

@@ -17,16 +17,16 @@ namespace Alravio {
   /// </summary>
   public sealed class MicrophonePopupMenu : IDisposable {
     MicrophoneBox       microBox = null ;
-    System.Windows.Forms.ContextMenu          menu = null;
-    System.Windows.Forms.MenuItem menuItemSendToBack = new System.Windows.Forms.MenuItem("Send to back");
-    System.Windows.Forms.MenuItem menuItemClose = new System.Windows.Forms.MenuItem("Close image box");
+    System.Windows.Forms.ContextMenuStrip          menu = null;
+    System.Windows.Forms.ToolStripMenuItem menuItemSendToBack = new System.Windows.Forms.ToolStripMenuItem("Send to back");
+    System.Windows.Forms.ToolStripMenuItem menuItemClose = new System.Windows.Forms.ToolStripMenuItem("Close image box");
     public MicrophonePopupMenu(MicrophoneBox mb) {
       microBox = mb;
-      menu = new System.Windows.Forms.ContextMenu();
+      menu = new System.Windows.Forms.ContextMenuStrip();
       menuItemSendToBack.Click += menuItemSendToBack_Click;
       menuItemClose.Click += menuItemClose_Click;
-      menu.MenuItems.Add(menuItemSendToBack);
-      menu.MenuItems.Add(menuItemClose);
+      menu.Items.Add(menuItemSendToBack);
+      menu.Items.Add(menuItemClose);
     }
 
     void menuItemSendToBack_Click(object sender, EventArgs e) { Box.SendToBack(microBox); }

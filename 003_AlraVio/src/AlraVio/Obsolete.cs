@@ -127,7 +127,7 @@ namespace Alravio
             }
 
             // Make sure all used assemblies are loaded
-            Assembly asm = Assembly.Load("RCNum");
+            Assembly asm = Assembly.Load("AlraVio");
             asm = Assembly.Load("RCPanel");
             Number n = new Number();
         }
@@ -227,7 +227,7 @@ namespace Alravio
 
         public void DownloadUpdateButtonClick(object sender, RoutedEventArgs e)
         {
-            Process.Start("https://www.vendor.example/en/calculator/index");
+            Process.Start(new ProcessStartInfo("https://www.vendor.example/en/calculator/index") { UseShellExecute = true });
         }
 
         private void ShowFreewareRegister()
@@ -259,12 +259,12 @@ namespace Alravio
 
         private void EmailRegistrationDEClick(object sender, RoutedEventArgs e)
         {
-            Process.Start("https://www.vendor.example/de/calculator/Registrieren");
+            Process.Start(new ProcessStartInfo("https://www.vendor.example/de/calculator/Registrieren") { UseShellExecute = true });
         }
 
         private void EmailRegistrationENClick(object sender, RoutedEventArgs e)
         {
-            Process.Start("https://www.vendor.example/en/calculator/Registration");
+            Process.Start(new ProcessStartInfo("https://www.vendor.example/en/calculator/Registration") { UseShellExecute = true });
         }
 
         private void GotToCalculatorButton()
@@ -310,11 +310,11 @@ namespace Alravio
         {
             if (MainWindow.ToolTipRegion == "German")
             {
-                Process.Start("https://www.vendor.example/de/calculator/trial/trial");
+                Process.Start(new ProcessStartInfo("https://www.vendor.example/de/calculator/trial/trial") { UseShellExecute = true });
             }
             else
             {
-                Process.Start("https://www.vendor.example/en/calculator/trial/trial");
+                Process.Start(new ProcessStartInfo("https://www.vendor.example/en/calculator/trial/trial") { UseShellExecute = true });
             }
         }
 

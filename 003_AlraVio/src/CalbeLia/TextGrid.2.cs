@@ -397,7 +397,6 @@ namespace CalbeLia
             if (!(mathBox is ResultBox))
                 TextCursorPositionChanged += TextGrid_TextCursorPositionChanged;
 			Init();
-			dummy = Marshal.SizeOf(textCell[0, 0]);
 			Alravio.MainWindow.ResetCalculator += new Alravio.MainWindow.ResetCalculatorEventHandler(MainWindow_ResetCalculator);
 			ACounter = MathBox.Counter;
         }
