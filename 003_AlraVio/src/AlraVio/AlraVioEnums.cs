@@ -148,7 +148,7 @@ public enum TokenFlagSet
     DistanceCalc = 4194304,     // not calculated in the last pass of Calculator.Execute
     NewDim = 8388608,           // list op list gives the outer product (NumberTools.newDimension)
     NoAssign = 16777216,        // newDimension while FindIdentifier evaluates the variable
-    Removed = 33554432,         // FindIdentifier refuses the name (e118)
+    Removed = Bussy,            // FindIdentifier refuses a name that is being evaluated: a circular reference (e118)
     System = 67108864,          // the system entry among entries of the same name
     IsResult = 134217728        // the term's result is shown in a result box
 

@@ -223,7 +223,8 @@ namespace Alravio
                     // again in this pass.
                     if ((TokenFlagSet.DistanceCalc & tk.flags) == 0)
                     {
-                        if (tk.typeFlag == 0)
+                        // A definition no formula has used yet is still Nil.
+                        if (tk.typeFlag == 0 || tk.typeFlag == NumTypeFlagSet.Nil)
                         {
                             rt = new Token();
                             if ((tk.flags & TokenFlagSet.NewDim) != 0)

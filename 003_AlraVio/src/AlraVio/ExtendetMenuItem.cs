@@ -82,8 +82,8 @@ namespace AlraVio
             }
         }
         /// <summary>
-        /// cfUpper stays only when the cell below is flagged Numerator, cfBottom only when the cell
-        /// above is, and cfOutsideLeft only on cells with a char.
+        /// cfUpper stays only when the cell below is a fraction bar (Slash), cfBottom only when the
+        /// cell above is, and cfOutsideLeft only on cells with a char.
         /// </summary>
         static void SyntaxCheck(TextGrid tg)
         {
@@ -91,10 +91,10 @@ namespace AlraVio
                 for (int j = 0; j <= tg.highRow; j++)
                 {
                     if (((CharFlagSet.cfUpper & tg.textCell[i, j].flags) != 0) &&
-                        ((CharFlagSet.Numerator & tg.textCell[i, j + 1].flags) == 0))
+                        ((CharFlagSet.Slash & tg.textCell[i, j + 1].flags) == 0))
                         tg.textCell[i, j].flags &= ~CharFlagSet.cfUpper;
                     if (((CharFlagSet.cfBottom & tg.textCell[i, j].flags) != 0) &&
-                        ((CharFlagSet.Numerator & tg.textCell[i, j - 1].flags) == 0))
+                        ((CharFlagSet.Slash & tg.textCell[i, j - 1].flags) == 0))
                         tg.textCell[i, j].flags &= ~CharFlagSet.cfBottom; 
                     if (((CharFlagSet.cfOutsideLeft & tg.textCell[i, j].flags) != 0) &&
                         (tg.textCell[i, j].dblChar == 0))

@@ -77,12 +77,6 @@ namespace Alravio
         /// </summary>
         private Token pendingResult;
         /// <summary>
-        /// Names used by the formulas parsed so far. A variable used before its definition starts
-        /// Nil, so FindIdentifier calculates it on first use; the others keep typeFlag 0 and
-        /// Calculator.Execute calculates them in order.
-        /// </summary>
-        private HashSet<string> seen;
-        /// <summary>
         /// Parameters of the function term just made; they are no uses of global names.
         /// </summary>
         private List<string> parms;
@@ -106,7 +100,6 @@ namespace Alravio
             tail = list.GetFirstTerm();
             while (tail.next != null) tail = tail.next;
             pendingResult = null;
-            seen = new HashSet<string>();
             AddSliderTerms();
 
             // Empty tokens are kept: the one after '"' is the text of an empty string.
@@ -186,6 +179,7 @@ namespace Alravio
                 }
                 else
                 {
+                    t.name = Text(s);
                     switch (code)
                     {
                         case '+': Set(t, SymbolIdent.Plus, SymbolType.stOperator); break;
@@ -424,17 +418,12 @@ namespace Alravio
         }
 
         /// <summary>
-        /// Makes the terms of one formula and notes the names it uses.
+        /// Makes the terms of one formula.
         /// </summary>
         private bool AddTerm(List<Token> toks)
         {
             parms = null;
-            bool ok = Build(toks);
-            foreach (Token t in toks)
-            {
-                if (t.id == SymbolIdent.Name && (parms == null || !parms.Contains(t.name))) seen.Add(t.name);
-            }
-            return ok;
+            return Build(toks);
         }
 
         /// <summary>
@@ -527,8 +516,9 @@ namespace Alravio
                 {
                     Result(v, equal);
                 }
-                else if (seen.Contains(v.name))
+                else
                 {
+                    // No value yet: FindIdentifier calculates it on first use, wherever that is.
                     v.SetNil();
                 }
                 if (n + 1 == last)
@@ -542,7 +532,6 @@ namespace Alravio
                 r.name = segs[n + 1][0].name;
                 Set(r, SymbolIdent.Name, SymbolType.stName);
                 v.subList = r;
-                seen.Add(r.name);
                 first = false;
                 n++;
             }

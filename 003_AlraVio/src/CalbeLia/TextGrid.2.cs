@@ -1781,6 +1781,7 @@ namespace CalbeLia
 					if (expressionSize)
 					{
 						RedRect r = new RedRect();
+						Router.SeekExpressionRect(this, col, row, ref r);
 						if (r.right >= highCol)
 						{
 							AppendCol();
