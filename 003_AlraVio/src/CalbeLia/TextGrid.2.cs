@@ -1951,6 +1951,7 @@ namespace CalbeLia
 		public bool InsertCol()
 		{
 			RedRect rect = new RedRect();
+			Router.SeekExpressionRect(this, actCol, actRow, ref rect);
 			int col = actCol;
 
 			if ((rootInfo[col,actRow].reserveFlags & ExtendFlagSet.efUserUnlock) != 0)
