@@ -183,7 +183,7 @@ namespace Alravio
 			IAsyncResult ar = data as IAsyncResult;
             if (Servers[(int)ar.AsyncState].CanRead) 
 			{
-				Servers[(int)ar.AsyncState].WaitForConnection();
+				Servers[(int)ar.AsyncState].EndWaitForConnection(ar);
                 IsConnected[(int)ar.AsyncState] = true;
 				PipeMonitorBase.SetStatus((int)ar.AsyncState, PipeStatus.Connected);
 			}
