@@ -87,6 +87,8 @@ namespace EvbeTra
         e232 = 133,    // only applicable with lists or tables
         e233 = 134,    // Comparison conditions expected
         e234 = 135,    // Missing termination symbol
+        e235 = 136,    // Invalid pipe number
+        e236 = 137,    // Pipe server not running
 
         e423 = 204,    // Bit operation out of range
         e432 = 213,    // ")" expected

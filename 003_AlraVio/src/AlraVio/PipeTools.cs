@@ -158,7 +158,7 @@ namespace Alravio
 		}
 
 		/// <summary>
-		/// reset result tokens
+		/// reset result tokens and tasks, so that an asynchronous Xcon of this run sends anew
 		/// </summary>
 		public static void ClearClientResults()
         {
@@ -167,6 +167,7 @@ namespace Alravio
                 for (int i = 0; i < PipeCount; i++)
                 {
                     Result[i] = null;
+                    BGTasks[i] = null;
                 }
             }
         }
@@ -420,5 +421,66 @@ namespace Alravio
             Servers[serverNr].WaitForPipeDrain();
         }
 		#endregion write
+
+		#region call AlvaDex->client->AlvaDex
+		/// <summary>
+		/// Xcon's call: the server's task writes the argument (as a double, the type the clients
+		/// answer) and the command to the client and reads its answer into Result. WaitForAnswer
+		/// stays set until the task ends, with or without an answer, so WaitClients returns then.
+		/// </summary>
+		public static void Send(int serverNr, Number argument, string command)
+		{
+			Result[serverNr] = null;
+			WaitForAnswer[serverNr] = true;
+			BGTasks[serverNr] = new BackgroundWorker();
+			BGTasks[serverNr].DoWork += BGTask_DoWork;
+			BGTasks[serverNr].RunWorkerAsync(new PipeServerEventArgs() { ServerNr = serverNr, Argument = argument, Command = command });
+		}
+
+		/// <summary>
+		/// An exception (client gone, pipes stopped) ends the task without an answer; the
+		/// BackgroundWorker keeps it.
+		/// </summary>
+		private static void BGTask_DoWork(object sender, DoWorkEventArgs e)
+		{
+			PipeServerEventArgs args = e.Argument as PipeServerEventArgs;
+			try
+			{
+				PipeMonitorBase.SetStatus(args.ServerNr, PipeStatus.Send);
+				Write(args.ServerNr, args.Argument.val, args.Command);
+				PipeMonitorBase.SetStatus(args.ServerNr, PipeStatus.WaitResponse);
+				args.Result = Read(Servers[args.ServerNr]);
+				Result[args.ServerNr] = args.Result;
+				PipeMonitorBase.SetStatus(args.ServerNr, PipeStatus.Read);
+			}
+			finally
+			{
+				WaitForAnswer[args.ServerNr] = false;
+			}
+		}
+
+		/// <summary>
+		/// Reads one record in the layout Write sends (command, int32 type code, payload), as a
+		/// client answers, into a token. The command is not used. Only single values become a
+		/// token; any other type code throws InvalidDataException.
+		/// </summary>
+		private static Token Read(Stream stream)
+		{
+			// Not disposed, because disposing it would also close the pipe stream.
+			BinaryReader br = new BinaryReader(stream);
+			Token t = new Token();
+			br.ReadString();
+			AlvaDexDataType type = (AlvaDexDataType)br.ReadInt32();
+			switch (type)
+			{
+				case AlvaDexDataType.ValueDouble: t.Read(br.ReadDouble()); break;
+				case AlvaDexDataType.ValueDecimal: t.Read(br.ReadDecimal()); break;
+				case AlvaDexDataType.ValueComplex: t.Read(new Complex(br.ReadDouble(), br.ReadDouble())); break;
+				case AlvaDexDataType.ValueString: t.Read(br.ReadString()); break;
+				default: throw new InvalidDataException("Unknown answer type " + ((int)type).ToString());
+			}
+			return t;
+		}
+		#endregion call
 	}
 }

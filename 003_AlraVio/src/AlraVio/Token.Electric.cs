@@ -78,9 +78,47 @@ namespace AlraVio
             return NotAvailable();
         }
 
+        /// <summary>
+        /// Xcon(value, pipe, "command"): the client on pipe number pipe (default 0) gets value and
+        /// command (default "") and its answer is the result. A term of an asynchronous task
+        /// (MathBox.SyncExternTask) only sends in the first pass of Calculator.Execute; after
+        /// WaitClients the second pass takes the answer. Any other term sends and waits.
+        /// Pipes not started are e236, a pipe number out of range e235, no answer e236.
+        /// </summary>
         public bool Extern(List<Number> temp)
         {
-            return NotAvailable();
+            if (!Args(temp, 1, 3)) return false;
+            int nr = temp.Count > 1 ? (int)temp[1].val : 0;
+            if (!MainWindow.PipesRunning)
+            {
+                ReportAt(EN.e236, temp[0]);
+                return false;
+            }
+            if (nr < 0 || nr >= PipeTools.PipeCount)
+            {
+                ReportAt(EN.e235, temp[1]);
+                return false;
+            }
+            bool task = box is MathBox && (box as MathBox).SyncExternTask;
+            if (!task || PipeTools.BGTasks[nr] == null)
+            {
+                PipeTools.Send(nr, temp[0], temp.Count > 2 ? temp[2].text : "");
+                if (task)
+                {
+                    // The first pass's result is not kept, so the argument stands in until the
+                    // answer is there; the term's other operators then calculate as usual.
+                    Read(temp[0]);
+                    return true;
+                }
+                PipeTools.WaitClients();
+            }
+            if (PipeTools.Result[nr] == null)
+            {
+                ReportAt(EN.e236, temp[0]);
+                return false;
+            }
+            Read(PipeTools.Result[nr]);
+            return true;
         }
 
         public bool Func3D(List<Number> temp)
