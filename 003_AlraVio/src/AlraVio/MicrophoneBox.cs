@@ -20,7 +20,7 @@ namespace Alravio
 
         public MathBox      referenceBox = null;
         public Token        token = null;
-       	public Number       number = null;
+       	public Number       number = new Number();
         public System.Windows.Forms.TextBox textBox;
        
 
@@ -40,8 +40,12 @@ namespace Alravio
 
 
             textBox = new System.Windows.Forms.TextBox();
-            textBox.Left = Box.MarginLeft;
             textBox.Font = new System.Drawing.Font(textBox.Font.FontFamily, 22);
+            // The WinForms text box shows in the WPF box through a host placed inside the margins.
+            System.Windows.Forms.Integration.WindowsFormsHost host = new System.Windows.Forms.Integration.WindowsFormsHost { Child = textBox };
+            Children.Add(host);
+            Canvas.SetLeft(host, Box.MarginLeft);
+            Canvas.SetTop(host, Box.MarginTop);
             // Called once by hand with null arguments, which the handler ignores, so the text box
             // is sized before any SizeChanged event arrives.
             MicrophoneBox_SizeChanged(null, null);

@@ -107,7 +107,7 @@ namespace Alravio
             while (tail.next != null) tail = tail.next;
             pendingResult = null;
             seen = new HashSet<string>();
-            AddSliderTerms();
+            AddBoxTerms();
 
             // Empty tokens are kept: the one after '"' is the text of an empty string.
             for (int i = 0; i <= stream.Count; i++)
@@ -398,12 +398,15 @@ namespace Alravio
 
         /// <summary>
         /// A slider box's name is a variable of the worksheet: its term holds the slider position
-        /// and is the token Calculator.SetSliderValues sets from the slider's reference.
+        /// and is the token Calculator.SetSliderValues sets from the slider's reference. So is a
+        /// microphone box's name: Calculator.SetMicrophoneValue reads the recognised number into it.
         /// </summary>
-        private void AddSliderTerms()
+        private void AddBoxTerms()
         {
             for (Box b = Box.BoxList; b != null; b = b.next)
             {
+                MicrophoneBox mic = b as MicrophoneBox;
+                if (mic != null) mic.token = NewTerm(new Token { box = b }, mic.MicrophoneName, SymbolIdent.Variable, SymbolType.stName);
                 WpfSliderBox slider = b as WpfSliderBox;
                 if (slider == null || string.IsNullOrEmpty(slider.sliderName)) continue;
                 slider.token = NewTerm(new Token { box = b }, slider.sliderName, SymbolIdent.Variable, SymbolType.stName);
