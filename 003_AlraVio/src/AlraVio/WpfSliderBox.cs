@@ -42,6 +42,7 @@ namespace Alravio
         bool disposed = false;
         bool ValueChangedLock { get; set; } = false;
         const Double BoxWidth = 48;
+        const Double BoxHeight = 180;
         protected bool _IsSelStartActivated = false;
         protected bool saveAutocalc = true;
         System.Windows.Controls.Image StartImage = null;
@@ -58,6 +59,7 @@ namespace Alravio
             Panel.SetZIndex(RedSlider, Panel.GetZIndex(this) + 1);
             minHeight = BoxWidth;
             FrameWidth = BoxWidth;
+            FrameHeight = BoxHeight;
 
             ActualBoxChanged += Box_ActualBoxChanged;
             Dye.ToolbarBackgroundChanged += Dye_ToolbarBackgroundChanged;
