@@ -1023,7 +1023,7 @@ namespace Alravio
             LabelBoxWpf lb = new LabelBoxWpf(actBox);
 
             lb.AddBox();
-            lb.label.Content = "Label";
+            lb.InfoText = "Label";
             // Always placed at 10,10 inside the parent, whatever the parent's scroll or cursor
             // position.
             Canvas.SetLeft(lb, 10);
