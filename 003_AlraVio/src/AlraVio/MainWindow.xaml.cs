@@ -770,7 +770,7 @@ namespace Alravio
                 bool isError = true;
                 try
                 {
-                    if (scanner.ScannGrid(Box.BoxList))
+                    if (scanner.ScannGrid(Box.BoxList) && AldeTia.FlowInterpreter.ScannFlow())
                     {
                         if (parser.ExecParser())
                         {

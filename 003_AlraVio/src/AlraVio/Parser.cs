@@ -88,12 +88,28 @@ namespace Alravio
         private List<string> parms;
 
         /// <summary>
-        /// Appends the terms of MainWindow.scanner.stream to ListTools.gridList. False on an error,
-        /// also on one the scanner reported without failing.
+        /// Makes the terms of each flow box's XString (FlowInterpreter.ScannFlow) in the box's
+        /// BoxMathList, then appends the terms of MainWindow.scanner.stream to ListTools.gridList.
+        /// False on an error, also on one the scanner reported without failing.
         /// </summary>
         public bool ExecParser()
         {
-            List<TChar> stream = MainWindow.scanner.stream;
+            bool ok = true;
+            for (Box b = Box.BoxList; b != null && ok; b = b.next)
+            {
+                AldeTia.FlowBox flow = b as AldeTia.FlowBox;
+                if (flow == null) continue;
+                flow.BoxMathList = new MathList(flow);
+                ok = ExecParser(flow.XString, flow.BoxMathList);
+            }
+            // The flow scan leaves its last box as the error page; the worksheet's errors are its
+            // own again.
+            if (ok) Error.SetErrorMathBox(null);
+            return ok && ExecParser(MainWindow.scanner.stream, ListTools.gridList);
+        }
+
+        private bool ExecParser(List<TChar> stream, MathList list)
+        {
             List<TChar[]> segs = new List<TChar[]>();
             List<Token> term = new List<Token>();
             TokenFlagSet callFlags = 0;
@@ -102,12 +118,12 @@ namespace Alravio
             int start = 0;
             bool ok = true;
 
-            list = ListTools.gridList;
+            this.list = list;
             tail = list.GetFirstTerm();
             while (tail.next != null) tail = tail.next;
             pendingResult = null;
             seen = new HashSet<string>();
-            AddBoxTerms();
+            if (list == ListTools.gridList) AddBoxTerms();
 
             // Empty tokens are kept: the one after '"' is the text of an empty string.
             for (int i = 0; i <= stream.Count; i++)
@@ -125,7 +141,7 @@ namespace Alravio
                 if (s.Length == 0 || s[0].dblChar == 0 || s[0].baseChar == ' ') continue;
                 TChar c = s[0];
                 int code = c.dblChar;
-                if (code == ':' && (brackets == 0 || (c.flags & CharFlagSet.cfNewExpression) != 0))
+                if ((code == ':' || code == '\n') && (brackets == 0 || (c.flags & CharFlagSet.cfNewExpression) != 0))
                 {
                     ok = AddTerm(term);
                     term = new List<Token>();
@@ -258,6 +274,17 @@ namespace Alravio
                             }
                             callFlags = TokenFlagSet.Function;
                             continue;
+                        case 255:
+                            // A flow box's words: "Function f ( x ) Result = expr End" is the
+                            // function f(x) = expr; the module's own name after Program is skipped.
+                            if (c.symbol == SymbolIdent.Function)
+                            {
+                                callFlags = TokenFlagSet.Function;
+                                continue;
+                            }
+                            if (c.symbol == SymbolIdent.Program) j++;
+                            if (c.symbol == SymbolIdent.Program || c.symbol == SymbolIdent.Result || c.symbol == SymbolIdent.End) continue;
+                            goto default;
                         default:
                             Error.SetErrorMsg(EN.e162, c.col, c.row, t.box);
                             ok = false;
@@ -286,7 +313,7 @@ namespace Alravio
             Token t = new Token();
             t.col = (short)c.col;
             t.row = (short)c.row;
-            t.box = c.textGrid != null ? c.textGrid.mathBox : null;
+            t.box = c.textGrid != null ? c.textGrid.mathBox : c.programBox;
             return t;
         }
 
