@@ -220,6 +220,8 @@ namespace Alravio {
                 case BoxType.Program:
                     break;
                 case BoxType.Flow:
+                    // SaveFile writes none; a flow box block is read past to keep the file in step.
+                    ReadToNirwana(fs, fh);
                     break;
                 case BoxType.ProgramExtension:
                     break;
