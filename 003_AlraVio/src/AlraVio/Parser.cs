@@ -123,7 +123,7 @@ namespace Alravio
             while (tail.next != null) tail = tail.next;
             pendingResult = null;
             seen = new HashSet<string>();
-            if (list == ListTools.gridList) AddBoxTerms();
+            AddSliderTerms();
 
             // Empty tokens are kept: the one after '"' is the text of an empty string.
             for (int i = 0; i <= stream.Count; i++)
@@ -427,10 +427,11 @@ namespace Alravio
         /// A slider box's name is a variable of the worksheet: its term holds the slider position
         /// and is the token Calculator.SetSliderValues sets from the slider's reference. So is a
         /// microphone box's name: Calculator.SetMicrophoneValue reads the recognised number into it.
+        /// Both are the worksheet's names, not a flow box's.
         /// </summary>
-        private void AddBoxTerms()
+        private void AddSliderTerms()
         {
-            for (Box b = Box.BoxList; b != null; b = b.next)
+            for (Box b = Box.BoxList; b != null && list == ListTools.gridList; b = b.next)
             {
                 MicrophoneBox mic = b as MicrophoneBox;
                 if (mic != null) mic.token = NewTerm(new Token { box = b }, mic.MicrophoneName, SymbolIdent.Variable, SymbolType.stName);
