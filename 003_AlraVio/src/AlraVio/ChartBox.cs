@@ -1256,7 +1256,7 @@ namespace Alravio {
 			TelvoVio.ChartSettingsBase.ChartSettingsChanged += ChartSettingsBase_ChartSettingsChanged;
 			TelvoVio.ChartSettingsBase.Opening += ChartSettingsBase_Opening;
 			Dye.ToolbarBackgroundChanged += Dye_ToolbarBackgroundChanged;
-			AxisYReferenceBox = Global.actualMathBox;
+			AxisYReferenceBox = MathBox.ActualMathBox;
 			// The reference names are fixed 64-slot buffers, the same size GetSelectedName is
 			// given.
 			AxisYReferenceName = new TChar[NameLen64];

@@ -22,7 +22,6 @@ namespace Alravio
         /// </summary>
         public static MathBox calculatorBox;
 
-        public static MathBox actualMathBox;
         public static ResultBox actualResultBox;
 
         /// <summary>

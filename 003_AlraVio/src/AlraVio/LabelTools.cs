@@ -77,7 +77,7 @@ namespace Alravio
         }
         public static void LabelReference(LabelBox lb)
         {
-            MathBox mb = Global.actualMathBox;
+            MathBox mb = MathBox.ActualMathBox;
             if (mb != null)
             {
                 TChar[] txc = new TChar[64];

@@ -466,10 +466,10 @@ namespace Alravio
         public void SetRemark_Execute(object sender, ExecutedRoutedEventArgs e)
         {
             // Needs an active math box with a selection. Otherwise the command does nothing.
-            if ((MathBox.ActiveMathBox == null) || (!Global.actualMathBox.textGrid.Selected))
+            if ((MathBox.ActiveMathBox == null) || (!MathBox.ActualMathBox.textGrid.Selected))
                 return;
 
-            MathBox r = Global.actualMathBox;
+            MathBox r = MathBox.ActualMathBox;
 
             if (r != null)
             {
@@ -514,10 +514,10 @@ namespace Alravio
 
         public void ClearRemark_Execute(object sender, ExecutedRoutedEventArgs e)
         {
-            if ((MathBox.ActiveMathBox == null) || (!Global.actualMathBox.textGrid.Selected))
+            if ((MathBox.ActiveMathBox == null) || (!MathBox.ActualMathBox.textGrid.Selected))
                 return;
 
-            MathBox r = Global.actualMathBox;
+            MathBox r = MathBox.ActualMathBox;
 
             if (r != null)
             {

@@ -99,6 +99,7 @@ namespace Alravio
         public static MathBox ActualMathBox
         {
             get { return _actualMathBox; }
+            set { _actualMathBox = value; }
         }
 
         public static void ResetActualMathBox()

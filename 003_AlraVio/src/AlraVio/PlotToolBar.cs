@@ -111,7 +111,7 @@ namespace Alravio
         /// </summary>
         void buttonReference_Click(object sender, RoutedEventArgs e)
         {
-            MathBox mb = Global.actualMathBox;
+            MathBox mb = MathBox.ActualMathBox;
             if (mb != null)
             {
                 TChar[] txc = new TChar[64];

@@ -400,8 +400,8 @@ namespace Alravio {
 		/// </summary>
 		public void SetReferenceOnClick() {
 			TChar[] name = new TChar[64];
-			if (Global.actualMathBox.textGrid.GetSelectedName(ref name)) {
-				SetReferenceName(name, Global.actualMathBox);
+			if (MathBox.ActualMathBox.textGrid.GetSelectedName(ref name)) {
+				SetReferenceName(name, MathBox.ActualMathBox);
 			}
 		}
 

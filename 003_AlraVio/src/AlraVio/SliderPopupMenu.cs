@@ -47,8 +47,8 @@ namespace Alravio {
 
 		void MenuItemReference_Click(object sender, EventArgs e) {
 			TChar[] tChars = new TChar[64];
-			if (Global.actualMathBox.textGrid.GetSelectedName(ref tChars)) {
-				sliderBox.SetReferenceName(tChars, Global.actualMathBox);
+			if (MathBox.ActualMathBox.textGrid.GetSelectedName(ref tChars)) {
+				sliderBox.SetReferenceName(tChars, MathBox.ActualMathBox);
 			}
 		}
 

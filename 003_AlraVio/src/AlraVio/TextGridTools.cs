@@ -22,7 +22,7 @@ namespace Alravio {
 				textGrid.actRow = storeRowPos;
 				if (textGrid.mathBox.Focusable) {
 					textGrid.mathBox.Focus();
-					Global.actualMathBox = textGrid.mathBox;
+					MathBox.ActualMathBox = textGrid.mathBox;
 				}
 			}
 		}

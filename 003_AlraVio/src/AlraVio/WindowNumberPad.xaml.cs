@@ -63,7 +63,7 @@ namespace Alravio
         {
             if (MathBox.ActiveMathBox != null)
             {
-                mathBox = Global.actualMathBox;
+                mathBox = MathBox.ActualMathBox;
                 mathBox.HoldPreudoFocus = true;
                 mathBox.Refresh();
             }

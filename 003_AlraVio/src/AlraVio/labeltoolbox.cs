@@ -277,7 +277,7 @@ namespace AlraVio
         /// </summary>
         public static void LabelReference(LabelBoxWpf lb)
         {
-            MathBox mb = Global.actualMathBox;
+            MathBox mb = MathBox.ActualMathBox;
 
             if (mb != null)
             {

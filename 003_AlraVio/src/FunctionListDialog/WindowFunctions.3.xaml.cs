@@ -963,11 +963,11 @@ namespace FunctionListDialog
             }
            
             // This runs after every branch, including names that matched nothing. It tests
-            // MathBox.ActiveMathBox but focuses Global.actualMathBox. Focusable is checked first,
+            // MathBox.ActiveMathBox but focuses MathBox.ActualMathBox. Focusable is checked first,
             // since WPF's Focus() does nothing on an element that cannot take focus.
             if (MathBox.ActiveMathBox != null)
-                if (Global.actualMathBox.Focusable)
-                    Global.actualMathBox.Focus();
+                if (MathBox.ActualMathBox.Focusable)
+                    MathBox.ActualMathBox.Focus();
         }
     }
 }

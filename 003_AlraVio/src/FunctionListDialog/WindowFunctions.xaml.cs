@@ -83,8 +83,8 @@ namespace FunctionListDialog
             if (MathBox.ActiveMathBox != null)
             {
                 // Kept in a field so Deactivated releases the same math box, even if
-                // Global.actualMathBox changes meanwhile.
-                mathBox = Global.actualMathBox;
+                // MathBox.ActualMathBox changes meanwhile.
+                mathBox = MathBox.ActualMathBox;
                 mathBox.HoldPreudoFocus = true;
                 mathBox.Refresh();
             }

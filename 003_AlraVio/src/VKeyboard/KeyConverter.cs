@@ -15,7 +15,7 @@ namespace VKeyboard
         /// <param name="e">Parametry zdarzenia.</param>
         public static void Handle_TextInput(object sender, TextCompositionEventArgs e)
         {
-            MathBox actualMathBox = Global.actualMathBox;
+            MathBox actualMathBox = MathBox.ActualMathBox;
             if (actualMathBox != null)
             {
                 int num = 0;
@@ -39,7 +39,7 @@ namespace VKeyboard
         /// <param name="e">Parametry zdarzenia.</param>
         public static void Handle_KeyDown(object sender, KeyEventArgs e)
         {
-            MathBox actualMathBox = Global.actualMathBox;
+            MathBox actualMathBox = MathBox.ActualMathBox;
             if (actualMathBox != null)
             {
                 // Any key press clears the error highlight.

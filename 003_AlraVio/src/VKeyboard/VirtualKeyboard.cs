@@ -107,7 +107,7 @@ namespace VKeyboard
         private void VirtualKeyboard_Activated(object sender, EventArgs e)
         {
             if (MathBox.ActiveMathBox != null) {
-                mathBox = Global.actualMathBox;
+                mathBox = MathBox.ActualMathBox;
                 mathBox.HoldPreudoFocus = true;
                 mathBox.Refresh();
             }
