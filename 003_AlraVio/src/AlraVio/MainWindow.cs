@@ -289,15 +289,19 @@ namespace Alravio
                         case ".rtf":
                         case ".txt":
                             redTextBox = new RedTextBox(20, 20);
+                            redTextBox.AddBox();
                             TextRange textRange = new TextRange(redTextBox.edit.Document.ContentStart, redTextBox.edit.Document.ContentEnd);
 
-                            if (fileExtension == ".rtf")
+                            using (FileStream textStream = new FileStream(openFileDialog.FileName, FileMode.Open))
                             {
-                                textRange.Load(new FileStream(openFileDialog.FileName, FileMode.Open), System.Windows.DataFormats.Rtf);
-                            }
-                            else if (fileExtension == ".txt")
-                            {
-                                textRange.Load(new FileStream(openFileDialog.FileName, FileMode.Open), System.Windows.DataFormats.Text);
+                                if (fileExtension == ".rtf")
+                                {
+                                    textRange.Load(textStream, System.Windows.DataFormats.Rtf);
+                                }
+                                else if (fileExtension == ".txt")
+                                {
+                                    textRange.Load(textStream, System.Windows.DataFormats.Text);
+                                }
                             }
 
                             redTextBox.fileName = openFileDialog.FileName;
@@ -321,8 +325,10 @@ namespace Alravio
 
                         default:
                             redTextBox = new RedTextBox(20, 20);
+                            redTextBox.AddBox();
                             TextRange textRange2 = new TextRange(redTextBox.edit.Document.ContentStart, redTextBox.edit.Document.ContentEnd);
-                            textRange2.Load(new FileStream(openFileDialog.FileName, FileMode.Open), System.Windows.DataFormats.Text);
+                            using (FileStream textStream = new FileStream(openFileDialog.FileName, FileMode.Open))
+                                textRange2.Load(textStream, System.Windows.DataFormats.Text);
                             redTextBox.fileName = openFileDialog.FileName;
                             break;
                     }
