@@ -206,9 +206,9 @@ namespace Alravio
         public void CommandFileOpen_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             Alravio.MathBox.DisableSelections = true;
-            // A null e means the method was called directly, and in that case the worksheet filter
-            // set is used.
-            string commandParameter = e == null ? "WorkSheet" : e.Parameter.ToString();
+            // A null e (a direct call) or a null Parameter (the Ctrl+Alt+O key) uses the worksheet
+            // filter set.
+            string commandParameter = e == null || e.Parameter == null ? "WorkSheet" : e.Parameter.ToString();
 
             // While the dialog is open, CanExecute reports false, which disables the Open command
             // against re-entry. The catch below handles load errors, so the flag is reset on every
