@@ -122,9 +122,14 @@ namespace Alravio
         /// </summary>
         public static bool IsVirtualControlKey = false;
 
+        /// <summary>
+        /// The Shift state a virtual keyboard click sends along; it counts as a held Shift key.
+        /// </summary>
+        public static bool IsVirtualShiftKey = false;
+
         public static bool IsShiftKey
         {
-            get { return Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift); }
+            get { return IsVirtualShiftKey || Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift); }
         }
 
         public static bool IsControlKey

@@ -1001,6 +1001,7 @@ namespace Alravio
                 MathKeyDownHandled = false;
                 MathKeyUpHandled = false;
                 MathKeyboard.IsVirtualControlKey = e.control;
+                MathKeyboard.IsVirtualShiftKey = e.shift;
                 PresentationSource ps = PresentationSource.FromVisual(this);
                 if (ps == null)
                 {
@@ -1009,6 +1010,7 @@ namespace Alravio
                 this.RaiseEvent(new KeyEventArgs(Keyboard.PrimaryDevice, ps, 0, e.key) { RoutedEvent = Keyboard.KeyDownEvent });
                 IsVirtualKeyClick = false;
                 MathKeyboard.IsVirtualControlKey = false;
+                MathKeyboard.IsVirtualShiftKey = false;
             }
         }
 
