@@ -206,9 +206,9 @@ namespace Alravio
         public void CommandFileOpen_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             Alravio.MathBox.DisableSelections = true;
-            // A null e means the method was called directly, and in that case the worksheet filter
-            // set is used.
-            string commandParameter = e == null ? "WorkSheet" : e.Parameter.ToString();
+            // A null e (a direct call) or a null Parameter (the Ctrl+Alt+O key) uses the worksheet
+            // filter set.
+            string commandParameter = e == null || e.Parameter == null ? "WorkSheet" : e.Parameter.ToString();
 
             // While the dialog is open, CanExecute reports false, which disables the Open command
             // against re-entry. The catch below handles load errors, so the flag is reset on every
@@ -289,15 +289,19 @@ namespace Alravio
                         case ".rtf":
                         case ".txt":
                             redTextBox = new RedTextBox(20, 20);
+                            redTextBox.AddBox();
                             TextRange textRange = new TextRange(redTextBox.edit.Document.ContentStart, redTextBox.edit.Document.ContentEnd);
 
-                            if (fileExtension == ".rtf")
+                            using (FileStream textStream = new FileStream(openFileDialog.FileName, FileMode.Open))
                             {
-                                textRange.Load(new FileStream(openFileDialog.FileName, FileMode.Open), System.Windows.DataFormats.Rtf);
-                            }
-                            else if (fileExtension == ".txt")
-                            {
-                                textRange.Load(new FileStream(openFileDialog.FileName, FileMode.Open), System.Windows.DataFormats.Text);
+                                if (fileExtension == ".rtf")
+                                {
+                                    textRange.Load(textStream, System.Windows.DataFormats.Rtf);
+                                }
+                                else if (fileExtension == ".txt")
+                                {
+                                    textRange.Load(textStream, System.Windows.DataFormats.Text);
+                                }
                             }
 
                             redTextBox.fileName = openFileDialog.FileName;
@@ -321,8 +325,10 @@ namespace Alravio
 
                         default:
                             redTextBox = new RedTextBox(20, 20);
+                            redTextBox.AddBox();
                             TextRange textRange2 = new TextRange(redTextBox.edit.Document.ContentStart, redTextBox.edit.Document.ContentEnd);
-                            textRange2.Load(new FileStream(openFileDialog.FileName, FileMode.Open), System.Windows.DataFormats.Text);
+                            using (FileStream textStream = new FileStream(openFileDialog.FileName, FileMode.Open))
+                                textRange2.Load(textStream, System.Windows.DataFormats.Text);
                             redTextBox.fileName = openFileDialog.FileName;
                             break;
                     }
