@@ -51,7 +51,8 @@ namespace Alravio
             { "re", SymbolIdent.Real }, { "recon", SymbolIdent.Reconstruct }, { "rms", SymbolIdent.RootMeanSquare },
             { "rndf", SymbolIdent.RndFloat }, { "sstdev", SymbolIdent.SStdDev }, { "stdev", SymbolIdent.StdDev },
             { "svari", SymbolIdent.SVariance }, { "trans", SymbolIdent.Transpose }, { "uptri", SymbolIdent.UpperTriangle },
-            { "uquart", SymbolIdent.Quart3 }, { "vari", SymbolIdent.Variance }
+            { "uquart", SymbolIdent.Quart3 }, { "vari", SymbolIdent.Variance },
+            { "donut", SymbolIdent.Doughnut }, { "trapez", SymbolIdent.Trapezoid }, { "vector", SymbolIdent.Position }
         };
 
         /// <summary>
