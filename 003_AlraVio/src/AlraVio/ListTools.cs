@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Text;
 
 namespace Alravio
 {
@@ -39,16 +38,12 @@ namespace Alravio
 
         /// <summary>
         /// The characters of x up to its end mark (or the end of the array), e.g. the chars x, 1
-        /// of a subscripted x₁ give "x1", as the Scanner names it.
+        /// of a subscripted x₁ give "x1", as the Scanner names it; a symbol (Greek) character is
+        /// Esc plus its base character (Tools.TxToAscii), so α gives "\u001Ba" and not "a".
         /// </summary>
         public static string XToStr(TChar[] x)
         {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < x.Length && x[i].dblChar != 0; i++)
-            {
-                sb.Append(x[i].baseChar);
-            }
-            return sb.ToString();
+            return Tools.TxToAscii(x);
         }
 
         /// <summary>

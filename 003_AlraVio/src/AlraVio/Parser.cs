@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Numerics;
-using System.Text;
 
 namespace Alravio
 {
@@ -17,7 +16,8 @@ namespace Alravio
     /// IsResult and stands at the last '=', where Display places the result. A chain
     /// "@1 = x = expr =" makes @1 the name x and x the expression. A formula without '=' is
     /// calculated but not shown. Each expression token takes col, row and box from its first
-    /// character; a name is the base characters of its cells, as ListTools.XToStr reads names.
+    /// character; a name is written as ListTools.XToStr reads names, a symbol (Greek) cell as Esc
+    /// plus its base character (Tools.TxToAscii), and a string as the grid shows it.
     /// </summary>
     public class Parser
     {
@@ -140,7 +140,7 @@ namespace Alravio
                 if (code == '"')
                 {
                     j++;
-                    t.Read(j < segs.Count ? Text(segs[j]) : "");
+                    t.Read(j < segs.Count ? Tools.TxToUnicode(segs[j]) : "");
                     Set(t, SymbolIdent.Value, SymbolType.stValue);
                 }
                 else if ((code >= '0' && code <= '9') || (code == '.' && s.Length > 1))
@@ -306,12 +306,7 @@ namespace Alravio
 
         private static string Text(TChar[] s)
         {
-            StringBuilder sb = new StringBuilder();
-            foreach (TChar c in s)
-            {
-                sb.Append(c.baseChar);
-            }
-            return sb.ToString();
+            return Tools.TxToAscii(s);
         }
 
         /// <summary>

@@ -1471,14 +1471,15 @@ namespace Alravio
         }
 
         /// <summary>
-        /// The member is matched by exact, case-sensitive name, and an unset member gives Nil. With
-        /// no token after the qualifier, the method returns true and leaves n unchanged.
+        /// The member is matched by exact, case-sensitive name, a symbol (Greek) name by its letter
+        /// (α), and an unset member gives Nil. With no token after the qualifier, the method returns
+        /// true and leaves n unchanged.
         /// </summary>
         private bool ReadClassProperty(ref Token n, Token v)
         {
             if (n.next.next != null)
             {
-                string key = n.next.next.name;
+                string key = Tools.AsciiToUnicode(n.next.next.name);
                 NamedNumber nn = v.MathClassObj.names.Find(x => x.name.Equals(key));
                 if (nn != null)
                 {
