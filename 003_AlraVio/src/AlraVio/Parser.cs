@@ -13,9 +13,9 @@ namespace Alravio
     /// expr" or "ƒname(a, b) = expr" defines a user function (id Function, list = the parameter
     /// names as text, subList = the body). A formula ending in '=' asks for its value, and so
     /// does the scanner's virtual result variable alone, "@N = expr": that term is flagged
-    /// IsResult and stands at the last '=', where Display places the result. A chain
-    /// "@1 = x = expr =" makes @1 the name x and x the expression. A formula without '=' is
-    /// calculated but not shown. Each expression token takes col, row and box from its first
+    /// IsResult and stands at the last '=', where Display places the result. In a chain
+    /// "@1 = x = expr =" @1 goes: x is the expression and the shown result. A formula without
+    /// '=' is calculated but not shown. Each expression token takes col, row and box from its first
     /// character; a name is written as ListTools.XToStr reads names, a symbol (Greek) cell as Esc
     /// plus its base character (Tools.TxToAscii), and a string as the grid shows it.
     /// </summary>
@@ -498,8 +498,8 @@ namespace Alravio
                 return true;
             }
 
-            // "@1 = a = b" without a final '=' asks for nothing: @1 goes.
-            int n = !result && last >= 2 && IsVirtual(segs[0]) && IsName(segs[1]) ? 1 : 0;
+            // In "@1 = a = b" @1 goes: a is the shown result when a final '=' asks for one.
+            int n = last >= 2 && IsVirtual(segs[0]) && IsName(segs[1]) ? 1 : 0;
             bool first = true;
             while (true)
             {
@@ -523,7 +523,7 @@ namespace Alravio
                 {
                     Result(v, equal);
                 }
-                else if (seen.Contains(v.name))
+                if (seen.Contains(v.name))
                 {
                     v.SetNil();
                 }
