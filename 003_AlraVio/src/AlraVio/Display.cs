@@ -134,7 +134,7 @@ namespace Alravio
             }
             catch (Exception ex)
             {
-                RealTools.ArgError(" Datenfeld nicht darstellbar. ", " Data field can not be displayed. ", tk.name);
+                RealTools.ArgError(" Datenfeld nicht darstellbar. ", " Data field can not be displayed. ", Tools.AsciiToUnicode(tk.name));
             }
         } // ResultToTableBox
         
@@ -393,7 +393,7 @@ namespace Alravio
                             }
                             else
                             {
-                                MainWindow.StatusText = "Error: " + te.name + " - " + Error.t[314]; // cell range
+                                MainWindow.StatusText = "Error: " + Tools.AsciiToUnicode(te.name) + " - " + Error.t[314]; // cell range
                                 Console.Beep();
                             }
                         }
@@ -2717,7 +2717,7 @@ namespace Alravio
                     if (n is Token)
                     {
                         if (rb.talkName)
-                            talk = ((Token)n).name + " " + Translate("is") + " ";
+                            talk = Tools.AsciiToUnicode(((Token)n).name) + " " + Translate("is") + " ";
                     }
                     else
                     {
