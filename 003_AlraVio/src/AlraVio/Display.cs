@@ -1347,7 +1347,7 @@ namespace Alravio
             else
             {
                 // is end exponent defined
-                if (mb.ePrefix != Prefix.Null)
+                if (mb.ePrefix != Prefix.Nil)
                 {
                     endPrefix = GetPrefixValue(mb.ePrefix);
                     actPrefix = GetPrefixValue(mb.aPrefix);
