@@ -198,8 +198,20 @@ namespace AlraVio
 
         #region hyperbolic
 
-        // The argument is converted like an angle, as Number.Sinh, Cosh and Tanh do; the inverse
-        // functions give their result in the angle unit.
+        // The argument is converted like an angle, as Number.Sinh, Cosh and Tanh do; the result
+        // of the inverse functions is no angle, so the angle unit leaves it as it is.
+
+        /// <summary>
+        /// An inverse hyperbolic function: the optional deg/rad argument is read and f's result
+        /// kept as it is.
+        /// </summary>
+        private bool NoAngleOut(List<Number> temp, Func<double, double> f, Func<Complex, Complex> fc)
+        {
+            double unit;
+            if (!Args(temp, 1, 2) || !ReadAngleUnit(temp, out unit)) return false;
+            Apply(this, temp[0], f, fc);
+            return true;
+        }
 
         public bool SinhX(List<Number> temp)
         {
@@ -233,32 +245,32 @@ namespace AlraVio
 
         public bool ASinhX(List<Number> temp)
         {
-            return AngleOut(temp, Trig.Asinh, Trig.Asinh);
+            return NoAngleOut(temp, Trig.Asinh, Trig.Asinh);
         }
 
         public bool ACoshX(List<Number> temp)
         {
-            return AngleOut(temp, Trig.Acosh, Trig.Acosh);
+            return NoAngleOut(temp, Trig.Acosh, Trig.Acosh);
         }
 
         public bool ATanhX(List<Number> temp)
         {
-            return AngleOut(temp, Trig.Atanh, Trig.Atanh);
+            return NoAngleOut(temp, Trig.Atanh, Trig.Atanh);
         }
 
         public bool ACothX(List<Number> temp)
         {
-            return AngleOut(temp, Trig.Acoth, Trig.Acoth);
+            return NoAngleOut(temp, Trig.Acoth, Trig.Acoth);
         }
 
         public bool ASechX(List<Number> temp)
         {
-            return AngleOut(temp, Trig.Asech, Trig.Asech);
+            return NoAngleOut(temp, Trig.Asech, Trig.Asech);
         }
 
         public bool ACschX(List<Number> temp)
         {
-            return AngleOut(temp, Trig.Acsch, Trig.Acsch);
+            return NoAngleOut(temp, Trig.Acsch, Trig.Acsch);
         }
 
         #endregion
