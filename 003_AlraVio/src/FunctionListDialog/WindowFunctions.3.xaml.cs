@@ -255,7 +255,7 @@ namespace FunctionListDialog
                         case "getrowti": WriteFunction("GetRow", 4); break;
                         case "remrow":
                         case "remrowt": WriteFunction("RemRow", 2); break;
-                        case "remrowtn": WriteFunction("RemRow", 4); break;
+                        case "remrowtn": WriteFunction("RemRow", 3); break;
                         case "rows": WriteFunction("Rows"); break;
                         case "rowsums": WriteFunction("RowSums"); break;
                         // Sorting Functions
