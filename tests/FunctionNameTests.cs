@@ -1,11 +1,14 @@
 using Alravio;
+using EvbeTra;
 using TelvoVio;
 using Xunit;
 
 namespace AlraVio.Tests
 {
     /// <summary>
-    /// Names that reach the engine.
+    /// Names that reach the engine, and the error of the functions whose meaning the program does
+    /// not record. Token and Number make WPF objects, so the function bodies are tried in the
+    /// program instead.
     /// </summary>
     public class FunctionNameTests
     {
@@ -17,6 +20,12 @@ namespace AlraVio.Tests
 
             Assert.Equal("\u001Ba", ListTools.XToStr(alpha));
             Assert.NotEqual(ListTools.XToStr(a), ListTools.XToStr(alpha));
+        }
+
+        [Fact]
+        public void FunctionWithoutMeaningReportsMissingImplementation()
+        {
+            Assert.Equal("Missing implementation", Error.t[(int)EN.e428]);
         }
     }
 }

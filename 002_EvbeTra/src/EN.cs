@@ -89,6 +89,7 @@ namespace EvbeTra
         e234 = 135,    // Missing termination symbol
 
         e423 = 204,    // Bit operation out of range
+        e428 = 209,    // Missing implementation
         e432 = 213,    // ")" expected
         e461 = 242,    // "&" operand must be BOOLEAN
         e462 = 243,    // "|" operand must be BOOLEAN

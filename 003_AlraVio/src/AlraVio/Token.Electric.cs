@@ -5,9 +5,10 @@ namespace AlraVio
 {
     /// <summary>
     /// Electric functions and the functions whose meaning the program does not define. Those
-    /// report e127 at the function name and leave the token Nil (NotAvailable): the function
-    /// window only writes their argument count, and no text, comment or class in the program
-    /// states what they compute or in which order they take their arguments.
+    /// report e428 "Missing implementation" at the function name and leave the token Nil
+    /// (NotAvailable): the function window only writes their argument count, and no text, comment
+    /// or class in the program states what they compute or in which order they take their
+    /// arguments. The RC curves are those of ElectroBasic (U(t) and I(t) with τ = R·C).
     /// </summary>
     public partial class Token
     {
@@ -40,32 +41,77 @@ namespace AlraVio
             return true;
         }
 
+        /// <summary>
+        /// RCLoad(U, R, C, t): the voltage of a capacitor charging through R, U·(1 − e^(−t/RC)).
+        /// </summary>
         public bool RCLoad(List<Number> temp)
         {
-            return NotAvailable();
-        }
-
-        public bool RCUnload(List<Number> temp)
-        {
-            return NotAvailable();
-        }
-
-        public bool Capa(List<Number> temp)
-        {
-            return NotAvailable();
+            if (!Args(temp, 4, 4)) return false;
+            Number x = RCDecay(temp);
+            x.Sub(new Number(1), x);
+            Mul(temp[0], x);
+            return true;
         }
 
         /// <summary>
-        /// Coil, Coilz and Coilf (kind 1, 0 and 2).
+        /// RCUnload(U, R, C, t): the voltage of a capacitor discharging through R, U·e^(−t/RC).
+        /// </summary>
+        public bool RCUnload(List<Number> temp)
+        {
+            if (!Args(temp, 4, 4)) return false;
+            Mul(temp[0], RCDecay(temp));
+            return true;
+        }
+
+        /// <summary>
+        /// e^(−t/RC) of the arguments (U, R, C, t).
+        /// </summary>
+        private static Number RCDecay(List<Number> temp)
+        {
+            Number x = new Number();
+            x.Mul(temp[1], temp[2]);
+            x.Slash(temp[3], x);
+            x.Sub(new Number(), x);
+            x.Exp(x);
+            return x;
+        }
+
+        /// <summary>
+        /// Capa(f, C): the reactance of a capacitor, 1/(2πfC).
+        /// </summary>
+        public bool Capa(List<Number> temp)
+        {
+            if (!Args(temp, 2, 2)) return false;
+            Number x = new Number();
+            x.Mul(temp[0], temp[1]);
+            x.Mul(x, new Number(2.0 * Math.PI));
+            Slash(new Number(1), x);
+            return true;
+        }
+
+        /// <summary>
+        /// Coil, Coilz and Coilf (kind 1, 0 and 2). Coil(f, L) is the reactance of a coil, 2πfL;
+        /// what the z and f forms compute is stated nowhere in the program.
         /// </summary>
         public bool Coil(List<Number> temp, int kind)
         {
-            return NotAvailable();
+            if (kind != 1) return NotAvailable();
+            if (!Args(temp, 2, 2)) return false;
+            Mul(temp[0], temp[1]);
+            Mul(this, new Number(2.0 * Math.PI));
+            return true;
         }
 
+        /// <summary>
+        /// Lineres(ρ, l, A): the resistance of a line of resistivity ρ, length l and cross section
+        /// A, ρ·l/A.
+        /// </summary>
         public bool Lineres(List<Number> temp)
         {
-            return NotAvailable();
+            if (!Args(temp, 3, 3)) return false;
+            Mul(temp[0], temp[1]);
+            Slash(this, temp[2]);
+            return true;
         }
 
         public bool Rectify1(List<Number> temp)

@@ -394,19 +394,19 @@ namespace AlraVio
         }
 
         /// <summary>
-        /// For the functions whose meaning the program does not define. Reports e127 at the
-        /// function name and leaves the token Nil.
+        /// For the functions whose meaning the program does not define. Reports e428 "Missing
+        /// implementation" at the function name and leaves the token Nil.
         /// </summary>
         private bool NotAvailable()
         {
             SetNil();
             if (box != null)
             {
-                Error.SetErrorMsg(EN.e127, col, row, box);
+                Error.SetErrorMsg(EN.e428, col, row, box);
             }
             else
             {
-                Error.UseErrorPos(EN.e127);
+                Error.UseErrorPos(EN.e428);
             }
             return false;
         }
