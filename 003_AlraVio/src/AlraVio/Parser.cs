@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Numerics;
-using System.Text;
 
 namespace Alravio
 {
@@ -14,10 +13,11 @@ namespace Alravio
     /// expr" or "ƒname(a, b) = expr" defines a user function (id Function, list = the parameter
     /// names as text, subList = the body). A formula ending in '=' asks for its value, and so
     /// does the scanner's virtual result variable alone, "@N = expr": that term is flagged
-    /// IsResult and stands at the last '=', where Display places the result. A chain
-    /// "@1 = x = expr =" makes @1 the name x and x the expression. A formula without '=' is
-    /// calculated but not shown. Each expression token takes col, row and box from its first
-    /// character; a name is the base characters of its cells, as ListTools.XToStr reads names.
+    /// IsResult and stands at the last '=', where Display places the result. In a chain
+    /// "@1 = x = expr =" @1 goes: x is the expression and the shown result. A formula without
+    /// '=' is calculated but not shown. Each expression token takes col, row and box from its first
+    /// character; a name is written as ListTools.XToStr reads names, a symbol (Greek) cell as Esc
+    /// plus its base character (Tools.TxToAscii), and a string as the grid shows it.
     /// </summary>
     public class Parser
     {
@@ -52,7 +52,8 @@ namespace Alravio
             { "rndf", SymbolIdent.RndFloat }, { "sstdev", SymbolIdent.SStdDev }, { "stdev", SymbolIdent.StdDev },
             { "svari", SymbolIdent.SVariance }, { "trans", SymbolIdent.Transpose }, { "uptri", SymbolIdent.UpperTriangle },
             { "uquart", SymbolIdent.Quart3 }, { "vari", SymbolIdent.Variance },
-            { "xcon", SymbolIdent.Extern }
+            { "xcon", SymbolIdent.Extern },
+            { "donut", SymbolIdent.Doughnut }, { "trapez", SymbolIdent.Trapezoid }, { "vector", SymbolIdent.Position }
         };
 
         /// <summary>
@@ -149,7 +150,7 @@ namespace Alravio
                 if (code == '"')
                 {
                     j++;
-                    t.Read(j < segs.Count ? Text(segs[j]) : "");
+                    t.Read(j < segs.Count ? Tools.TxToUnicode(segs[j]) : "");
                     Set(t, SymbolIdent.Value, SymbolType.stValue);
                 }
                 else if ((code >= '0' && code <= '9') || (code == '.' && s.Length > 1))
@@ -327,12 +328,7 @@ namespace Alravio
 
         private static string Text(TChar[] s)
         {
-            StringBuilder sb = new StringBuilder();
-            foreach (TChar c in s)
-            {
-                sb.Append(c.baseChar);
-            }
-            return sb.ToString();
+            return Tools.TxToAscii(s);
         }
 
         /// <summary>
@@ -523,8 +519,8 @@ namespace Alravio
                 return true;
             }
 
-            // "@1 = a = b" without a final '=' asks for nothing: @1 goes.
-            int n = !result && last >= 2 && IsVirtual(segs[0]) && IsName(segs[1]) ? 1 : 0;
+            // In "@1 = a = b" @1 goes: a is the shown result when a final '=' asks for one.
+            int n = last >= 2 && IsVirtual(segs[0]) && IsName(segs[1]) ? 1 : 0;
             bool first = true;
             while (true)
             {
@@ -548,11 +544,8 @@ namespace Alravio
                 {
                     Result(v, equal);
                 }
-                else
-                {
-                    // No value yet: FindIdentifier calculates it on first use, wherever that is.
-                    v.SetNil();
-                }
+                // No value yet: FindIdentifier calculates it on first use, wherever that is.
+                v.SetNil();
                 if (n + 1 == last)
                 {
                     v.subList = Chain(segs[last]);
