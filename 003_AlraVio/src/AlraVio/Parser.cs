@@ -78,10 +78,6 @@ namespace Alravio
         /// the integrand, so the next '=' that ends a function term gives its position.
         /// </summary>
         private Token pendingResult;
-        /// <summary>
-        /// Parameters of the function term just made; they are no uses of global names.
-        /// </summary>
-        private List<string> parms;
 
         /// <summary>
         /// Makes the terms of each flow box's XString (FlowInterpreter.ScannFlow) in the box's
@@ -138,7 +134,7 @@ namespace Alravio
                 int code = c.dblChar;
                 if ((code == ':' || code == '\n') && (brackets == 0 || (c.flags & CharFlagSet.cfNewExpression) != 0))
                 {
-                    ok = AddTerm(term);
+                    ok = Build(term);
                     term = new List<Token>();
                     parens = 0;
                     brackets = 0;
@@ -289,7 +285,7 @@ namespace Alravio
                 }
                 term.Add(t);
             }
-            if (ok) ok = AddTerm(term);
+            if (ok) ok = Build(term);
 
             if (ok && integral != null && list.SearchToken("IPRE") == null)
             {
@@ -446,15 +442,6 @@ namespace Alravio
         }
 
         /// <summary>
-        /// Makes the terms of one formula.
-        /// </summary>
-        private bool AddTerm(List<Token> toks)
-        {
-            parms = null;
-            return Build(toks);
-        }
-
-        /// <summary>
         /// Signs first: a '+' where an operand is expected is dropped, and such a '-' is folded
         /// into the number after it (unless a power follows, as in -2^2) or becomes -1 *, so that
         /// 2*-3 and [1,-2] work with ProCalc's passes. Then the segments between the '=' signs.
@@ -583,7 +570,7 @@ namespace Alravio
         /// </summary>
         private bool AddFunction(Token name, List<Token> head, int from, List<List<Token>> segs, int body, Token equal)
         {
-            parms = new List<string>();
+            List<string> parms = new List<string>();
             bool ok = body == segs.Count - 1 && head.Count > from + 1 && head[from].id == SymbolIdent.ParenthesisL
                 && head[head.Count - 1].id == SymbolIdent.ParenthesisR;
 
