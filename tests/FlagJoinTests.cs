@@ -22,6 +22,15 @@ namespace AlraVio.Tests
         }
 
         [Fact]
+        public void RemarkAndEscCellsStayOutOfTheRoute()
+        {
+            // TextGrid.Cell reads Esc and Rem cells as empty; the router leaves out cfMacroChar
+            // and cfFunctionalChar cells, so a remark next to a formula is not calculated.
+            Assert.Equal(CharFlagSet.Esc, CharFlagSet.cfMacroChar);
+            Assert.Equal(CharFlagSet.Rem, CharFlagSet.cfFunctionalChar);
+        }
+
+        [Fact]
         public void AVariableBeingCalculatedIsRefused()
         {
             Assert.Equal(TokenFlagSet.Bussy, TokenFlagSet.Removed);

@@ -306,7 +306,9 @@ namespace Alravio
                 prevChar = tg.textCell[actCol, actRow];
                 actCol = nextCol;
                 actRow = nextRow;
-                c = tg.textCell[actCol, actRow];
+                // Read as the grid gives it to the calculation: a remark (Rem) or Esc cell is
+                // empty, as the route start (0,0) is read whether or not it is on the route.
+                c = tg.Cell(actCol, actRow);
                 // A cell may carry its own grid; reads and route lookups switch to it from here
                 // on. The cell is stamped with its source grid for error positions.
                 if (c.textGrid != null) tg = c.textGrid;

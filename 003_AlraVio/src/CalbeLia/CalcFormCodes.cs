@@ -75,8 +75,6 @@ namespace CalbeLia
         Star = 1L << 26,                // top and bottom cells of a large bracket
         Error = 1L << 27,
         Prefix = 1L << 29,
-        cfMacroChar = 1L << 30,
-        cfFunctionalChar = 1L << 32,
         cfOutsideLeft = 1L << 36,
         cfBase = 1L << 37,
         cfRoot = 1L << 38,
@@ -93,6 +91,8 @@ namespace CalbeLia
         cfBottom = Denominator,
         cfFractionBar = cfSlashEnd,     // the scanner's name for the bar's end, which the router marks
         comment = Rem,
+        cfMacroChar = Esc,              // the router's names for the cells the calculation reads as empty (TextGrid.Cell)
+        cfFunctionalChar = Rem,
         Sup = Super,
         cfPower = Super,                // the scanner's name for superscript (exponent) cells
         cfSubscript = Sub
