@@ -23,6 +23,15 @@ namespace AlraVio.Tests
         }
 
         [Fact]
+        public void PiFromThePadIsTheCellTheParserReadsAsPi()
+        {
+            // Parser.ExecParser makes the one-cell name of code 368 the constant π; the symbols
+            // pad and Ctrl+P write CX's π cell, and a Latin p stays a name.
+            Assert.Equal(368, CX.UnicodeToSymbol('π').dblChar);
+            Assert.NotEqual(368, new TChar { baseChar = 'p' }.dblChar);
+        }
+
+        [Fact]
         public void FunctionWithoutMeaningReportsMissingImplementation()
         {
             Assert.Equal("Missing implementation", Error.t[(int)EN.e428]);

@@ -179,6 +179,12 @@ namespace Alravio
                     {
                         Set(t, SymbolIdent.Sum, SymbolType.stSysFunction);     // Σ
                     }
+                    else if (s.Length == 1 && code == 368)
+                    {
+                        // π (SymbolIdent.siPi) is the constant; as a value it is an operand wherever a number is.
+                        t.Read(Math.PI);
+                        Set(t, SymbolIdent.Value, SymbolType.stValue);
+                    }
                     else if ((c.flags & CharFlagSet.NoFunction) == 0 && FunctionId(low, out id))
                     {
                         Set(t, id, SymbolType.stSysFunction);
