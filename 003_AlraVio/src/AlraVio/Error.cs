@@ -139,6 +139,8 @@ namespace Alravio
                     AError.errorCol    = col;
                     AError.errorRow    = row;
                     AError.mathBox     = mb as MathBox;
+                    // A flow function called before leaves its box; this error is the math box's.
+                    AError.FlowBox     = null;
                 }
             }
             else if (mb is WpfSliderBox)

@@ -5,7 +5,8 @@ namespace Alravio
     /// <summary>
     /// Runs user-defined functions for ProCalc. The Parser stores "f = ƒ(x, y) = body" as a term
     /// with id Function whose list holds the parameter names as text and whose subList is the
-    /// body. A call is the name token followed by its '(' argument list.
+    /// body: an expression, or a flow function's statements (Parser.Statement). A call is the name
+    /// token followed by its '(' argument list.
     /// </summary>
     public static class KWTools
     {
@@ -43,23 +44,16 @@ namespace Alravio
             if (ok)
             {
                 MathList local = new MathList(t.box);
-                Token last = local.GetFirstTerm();
                 for (int i = 0; i < count; i++)
                 {
-                    Token p = new Token();
-                    p.Read(args[i]);
-                    p.name = t.list[i].text;
-                    p.id = SymbolIdent.Variable;
-                    p.typ = SymbolType.stParameter;
-                    p.col = args[i].col;
-                    p.row = args[i].row;
-                    p.box = args[i].box;
-                    p.prev = last;
-                    last.next = p;
-                    last = p;
+                    Local(local, t.list[i].text, args[i]).Read(args[i]);
                 }
+                bool done = false;
                 t.flags |= TokenFlagSet.Bussy;
-                ok = Global.mathEngine.Calc(local, Copy(t.subList), ref n, false);
+                if (t.subList != null && t.subList.typ == SymbolType.stKeyWord)
+                    ok = Run(local, t.subList, ref n, ref done, false);
+                else
+                    ok = Global.mathEngine.Calc(local, Copy(t.subList), ref n, false);
                 t.flags &= ~TokenFlagSet.Bussy;
             }
             for (Token a = n.next; a != null && a != close.next; a = a.next)
@@ -68,6 +62,94 @@ namespace Alravio
             }
             n.done = CalcState.csWorked;
             return ok;
+        }
+
+        /// <summary>
+        /// The variable name of the call's list: a parameter or local found there, else a new one
+        /// placed at at.
+        /// </summary>
+        private static Token Local(MathList local, string name, Token at)
+        {
+            Token last = local.GetFirstTerm();
+            for (; last.next != null; last = last.next)
+            {
+                if (last.next.name == name) return last.next;
+            }
+            Token p = new Token();
+            p.name = name;
+            p.id = SymbolIdent.Variable;
+            p.typ = SymbolType.stParameter;
+            p.col = at.col;
+            p.row = at.row;
+            p.box = at.box;
+            p.prev = last;
+            last.next = p;
+            return p;
+        }
+
+        /// <summary>
+        /// Runs a flow function's statements from s on in the call's list. Result gives n its
+        /// value and ends the call (done). Define and Let give a parameter or local, made on first
+        /// use, or an element of one a value. Next gives its parameter or local the value, or one
+        /// more without a value, and in a While's body (loop) ends this pass. While runs its body
+        /// as long as its condition is not 0.
+        /// </summary>
+        private static bool Run(MathList local, Token s, ref Token n, ref bool done, bool loop)
+        {
+            bool ok = true;
+            for (; s != null && ok && !done; s = s.next)
+            {
+                Token v = new Token();
+                if (s.id == SymbolIdent.Result)
+                {
+                    done = true;
+                    return Global.mathEngine.Calc(local, Copy(s.subList), ref n, false);
+                }
+                if (s.id == SymbolIdent.While)
+                {
+                    while (!done && (ok = Global.mathEngine.Calc(local, Copy(s.subList), ref v, false)) && Number.IsNotNull(v))
+                    {
+                        ok = Run(local, s.reference, ref n, ref done, true);
+                        v = new Token();
+                    }
+                    continue;
+                }
+                Token x = s.id == SymbolIdent.Next ? local.SearchToken(s.name) : Local(local, s.name, s);
+                if (x == null) return Fail(EN.e102, s);
+                if (s.subList != null || s.id != SymbolIdent.Next) ok = Global.mathEngine.Calc(local, Copy(s.subList), ref v, false);
+                else v.Add(x, 1.0);
+                if (ok && s.reference != null) ok = SetElement(local, x, s, v);
+                else if (ok) x.Read(v);
+                if (s.id == SymbolIdent.Next && loop) return ok;
+            }
+            return ok;
+        }
+
+        /// <summary>
+        /// Let x[i] = v: the elements that the index brackets name, counted from 1 as
+        /// ProCalc.ReadQualifier reads them, take v.
+        /// </summary>
+        private static bool SetElement(MathList local, Token x, Token s, Token v)
+        {
+            Token index = new Token();
+            if (!Global.mathEngine.CalcBracket(local, Copy(s.reference), ref index, false)) return false;
+            if (x.list == null) return Fail(EN.e216, s);
+            foreach (Number i in index.list)
+            {
+                if (i.Long < 1 || i.Long > x.list.Count) return Fail(EN.e179, s);
+                x.list[(int)i.Long - 1].Read(v);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The error at the statement's target, in the flow box field it was read from.
+        /// </summary>
+        private static bool Fail(EN e, Token at)
+        {
+            Error.SetErrorPos(at.col, at.row, at.box, at.FlowTextBox);
+            Error.SetErrorMsg(e, at.col, at.row, at.box);
+            return false;
         }
 
         /// <summary>
@@ -157,6 +239,7 @@ namespace Alravio
                 c.col = t.col;
                 c.row = t.row;
                 c.box = t.box;
+                c.FlowTextBox = t.FlowTextBox;
                 c.prev = last;
                 if (last != null) last.next = c; else head = c;
                 last = c;

@@ -78,6 +78,12 @@ namespace Alravio
         /// the integrand, so the next '=' that ends a function term gives its position.
         /// </summary>
         private Token pendingResult;
+        /// <summary>
+        /// While a flow function's body is read: its head (name and parameters) and the statement
+        /// lists, the function's own first and the body of each open While after it.
+        /// </summary>
+        private List<Token> flowHead;
+        private List<List<Token>> blocks;
 
         /// <summary>
         /// Makes the terms of each flow box's XString (FlowInterpreter.ScannFlow) in the box's
@@ -114,6 +120,7 @@ namespace Alravio
             tail = list.GetFirstTerm();
             while (tail.next != null) tail = tail.next;
             pendingResult = null;
+            blocks = null;
             AddSliderTerms();
 
             // Empty tokens are kept: the one after '"' is the text of an empty string.
@@ -134,7 +141,7 @@ namespace Alravio
                 int code = c.dblChar;
                 if ((code == ':' || code == '\n') && (brackets == 0 || (c.flags & CharFlagSet.cfNewExpression) != 0))
                 {
-                    ok = Build(term);
+                    ok = blocks != null ? Statement(term) : Build(term);
                     term = new List<Token>();
                     parens = 0;
                     brackets = 0;
@@ -273,15 +280,39 @@ namespace Alravio
                             callFlags = TokenFlagSet.Function;
                             continue;
                         case 255:
-                            // A flow box's words: "Function f ( x ) Result = expr End" is the
-                            // function f(x) = expr; the module's own name after Program is skipped.
+                            // A flow box's words: "Function f ( x )", its statements up to End
+                            // (Statement), and the comparisons; the module's own name after
+                            // Program is skipped, and Do only ends a While's condition.
                             if (c.symbol == SymbolIdent.Function)
                             {
                                 callFlags = TokenFlagSet.Function;
                                 continue;
                             }
                             if (c.symbol == SymbolIdent.Program) j++;
-                            if (c.symbol == SymbolIdent.Program || c.symbol == SymbolIdent.Result || c.symbol == SymbolIdent.End) continue;
+                            if (c.symbol == SymbolIdent.Program || c.symbol == SymbolIdent.Do) continue;
+                            if (c.symbol == SymbolIdent.Less || c.symbol == SymbolIdent.LessEqual || c.symbol == SymbolIdent.Greater
+                                || c.symbol == SymbolIdent.GreaterEqual || c.symbol == SymbolIdent.Equal || c.symbol == SymbolIdent.NotEqual)
+                            {
+                                Set(t, c.symbol, SymbolType.stOperator);
+                                break;
+                            }
+                            if ((blocks != null || term.Count > 0) && (c.symbol == SymbolIdent.Result || c.symbol == SymbolIdent.Define
+                                || c.symbol == SymbolIdent.Let || c.symbol == SymbolIdent.Next || c.symbol == SymbolIdent.While || c.symbol == SymbolIdent.End))
+                            {
+                                if (blocks == null)
+                                {
+                                    flowHead = term;
+                                    term = new List<Token>();
+                                    blocks = new List<List<Token>> { new List<Token>() };
+                                }
+                                if (c.symbol == SymbolIdent.End)
+                                {
+                                    ok = End();
+                                    continue;
+                                }
+                                Set(t, c.symbol, SymbolType.stKeyWord);
+                                break;
+                            }
                             goto default;
                         default:
                             Error.SetErrorMsg(EN.e162, c.col, c.row, t.box);
@@ -312,6 +343,7 @@ namespace Alravio
             t.col = (short)c.col;
             t.row = (short)c.row;
             t.box = c.textGrid != null ? c.textGrid.mathBox : c.programBox;
+            t.FlowTextBox = c.FlowTextBox;
             return t;
         }
 
@@ -320,6 +352,7 @@ namespace Alravio
             t.col = from.col;
             t.row = from.row;
             t.box = from.box;
+            t.FlowTextBox = from.FlowTextBox;
         }
 
         private static void Set(Token t, SymbolIdent id, SymbolType typ)
@@ -609,6 +642,56 @@ namespace Alravio
                 pendingResult = null;
             }
             return true;
+        }
+
+        /// <summary>
+        /// A statement of a flow function's body, its word first: Result = expr, Define id = expr,
+        /// Let target = expr, Next id [= expr] or While condition. The word's token keeps the
+        /// expression in subList; for Define, Let and Next it stands at the target, with the
+        /// target's name, and an index's brackets in reference. A While opens the list of its
+        /// body, which End hands to its reference. KWTools.Interpreter runs the statements.
+        /// </summary>
+        private bool Statement(List<Token> term)
+        {
+            if (term.Count == 0) return true;
+            Token s = term[0];
+            int a = term.FindIndex(x => x.id == SymbolIdent.Assign);
+            if (a < 0) a = term.Count;
+            if (s.id != SymbolIdent.Result && s.id != SymbolIdent.While)
+            {
+                Token target = term.Count > 1 ? term[1] : s;
+                if (target.id != SymbolIdent.Name)
+                {
+                    Error.SetErrorMsg(EN.e110, target.col, target.row, target.box);
+                    return false;
+                }
+                Place(s, target);
+                s.name = target.name;
+                if (a > 2) s.reference = Chain(term.GetRange(2, a - 2));
+            }
+            if (s.id == SymbolIdent.While) a = 0;
+            if (a < term.Count) s.subList = Chain(term.GetRange(a + 1, term.Count - a - 1));
+            blocks[blocks.Count - 1].Add(s);
+            if (s.id == SymbolIdent.While) blocks.Add(new List<Token>());
+            return true;
+        }
+
+        /// <summary>
+        /// The End of a While gives it its body; the function's own End makes the function term,
+        /// whose subList is the first statement.
+        /// </summary>
+        private bool End()
+        {
+            List<Token> body = blocks[blocks.Count - 1];
+            blocks.RemoveAt(blocks.Count - 1);
+            if (blocks.Count > 0)
+            {
+                List<Token> outer = blocks[blocks.Count - 1];
+                outer[outer.Count - 1].reference = Chain(body);
+                return true;
+            }
+            blocks = null;
+            return AddFunction(flowHead[0], flowHead, 1, new List<List<Token>> { flowHead, body }, 1, null);
         }
 
         /// <summary>

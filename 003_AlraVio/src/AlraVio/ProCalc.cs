@@ -2102,7 +2102,7 @@ namespace Alravio
                     {
                         // The position is set before each raw token, so a message raised without
                         // its own position points at the token being worked.
-                        Error.SetErrorPos(t.col, t.row, t.box);
+                        Error.SetErrorPos(t.col, t.row, t.box, t.FlowTextBox);
                         if (j == 0)
                         {
                             switch (t.id)

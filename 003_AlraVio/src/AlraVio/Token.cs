@@ -31,6 +31,10 @@ namespace AlraVio
         public TokenFlagSet flags;
         public SymbolType typ;
         /// <summary>
+        /// The flow box field the token was read from (TChar.FlowTextBox), where its error shows.
+        /// </summary>
+        public System.Windows.Controls.TextBox FlowTextBox;
+        /// <summary>
         /// Result box whose table Display copies into the math box right of this token.
         /// </summary>
         public ResultBox result;
