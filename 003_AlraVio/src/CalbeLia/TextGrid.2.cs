@@ -2609,7 +2609,13 @@ namespace CalbeLia
 						{
 							if (Global.bracketAutoSize)
 							{
-								if (!CheckBracketLeft(col - 2, row) || !CheckBracketRight(col + 2, row))
+								// A bracket that already stands needs no new column, so insert mode is
+								// off while it is made tall.
+								bool insert = Mode.InsertMode;
+								Mode.InsertMode = false;
+								bool tall = CheckBracketLeft(col - 2, row) && CheckBracketRight(col + 2, row);
+								Mode.InsertMode = insert;
+								if (!tall)
 								{
 									Console.Beep();
 									UndoX.CanStore++;
@@ -2727,6 +2733,10 @@ namespace CalbeLia
 			if (Mode.InsertMode)
 			{
 				MoveColRight(tCol, tRow - 1, tRow + 1);
+				// The opened column is the bracket's own and keeps no marks of a fraction line
+				// beside it.
+				for (int row = tRow - 1; row <= tRow + 1; row++)
+					NewTChar(ref textCell[tCol, row]);
 			}
 		
 			if (InitChar(Convert.ToChar(bot), tCol, tRow + 1, out tCol, false))
