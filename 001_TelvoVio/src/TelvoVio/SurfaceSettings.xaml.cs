@@ -112,6 +112,7 @@ namespace TelvoVio
             // before SetGroundLevel. The default must be set before SetGroundLevel as well,
             // because that method compares against it.
             ResetGroundLevel(sender, e.GroundLevelMin, e.GroundLevelMax);
+            DisableGroundChangedEvent = true;
             // GroundLevelDefault is assigned before SetGroundLevel because SetGroundLevel compares
             // against it to tick or clear the reset box.
             GroundLevelDefault = e.GroundLevelDefault;
