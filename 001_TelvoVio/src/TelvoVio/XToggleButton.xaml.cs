@@ -165,11 +165,13 @@ namespace TelvoVio
         bool StartHigh { get; set; } = true;
 
         /// <summary>
-        /// Each call builds three new timers without stopping earlier ones, so calling StartFlash
-        /// twice leaves the first set running alongside the new one.
+        /// Each call disposes any earlier timers and then builds three new ones.
         /// </summary>
         void RunTimer()
         {
+            UpTimer?.Dispose();
+            DownTimer?.Dispose();
+            LimitTimer?.Dispose();
             
             UpTimer = new Timer(UpTime);
             DownTimer = new Timer(DownTime);
