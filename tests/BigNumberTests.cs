@@ -19,5 +19,13 @@ namespace AlraVio.Tests
             Assert.True(overflow);
             Assert.Equal("12", BigNumber.BigRound("12", 3, out overflow));
         }
+
+        [Fact]
+        public void BigRoundCarriesPastTheMinusSign()
+        {
+            bool overflow;
+            Assert.Equal("-10", BigNumber.BigRound("-96", 2, out overflow));
+            Assert.True(overflow);
+        }
     }
 }

@@ -79,6 +79,11 @@ namespace AlraVio
                             list[i - 1] = '0';
                             overflow = true;
                         }
+                        else if (list[i - 1] == '-')
+                        {
+                            overflow = true;
+                            break;
+                        }
                         else
                         {
                             list[i - 1]++;
@@ -103,7 +108,7 @@ namespace AlraVio
                 if (overflow)
                 {
                     //如果指数溢出就
-                    Real = "1" + Real;
+                    Real = Real.StartsWith("-") ? "-1" + Real.Substring(1) : "1" + Real;
                 }
             }
             else
@@ -347,7 +352,7 @@ namespace AlraVio
                  * 约等于拿double算
                  * 这个方法可能精度不够
                  */
-                double y = BigInteger.Log10(a.big) * b.val;
+                double y = (BigInteger.Log10(a.big) + a.exponent) * b.val;
                 v.val = Math.Pow(10.0, y);
             }
         }
@@ -415,13 +420,13 @@ namespace AlraVio
             BigBitAnd(v, a, bit);
         }
         /// <summary>
-        /// Truncation moves toward zero. For negative values one is taken off; for positive values
-        /// it is added in BigCeil.
+        /// Truncation moves toward zero. For negative values with a fraction part one is taken off;
+        /// for such positive values it is added in BigCeil.
         /// </summary>
         public static void BigFloor(Number v, Number a)
         {
             v.big = BigTrunc(a.big, a.exponent);
-            if (v.big.Sign < 0)
+            if (a.big.Sign < 0 && a.exponent < 0 && !(a.big % BigInteger.Pow(10, -a.exponent)).IsZero)
             {
                 v.big--;
             }
@@ -429,16 +434,16 @@ namespace AlraVio
         public static void BigCeil(Number v, Number a)
         {
             v.big = BigTrunc(a.big, a.exponent);
-            if (v.big.Sign > 0)
+            if (a.big.Sign > 0 && a.exponent < 0 && !(a.big % BigInteger.Pow(10, -a.exponent)).IsZero)
             {
                 v.big++;
             }
         }
         public static void BigExp(Number v,Number a)
         {
-            v.big = BigInteger.Pow(BigNumber.e.big, (int)a.nat);
+            v.big = BigInteger.Pow(BigNumber.e.big, Math.Abs((int)a.nat));
             // The exponent of e^n is n times the exponent of e, added to v's current exponent.
-            v.exponent += (int)(BigNumber.e.exponent * a.nat);
+            v.exponent += (int)(BigNumber.e.exponent * Math.Abs((int)a.nat));
             string r = v.big.ToString();
             int l = r.Length;
             if (l > maxDigits)
@@ -450,6 +455,10 @@ namespace AlraVio
                 if (overflow) l++;
                 v.big = BigInteger.Parse(r);
                 v.exponent = l;
+            }
+            if (a.nat < 0)
+            {
+                BigSlash(v, new Number(1.0), new Number(v));
             }
         }
         /// <summary>
@@ -534,8 +543,14 @@ namespace AlraVio
                 //截断小数
                 BigInteger n = a.big;
                 string s = n.ToString();
+                int lead = n.Sign < 0 ? 2 : 1;
+                if (s.Length + a.exponent < lead)
+                {
+                    s = s.Insert(lead - 1, new string('0', lead - s.Length - a.exponent));
+                }
                 string r = BigRound(s, s.Length + a.exponent);
                 v.big = BigInteger.Parse(r);
+                v.exponent = 0;
                 return;
             }
             else if(a.exponent == 0)
@@ -547,7 +562,8 @@ namespace AlraVio
             else
             {
                 Number n = v;
-                n.big = new BigInteger();
+                n.big = a.big;
+                n.exponent = a.exponent;
             }
         }
     }
