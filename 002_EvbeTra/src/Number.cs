@@ -204,7 +204,7 @@ namespace EvbeTra
         {
             if (n.Count > 1)
                 n[1].options |= NumberOptionsFlagSet.CanList;
-            if (RealTools.CheckListError(n, 3, 5))
+            if (RealTools.CheckListError(n, 2, 2))
             {
                 double rate = (double)n[0].val;
                 double[] cash = new double[n[1].list.Count];
@@ -624,8 +624,8 @@ namespace EvbeTra
                         // digits "12345" with exponent -3, idx = 5 - 3 = 2, which gives "12.345".
                         int idx = (s.Length) + this.exponent;
                         s = s.Insert(idx, ".");
-                        return s;
                     }
+                    return s;
                 }
                 else if ((typeFlag & NumTypeFlagSet.List) != 0)
                 {
@@ -681,7 +681,7 @@ namespace EvbeTra
                 this.nex.maxStringLen = 0;
                 for (int i = 0; i < this.list.Count; i++)
                 {
-                    if (this.list[0].typeFlag == NumTypeFlagSet.String)
+                    if (this.list[i].typeFlag == NumTypeFlagSet.String)
                     {
                         this.nex.maxStringLen = (short)Math.Max((int)this.nex.maxStringLen, this.list[i].text.Length);
                     }
@@ -824,24 +824,20 @@ namespace EvbeTra
         public Number Clone()
         {
             Number n = new Number(this);
-            n.big = this.big;
             n.exponent = this.exponent;
             n.box = this.box;
             n.col = this.col;
-            n.complex = new Complex(this.complex.Real, this.complex.Imaginary);
+            n._complex = this._complex;
             n.dc = this.dc;
-            n.dec = this.dec;
             n._infinity = this._infinity;
             n.lg = this.lg;
             n.list = this.list;
-            n.nat = this.nat;
             n.options = this.options;
             n.real = this.real;
             n.row = this.row;
-            n.text = this.text;
+            n._text = this._text;
             n.typeFlag = this.typeFlag;
             n.unit = this.unit;
-            n.val = this.val;
             n.watch = this.watch;
             if (this.nex != null)
             {
@@ -1413,10 +1409,10 @@ namespace EvbeTra
                 /*********************************************
                  * n-D & n-D                                 *
                  *********************************************/
-                list = new List<Number>(new Number[a.list.Count]);
+                list = new List<Number>(new Number[Math.Min(a.list.Count, b.list.Count)]);
                 // Same depth on both sides: the lists are paired element by element and handled
                 // recursively.
-                for (int n = 0; n < a.list.Count; n++)
+                for (int n = 0; n < Math.Min(a.list.Count, b.list.Count); n++)
                 {
                     list[n] = new Number();
                     done = list[n].Superposed(a.list[n], b.list[n], si);
@@ -1890,7 +1886,7 @@ namespace EvbeTra
                 long rem2 = Math.Abs(n.denominator);
                 do
                 {
-                    if (rem1 == rem2)
+                    if (rem1 == rem2 || rem2 == 0)
                         high = rem1;
                     else if (rem1 > rem2)
                         rem1 = rem1 - rem2;
@@ -1995,8 +1991,8 @@ namespace EvbeTra
                 }
                 else
                 {
-                    Result.numerator = a.numerator / b.nat;
-                    Result.denominator = a.denominator;
+                    Result.numerator = a.numerator;
+                    Result.denominator = a.denominator * b.nat;
                 }
             }
             else if ((b.typeFlag & NumTypeFlagSet.Fraction) != 0)
@@ -2614,7 +2610,7 @@ namespace EvbeTra
                         break;
                     case MathAccuracyMode.BigNum:
                         this.big = BigNumber.BigTrunc(a.big, a.exponent);
-                        this.exponent = a.exponent;
+                        this.exponent = 0;
                         break;
                 }
             }
@@ -2853,9 +2849,9 @@ namespace EvbeTra
                     // 1-D
                     n2 = new Number();
                     n2.Max(a);
-                    // The upper bound is at least Count - 1, so the draw range scales with both
+                    // The upper bound is at least Count, so the draw range scales with both
                     // the list length and its largest value.
-                    c = Math.Max(a.list.Count - 1, n2.nat);
+                    c = Math.Max(a.list.Count, n2.nat);
                     this.Clear();
                     this.CreateList(a.list.Count);
                     for (int i = 0; i < a.list.Count; i++)
@@ -3559,13 +3555,14 @@ namespace EvbeTra
             }
             else if (Mode.mathMode == MathAccuracyMode.BigNum)
             {
-                // Both sides are scaled by 10^exponent before the BigInteger parts are compared,
-                // so operands with different exponents can be compared.
-                Number aLargest = new Number(Math.Pow(10, a.exponent));
-                aLargest.Mul(a, aLargest);
-                Number bLargest = new Number(Math.Pow(10, b.exponent));
-                bLargest.Mul(b, bLargest);
-                res = BigInteger.Compare(aLargest.big, bLargest.big);
+                // Both BigInteger parts are brought to the smaller exponent before they are
+                // compared, so operands with different exponents can be compared.
+                BigInteger aLargest = a.big;
+                BigInteger bLargest = b.big;
+                int common = Math.Min(a.exponent, b.exponent);
+                aLargest *= BigInteger.Pow(10, a.exponent - common);
+                bLargest *= BigInteger.Pow(10, b.exponent - common);
+                res = BigInteger.Compare(aLargest, bLargest);
             }
             return res;
         }
@@ -3618,7 +3615,7 @@ namespace EvbeTra
                 {
                     while (j < this.list.Count)
                     {
-                        if (Number.Compare(this.list[j].list[col], b) != 0)
+                        if (Number.Compare(this.list[j].list[Math.Max(col, 0)], b) != 0)
                         {
                             this.list.RemoveAt(j);
                         }
@@ -3691,7 +3688,7 @@ namespace EvbeTra
                 {
                     while (j < this.list.Count)
                     {
-                        if (Number.Compare(this.list[j].list[col], b) == 0)
+                        if (Number.Compare(this.list[j].list[Math.Max(col, 0)], b) == 0)
                         {
                             this.list.RemoveAt(j);
                         }
@@ -3750,7 +3747,7 @@ namespace EvbeTra
                 {
                     while (j < this.list.Count)
                     {
-                        if (Number.Compare(this.list[j].list[col], b) <= 0)
+                        if (Number.Compare(this.list[j].list[Math.Max(col, 0)], b) <= 0)
                         {
                             this.list.RemoveAt(j);
                         }
@@ -3811,7 +3808,7 @@ namespace EvbeTra
                 {
                     while (j < this.list.Count)
                     {
-                        if (Number.Compare(this.list[j].list[col], b) >= 0)
+                        if (Number.Compare(this.list[j].list[Math.Max(col, 0)], b) >= 0)
                         {
                             this.list.RemoveAt(j);
                         }
@@ -3869,7 +3866,7 @@ namespace EvbeTra
                 {
                     while (j < this.list.Count)
                     {
-                        if (Number.Compare(this.list[j].list[col], b) < 0)
+                        if (Number.Compare(this.list[j].list[Math.Max(col, 0)], b) < 0)
                         {
                             this.list.RemoveAt(j);
                         }
@@ -3927,7 +3924,7 @@ namespace EvbeTra
                 {
                     while (j < this.list.Count)
                     {
-                        if (Number.Compare(this.list[j].list[col], b) > 0)
+                        if (Number.Compare(this.list[j].list[Math.Max(col, 0)], b) > 0)
                         {
                             this.list.RemoveAt(j);
                         }
@@ -4195,7 +4192,7 @@ namespace EvbeTra
                         break;
                     case MathAccuracyMode.BigNum:
                         this.big = ~BigNumber.BigTrunc(a.big, a.exponent);
-                        this.exponent = a.exponent;
+                        this.exponent = 0;
                         break;
                 }
             }
@@ -5518,7 +5515,7 @@ namespace EvbeTra
         }
         public bool Remove(List<Number> n)
         {
-            if (!RealTools.ParameterCounter(n, 1, 3))
+            if (!RealTools.ParameterCounter(n, 2, 3))
                 return false;
             int len;
             if (n.Count == 3)
@@ -6911,7 +6908,7 @@ namespace EvbeTra
                 if ((a.typeFlag & NumTypeFlagSet.Complex) != 0)
                     this.Read(a.complex.Magnitude);
                 else
-                    this.Read(0);
+                    this.Abs(a);
             }
             catch (Exception ex)
             {
