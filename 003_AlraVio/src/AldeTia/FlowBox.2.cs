@@ -40,8 +40,8 @@ namespace AldeTia
                 f.InsertRow(f.HeaderPanel, 1, "FunctionHeader", false);
                 f.HeaderPanel.SetRoundShape();
                 f.InsertRow(new FlowSpace(Box), 2, "Space");
-                FlowResult result = new FlowResult(box) { IdText = "1", KeyWord = "Result" };
-                f.InsertRow(result, 3, "Result", false);
+                f.ResultPanel = new FlowResult(box) { IdText = "1", KeyWord = "Result" };
+                f.InsertRow(f.ResultPanel, 3, "Result", false);
                 FlowSpace4 space4 = new FlowSpace4(box);
                 f.InsertRow(space4, 4, "Space4");
                 ContentPanel.InsertRow(new FlowSpace(Box) { LineVisibility = false }, 3, "Space");

@@ -369,8 +369,8 @@ namespace AldeTia
                     f.InsertRow(f.HeaderPanel, 1, "FunctionHeader");
                     f.HeaderPanel.SetRoundShape();
                     f.InsertRow(new FlowSpace(this), 2, "Space");
-                    FlowResult R = new FlowResult(this) { IdText = "1", KeyWord = "Result" };
-                    f.InsertRow(R, 3, "Result");
+                    f.ResultPanel = new FlowResult(this) { IdText = "1", KeyWord = "Result" };
+                    f.InsertRow(f.ResultPanel, 3, "Result");
                     FlowSpace4 end = new FlowSpace4(this);
                     f.InsertRow(end, 4, "Space4");
                     #endregion

@@ -774,7 +774,7 @@ namespace AldeTia
             set => HeaderPanel.ArgsText = value;
         }
 
-        FlowResult ResultPanel { get; set; }
+        public FlowResult ResultPanel { get; set; }
         /// <summary>
         /// ResultPanel must be assigned before this accessor is used.
         /// </summary>
