@@ -3,9 +3,9 @@ namespace AlraVio
     public class Bitset
     {
         /// <summary>
-        /// Static, so every Bitset instance shares one set of 64 flags.
+        /// Per instance, so each Bitset holds its own set of 64 flags.
         /// </summary>
-        public static ulong buffer;
+        public ulong buffer;
 
         public void Include(byte bit)
         {
@@ -18,7 +18,7 @@ namespace AlraVio
 
         public static ulong operator *(Bitset v1, Bitset v2)
         {
-            return (buffer & buffer);
+            return (v1.buffer & v2.buffer);
         }
     }
 }
