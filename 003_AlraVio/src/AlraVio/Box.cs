@@ -908,8 +908,8 @@ namespace Alravio
 
             if (MainWindow.IsDrawLineMode)
             {
-                PrintTools.SelectionRect.Width = pos.X + FrameLeft - PrintTools.SelectionRect.X;
-                PrintTools.SelectionRect.Height = pos.Y + FrameTop - PrintTools.SelectionRect.Y;
+                PrintTools.SelectionRect.Width = Math.Max(0, pos.X + FrameLeft - PrintTools.SelectionRect.X);
+                PrintTools.SelectionRect.Height = Math.Max(0, pos.Y + FrameTop - PrintTools.SelectionRect.Y);
             }
             else if ((moveMode == true || sizeMode == true) && movingEnabled == true)
             {
