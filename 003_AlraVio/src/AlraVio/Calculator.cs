@@ -53,8 +53,8 @@ namespace Alravio
                                 // With a selection, the token becomes a list of the selected
                                 // elements. For example, selStart 2 and selEnd 5 give four
                                 // entries, copied from elements 2 to 5.
-                                sStart = (box as WpfSliderBox).RedSlider.selStart;
-                                sEnd = (box as WpfSliderBox).RedSlider.selEnd;
+                                sStart = Math.Min((box as WpfSliderBox).RedSlider.selStart, index);
+                                sEnd = Math.Min((box as WpfSliderBox).RedSlider.selEnd, index);
                                 (box as WpfSliderBox).token.CreateList((long)(sEnd - sStart + 1));
                                 for (int i = (int)sStart; i <= (int)sEnd; i++)
                                 {
