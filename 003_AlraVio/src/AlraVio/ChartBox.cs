@@ -517,9 +517,9 @@ namespace Alravio {
 			set {
 				if ( _AxisYTitle != value ) {
 					_AxisYTitle = value;
-					// This needs at least one Y axis on the chart. Unlike the X title, there is no
-					// count check.
-					Chart2d.AxesY[0].Title = value;
+					// The title is stored even when the chart has no Y axis yet.
+					if ( Chart2d.AxesY.Count > 0 )
+						Chart2d.AxesY[0].Title = value;
 					}
 				}
 			}
@@ -1387,6 +1387,7 @@ namespace Alravio {
 				} else {
 				// When not anchored, the anchor button flashes for up to 10 seconds and the next
 				// box that becomes actual is taken as the new parent.
+				Box.ActualBoxChanged -= Anchor_ActualBoxChanged;
 				Box.ActualBoxChanged += Anchor_ActualBoxChanged;
 				ChartToolBar.XBtnAnchor.FlashTerminated += BtnAnchor_FlashTerminatedEvent;
 				ChartToolBar.XBtnAnchor.StartFlash( 10000, 100, 300, true );
@@ -1394,6 +1395,9 @@ namespace Alravio {
 			}
 
 		private void Anchor_ActualBoxChanged( object sender, BoxChangeValueEventArgs e ) {
+			// A cleared actual box is not a parent, and the wait continues.
+			if ( sender == null )
+				return;
 			// A click on the worksheet ends the wait without anchoring.
 			if ( sender != Worksheet ) {
 				Box b = sender as Box;
