@@ -89,6 +89,7 @@ namespace AlraVio
 
       Box.ActualBoxChanged -= new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
       Dye.ToolbarBackgroundChanged -= new Dye.ToolbarBackgroundChangedEventHandler(Dye_ToolbarBackgroundChanged);
+      chartBox.PrimaryChartTypeChanged -= new ChartBox.PrimaryChartTypeChangedEventHandler(Cb_PrimaryChartTypeChanged);
     }
 
     private void ButtonClose_Click(object sender, RoutedEventArgs e)
