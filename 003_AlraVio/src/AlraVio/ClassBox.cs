@@ -255,6 +255,7 @@ namespace AlraVio
             {
                 // Anchoring is two-step: this click only arms the handler, and the next box
                 // selected becomes the label's new parent.
+                Box.ActualBoxChanged -= Box_ActualBoxChanged;
                 Box.ActualBoxChanged += Box_ActualBoxChanged;
                 StartFlash();
             }
@@ -262,9 +263,9 @@ namespace AlraVio
 
         private void Box_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
         {
-            // The worksheet and other labels are not valid anchor targets; picking one drops the
-            // pending anchor without changing the label.
-            if (sender != Box.Worksheet && !(sender is LabelBoxWpf))
+            // No box, the worksheet and other labels are not valid anchor targets; picking one
+            // drops the pending anchor without changing the label.
+            if (sender != null && sender != Box.Worksheet && !(sender is LabelBoxWpf))
             {
 
                 Box b = sender as Box;
