@@ -181,7 +181,8 @@ namespace Alravio
                         }
                         else if (CbText[col, row].baseChar == 'ô')
                         {
-                            if (tg.InitBracket(CbText[col, row - 1].baseChar,
+                            if (!((row == 0) || (row > arrayHeight - 2)) &&
+                                tg.InitBracket(CbText[col, row - 1].baseChar,
                                                 CbText[col, row + 0].baseChar,
                                                 CbText[col, row + 1].baseChar, tmpCol, tmpRow))
                                 extra = true;
@@ -367,10 +368,9 @@ namespace Alravio
                     {
                         // Falls eine zu löschende Spalte der Bruchstrich ist, muss auch noch die Spalte mit
                         // der vollständigen Division berücksichtigt werden.
-                        if ((tg.textCell[col, 1].flags & CharFlagSet.Slash) != 0)
+                        if ((tg.textCell[tg.actCol, 1].flags & CharFlagSet.Slash) != 0)
                         {
-                            int tmp = tg.FindSlashEnd(col, 1);
-                            col = Math.Max(col, tmp);
+                            int tmp = tg.FindSlashEnd(tg.actCol, 1) + (col - tg.actCol);
                             rect.right = Math.Max(rect.right, tmp);
                         }
 
