@@ -371,6 +371,7 @@ namespace Alravio
             try
             {
                 // read excel file
+                if (apps != null) apps.Quit();
                 apps = new ExcelInterop.Application(); //create excel application
                 book = apps.Workbooks.Open(
                    name,
@@ -464,6 +465,7 @@ namespace Alravio
                 double result2;
 
                 //Add Columns
+                table.Reset();
 
                 for (int i = 1; i <= xlRange.Columns.Count; i++)
                 {
@@ -490,7 +492,7 @@ namespace Alravio
                 //read Rows
                 for (int i = r1; i <= xlRange.Rows.Count; i++)
                 {
-                    string stemprow = "";
+                    List<string> cells = new List<string>();
                     for (int j = 1; j <= xlRange.Columns.Count; j++)
                     {
                         try
@@ -501,19 +503,15 @@ namespace Alravio
                             if (val == null)
                                 stemp = " ";
                             else stemp = val.ToString();
-                            stemprow = stemprow + stemp + "|";
+                            cells.Add(stemp);
                         }
                         catch (Exception) //Jagged
                         {
                             result2 = (xlRange.Cells[i, j] as ExcelInterop.Range).Value2;
-                            stemprow = stemprow + result2.ToString() + "|";
+                            cells.Add(result2.ToString());
                         }
                     }
-
-                    // Drops the trailing separator: "a|b|" becomes "a|b" and splits to {"a","b"},
-                    // one entry per column.
-                    stemprow = stemprow.Remove(stemprow.Length - 1, 1);
-                    table.Rows.Add(stemprow.Split('|'));
+                    table.Rows.Add(cells.ToArray());
                 }
                 view.ItemsSource = table.DefaultView;
                 view.HeadersVisibility = DataGridHeadersVisibility.All;
@@ -578,6 +576,7 @@ namespace Alravio
             {
                 // Anchoring waits for the next box to become actual. The anchor button flashes
                 // while it waits.
+                Box.ActualBoxChanged -= Box_ActualBoxChanged;
                 Box.ActualBoxChanged += Box_ActualBoxChanged;
                 ToolBar.XBtnAnchor.FlashTerminated += BtnAnchor_FlashTerminatedEvent;
                 ToolBar.XBtnAnchor.StartFlash(10000, 100, 300, true);
@@ -586,6 +585,9 @@ namespace Alravio
 
         void Box_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
         {
+            // A cleared actual box is not a parent, and the wait continues.
+            if (sender == null)
+                return;
             // A click on the worksheet itself anchors nothing, but it still ends the wait below.
             if (sender != Box.Worksheet)
             {
