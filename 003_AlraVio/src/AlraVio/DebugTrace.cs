@@ -211,10 +211,12 @@ namespace Alravio
                 if((EvbeTra.NumberOptionsFlagSet.ListHead&n.options)!=0)
                 {
                     i = j + 1;
-                    // Removes every consecutive ListItem row after the head, including elements of
-                    // nested lists that were expanded.
-                    while (i < listBox.Items.Count && (EvbeTra.NumberOptionsFlagSet.ListItem & ((Number)listBox.Items[i]).options) != 0)
+                    int depth = (EvbeTra.NumberOptionsFlagSet.Global & n.options) != 0 ? 1 : n.watch + 1;
+                    // Removes every consecutive ListItem row after the head at or below its element
+                    // depth, including elements of nested lists that were expanded.
+                    while (i < listBox.Items.Count && (EvbeTra.NumberOptionsFlagSet.ListItem & ((Number)listBox.Items[i]).options) != 0 && ((Number)listBox.Items[i]).watch >= depth)
                     {  // remove des list items
+                        ((Number)listBox.Items[i]).options &= ~EvbeTra.NumberOptionsFlagSet.ListHead;
                         listBox.Items.RemoveAt(i);
                     }
                     n.options &= ~EvbeTra.NumberOptionsFlagSet.ListHead; // clear list cursor
