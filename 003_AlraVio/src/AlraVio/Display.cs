@@ -777,7 +777,7 @@ namespace Alravio
 
             if (rb.TableAxisVisible)
             {
-                rb.textGrid.actCol = tk.list[0].list.Count.ToString(ListTools.culture).Length + 1;
+                rb.textGrid.actCol = 1.ToString(ListTools.culture).Length + 1;
                 rb.textGrid.usedCol = rb.textGrid.actCol;
                 rb.textGrid.actRow = 1;
                 rb.textGrid.usedRow = rb.textGrid.actRow;
@@ -863,7 +863,7 @@ namespace Alravio
             {
                 if (rb.TableAxisVisible)
                 {
-                    rb.textGrid.actCol = tk.list[i].list[0].col;
+                    rb.textGrid.actCol = tk.list[i].col;
                     rb.textGrid.actRow = 0;
                     FastWriteGridString(rb.textGrid, (i + 1).ToString(ListTools.culture), CharFlagSet.Bold);
                 }
@@ -1766,7 +1766,8 @@ namespace Alravio
                 n.Read(ConvertUnit(n, out szx));
                 // szx becomes the power relative to the base unit and selects the "²" or "³"
                 // suffix.
-                szx = n.unit.exponent - szx + 1;
+                if (n.unit != null)
+                    szx = n.unit.exponent - szx + 1;
 
                 if (n.unit != null)
                 {
@@ -1808,9 +1809,10 @@ namespace Alravio
                             }
                         }
 
-                        if (SearchBaseExponent(n, out szx))
+                        Token sb = ListTools.gridList.SearchToken(s.symbol);
+                        if (sb != null)
                         {
-                            szx = s.exponent - szx + 1;
+                            szx = s.exponent - sb.unit.exponent + 1;
                             unitStr = unitStr + UnitTools.LengthSymbol[(int)s.type];
 
                             if (szx == 2)
@@ -1852,20 +1854,19 @@ namespace Alravio
         }// HexToBin
 
         /// <summary>
-        /// Each hex digit is converted on its own into a two-digit octal group. Example: "1F"
-        /// becomes "01" + "17".
+        /// The hex text is read as one non-negative number and written in base 8. Example: "1F"
+        /// becomes "37".
         /// </summary>
         public static string HexToOct(string x)
         {
             string result = "";
 
-            foreach (char ch in x)
+            BigInteger v = BigInteger.Parse("0" + x, System.Globalization.NumberStyles.HexNumber);
+            do
             {
-                string oct = Convert.ToString(Convert.ToInt64(ch.ToString(), 16), 8);
-                while (oct.Length < 2)
-                    oct = "0" + oct;
-                result += oct;
-            }
+                result = ((int)(v % 8)).ToString(ListTools.culture) + result;
+                v /= 8;
+            } while (v > 0);
             return result;
         }// HexToOct
 
@@ -1943,11 +1944,11 @@ namespace Alravio
             {
                 if (Math.Abs(ex) < bx.Length)
                     bx = bx.Insert(bx.Length + ex, ".");
-                else if (Math.Abs(ex) < bx.Length)
+                else if (Math.Abs(ex) == bx.Length)
                     bx = "0." + bx;
                 else
                 {
-                    return BigToExponent(bi, ex, digits);
+                    return BigToExponent(bi, ex - s.Length + bx.Length, digits);
                 }
                 while (bx[bx.Length - 1] == '0')
                     bx = bx.Substring(0, bx.Length - 1);
@@ -2058,7 +2059,7 @@ namespace Alravio
                                     // BigTrunc drops the fractional part, so radix modes show only
                                     // the integer.
                                     BigInteger bi = BigNumber.BigTrunc(n.big, n.Exponent);
-                                    s = "0x" + bi.ToString("X");
+                                    s = "0x" + BigInteger.Abs(bi).ToString("X");
 
                                     if (bi.Sign == -1)
                                         s = "-" + s;
@@ -2069,9 +2070,9 @@ namespace Alravio
                                 {
                                     try
                                     {
-                                        // The long is reinterpreted as ulong, so the X format
-                                        // always gets a non-negative value.
-                                        s = $"{(ulong)n.Long:X}";
+                                        // The X format gets the magnitude; the sign is put in
+                                        // front.
+                                        s = $"{(ulong)Math.Abs(n.Long):X}";
                                         s = s.Substring(0, Math.Min(18, s.Length));
                                         s = "0x" + s;
                                         if (n.Long < 0)
@@ -2093,7 +2094,7 @@ namespace Alravio
                                         // that as e143 too.
                                         if (Math.Abs(n.Long) <= (long)Math.Pow(2, 48))
                                         {
-                                            s = $"{(ulong)n.Long:X}";
+                                            s = $"{(ulong)Math.Abs(n.Long):X}";
                                             s = s.Substring(0, Math.Min(12, s.Length));
                                             s = "0x" + s;
                                             if (n.Long < 0)
@@ -2119,7 +2120,7 @@ namespace Alravio
                             case MathAccuracyMode.BigNum:
                                 {
                                     BigInteger bi = BigNumber.BigTrunc(n.big, n.Exponent);
-                                    s = bi.ToString("X");
+                                    s = BigInteger.Abs(bi).ToString("X");
                                     s = HexToBin(s);
                                     s = "0b" + s;
 
@@ -2137,7 +2138,7 @@ namespace Alravio
                                         // and e467 respectively.
                                         if (Math.Abs(n.Long) <= (long)Math.Pow(2, 48))
                                         {
-                                            s = $"{(ulong)n.Long:X}";
+                                            s = $"{(ulong)Math.Abs(n.Long):X}";
                                             s = HexToBin(s);
                                             s = "0b" + s;
                                             if (n.Long < 0)
@@ -2165,7 +2166,7 @@ namespace Alravio
                             case MathAccuracyMode.BigNum:
                                 {
                                     BigInteger bi = BigNumber.BigTrunc(n.big, n.Exponent);
-                                    s = bi.ToString("X");
+                                    s = BigInteger.Abs(bi).ToString("X");
                                     s = HexToOct(s);
                                     s = "0c" + s;
 
@@ -2181,7 +2182,7 @@ namespace Alravio
                                     {
                                         if (Math.Abs(n.Long) <= (long)Math.Pow(2, 48))
                                         {
-                                            s = $"{(ulong)n.Long:X}";
+                                            s = $"{(ulong)Math.Abs(n.Long):X}";
                                             s = HexToOct(s);
                                             s = "0c" + s;
                                             if (n.Long < 0)
@@ -3157,9 +3158,9 @@ namespace Alravio
                             symbol = null;
                         }
 
-                        // Multi-row results go to a table view when the box asks for one.
-                        // Otherwise the text is copied into the math box next to the token.
-                        if ((tk.box as MathBox).tableBoxVisible && rb.textGrid.rowCount > 1)
+                        // Multi-row results other than fractions go to a table view when the box
+                        // asks for one. Otherwise the text is copied into the math box next to the token.
+                        if ((tk.box as MathBox).tableBoxVisible && rb.textGrid.rowCount > 1 && (tk.typeFlag & NumTypeFlagSet.Fraction) == 0)
                         {
                             ResultToTableBox(rb, tk);
                         }
