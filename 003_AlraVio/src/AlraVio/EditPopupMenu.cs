@@ -91,13 +91,13 @@ namespace AlraVio {
                 dialog.Font = (Font)editBox.edit.SelectionFont.Clone();
             }
             dialog.Color = editBox.edit.SelectionColor;
-            // The result of ShowDialog is not checked, so on Cancel the dialog's current font and
-            // colour are still applied.
-            dialog.ShowDialog();
-            // A clone is applied so the font does not depend on the dialog, which is disposed
-            // below.
-            editBox.edit.SelectionFont = (Font)dialog.Font.Clone();
-            editBox.edit.SelectionColor = dialog.Color;
+            // The dialog's font and colour are applied only when it is closed with OK.
+            if (dialog.ShowDialog() == DialogResult.OK) {
+                // A clone is applied so the font does not depend on the dialog, which is disposed
+                // below.
+                editBox.edit.SelectionFont = (Font)dialog.Font.Clone();
+                editBox.edit.SelectionColor = dialog.Color;
+            }
             if (editBox.edit.CanFocus) {
                 editBox.edit.Focus();
             }
