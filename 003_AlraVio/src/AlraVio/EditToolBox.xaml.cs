@@ -173,6 +173,7 @@ namespace AlraVio
             {
                 // The next box that becomes active while the button flashes is taken as the anchor
                 // target.
+                Box.ActualBoxChanged -= Box_ActualBoxChanged;
                 Box.ActualBoxChanged += Box_ActualBoxChanged;
                 StartFlash();
             }
@@ -180,9 +181,9 @@ namespace AlraVio
 
         void Box_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
         {
-            // Selecting the worksheet itself skips the anchoring and only stops the pick below.
-            // The flash runs on until its own Completed.
-            if (sender != Box.Worksheet)
+            // Selecting no box or the worksheet itself skips the anchoring and only stops the pick
+            // below. The flash runs on until its own Completed.
+            if (sender != null && sender != Box.Worksheet)
             {
                 Box b = sender as Box;
 
@@ -316,6 +317,7 @@ namespace AlraVio
 
         private void ComboFontName_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if ((e.OriginalSource as ComboBox).SelectedItem == null) return;
             TextSelection sel = editBox.edit.Selection;
             if (sel != null && !sel.IsEmpty)
             {
@@ -376,6 +378,7 @@ namespace AlraVio
 
         private void ComboBoxFontSize_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if ((e.OriginalSource as ComboBox).SelectedValue == null) return;
 
             TextSelection sel = editBox.edit.Selection;
             if (sel != null && !sel.IsEmpty)
