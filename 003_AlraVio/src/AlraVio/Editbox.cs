@@ -179,9 +179,17 @@ namespace AlraVio {
         /// Runs on every text change, including the change these two calls make themselves.
         /// </summary>
         void edit_TextChanged(object sender, EventArgs e) {
-            edit.Undo();
-            edit.Redo();
+            if (inTextChanged) return;
+            inTextChanged = true;
+            try {
+                edit.Undo();
+                edit.Redo();
+            } finally {
+                inTextChanged = false;
+            }
         }
+
+        private bool inTextChanged = false;
 
         void edit_GotFocus(object sender, EventArgs e) {
             this.HasFocus = true;
