@@ -283,9 +283,9 @@ namespace Alravio
                         AError.textGrid.actCol = 0;
 
                     if ((AError.errorRow >= 0 && !(AError.errorRow > AError.textGrid.highRow)))
-                        AError.textGrid.actCol = AError.errorRow;
+                        AError.textGrid.actRow = AError.errorRow;
                     else
-                        AError.textGrid.actCol = 0;
+                        AError.textGrid.actRow = 0;
                 }
             }
 
