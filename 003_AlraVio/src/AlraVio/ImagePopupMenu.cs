@@ -44,8 +44,8 @@ namespace Alravio
             }
         private void menuItemMaintainRatio_Click(object sender, EventArgs e)
             {
-            // Only ever sets the flag to true; clicking a checked item does not clear it.
-            imageBox.IsMaintainRatio = true;
+            // Toggles the flag; clicking a checked item clears it.
+            imageBox.IsMaintainRatio = !imageBox.IsMaintainRatio;
             }
         private void menuItemOriginalSize_Click(object sender, EventArgs e)
             {
