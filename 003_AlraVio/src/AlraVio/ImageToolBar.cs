@@ -116,7 +116,7 @@ namespace Alravio
 
         private void buttonRatio_Click(object sender, RoutedEventArgs e)
             {
-            imageBox.IsMaintainRatio = true;
+            imageBox.IsMaintainRatio = buttonRatio.IsChecked == true;
             }
 
         private void buttonClose_Click(object sender, RoutedEventArgs e)
