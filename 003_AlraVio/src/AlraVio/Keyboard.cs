@@ -502,9 +502,9 @@ namespace Alravio
             br2LargeClose.shift = false;
             br2LargeClose.control = true;
 
-            br3LargeOpen.ch = Convert.ToByte('(');
+            br3LargeOpen.ch = Convert.ToByte('[');
             br3LargeOpen.keyCode = pobBr3LOpen;
-            br3LargeOpen.shift = false;
+            br3LargeOpen.shift = true;
             br3LargeOpen.control = true;
 
             br3LargeClose.ch = Convert.ToByte(']');
