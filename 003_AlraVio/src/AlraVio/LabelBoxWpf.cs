@@ -46,7 +46,7 @@ namespace AlraVio
             }
             set
             {
-                Canvas.SetLeft(label, MarginLeft);
+                Canvas.SetLeft(label, value);
             }
         }
         public double LabelTop
@@ -57,7 +57,7 @@ namespace AlraVio
             }
             set
             {
-                Canvas.SetTop(label, MarginTop);
+                Canvas.SetTop(label, value);
             }
         }
 
