@@ -386,7 +386,7 @@ namespace Alravio
                     int size = Marshal.SizeOf(typeof(T));
                     stuPtr = Marshal.AllocHGlobal(size);
 
-                    Marshal.StructureToPtr(obj, stuPtr, true);
+                    Marshal.StructureToPtr(obj, stuPtr, false);
 
                     // The result length always equals the marshalled size of T.
                     byte[] bytes = new byte[size];

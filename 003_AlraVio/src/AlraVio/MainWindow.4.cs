@@ -259,7 +259,7 @@ namespace Alravio
                 {
                     Int32 size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(T));
                     ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
-                    System.Runtime.InteropServices.Marshal.StructureToPtr(obj, ptr, true);
+                    System.Runtime.InteropServices.Marshal.StructureToPtr(obj, ptr, false);
                     byte[] bytes = new byte[size];
                     System.Runtime.InteropServices.Marshal.Copy(ptr, bytes, 0, size);
                     return bytes;
