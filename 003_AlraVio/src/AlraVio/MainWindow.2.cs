@@ -84,6 +84,8 @@ namespace Alravio
             {
                 fs = ((TextBlock)e.AddedItems[0]).Text;
             }
+            else
+                return;
 
             // The combo text is parsed with ListTools.culture and must be a whole number within
             // the Int16 range.
@@ -705,10 +707,10 @@ namespace Alravio
                     {
                         try
                         {
-                            // The name runs up to the first dot of the full path, minus the folder
-                            // prefix. "<ToolTipPath>French.xml" gives "French". This holds only
+                            // The name runs up to the first dot after the folder prefix, minus the
+                            // folder prefix. "<ToolTipPath>French.xml" gives "French". This holds only
                             // when the entries begin with ToolTipPath exactly.
-                            int pos = allfiles[i].IndexOf('.');
+                            int pos = allfiles[i].IndexOf('.', XmlToolTips.ToolTipPath.Length);
                             name1 = allfiles[i].Substring(0, pos);
                             name2 = name1.Substring(XmlToolTips.ToolTipPath.Length);
 
