@@ -232,7 +232,7 @@ namespace Alravio
             MathBox.DisableSelections = true;
             string param;
             // A null argument lets code call this directly and open a worksheet.
-            if (e == null)
+            if (e == null || e.Parameter == null)
                 param = "WorkSheet";
             else
                 param = e.Parameter.ToString();
@@ -298,12 +298,12 @@ namespace Alravio
             {
                 try
                 {
-                    string fileExtension = Path.GetExtension(openFileDialog.SafeFileName);
+                    string fileExtension = Path.GetExtension(openFileDialog.SafeFileName).ToLowerInvariant();
                     TextRange rangOfText;
                     Image image;
 
-                    // Extensions are compared case-sensitively. So ".PNG" or ".XRCC" falls through
-                    // to the default branch and is loaded as plain text.
+                    // Extensions are lower-cased before comparing. So ".PNG" or ".XRCC" is handled
+                    // like ".png" or ".xrcc".
                     switch (fileExtension)
                     {
                         case ".xrcc":

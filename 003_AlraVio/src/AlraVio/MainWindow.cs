@@ -274,10 +274,10 @@ namespace Alravio
             {
                 try
                 {
-                    // The switch compares the extension exactly and is case-sensitive. Any
-                    // extension not listed verbatim, for example ".TXT" or ".jpeg", reaches
-                    // default and is loaded as plain text.
-                    string fileExtension = System.IO.Path.GetExtension(openFileDialog.SafeFileName);
+                    // The extension is lower-cased, so ".TXT" is handled like ".txt". Any
+                    // extension not listed, for example ".jpeg", reaches default and is loaded
+                    // as plain text.
+                    string fileExtension = System.IO.Path.GetExtension(openFileDialog.SafeFileName).ToLowerInvariant();
 
                     switch (fileExtension)
                     {
