@@ -762,6 +762,8 @@ namespace Alravio
             Mode.autoCalcActiv = (sender == null);
             // Results from the previous run are removed before a new run starts.
             CommandDeleteResults_Execute(sender, e);
+            // The reset clears the busy flag, so it is set again for the rest of this run.
+            IsCalulatorBussy = true;
 
             if (Router.MakeRoute())
             {
