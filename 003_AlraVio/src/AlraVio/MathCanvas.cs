@@ -106,7 +106,7 @@ namespace Alravio {
   
       // Returns null when the element hit is not a DrawingVisual, such as an ordinary child
       // element.
-      return hitResult.VisualHit as DrawingVisual;
+      return hitResult == null ? null : hitResult.VisualHit as DrawingVisual;
     } 
   
     /// <summary>
@@ -192,6 +192,14 @@ namespace Alravio {
           for (int r = 0; r < Math.Min(table.GetLength(1), (int)rect.Height); r++) {
             if (table[c, r] != null) {
               newTable[c, r] = table[c, r];
+            }
+          }
+        }
+  
+        for (int c = 0; c < table.GetLength(0); c++) {
+          for (int r = 0; r < table.GetLength(1); r++) {
+            if (table[c, r] != null && (c >= (int)rect.Width || r >= (int)rect.Height)) {
+              mc.RemoveVisual(table[c, r]);
             }
           }
         }
