@@ -150,7 +150,7 @@ public class MathTextBox : RichTextBox
    /// </summary>
    private double IncraseFontSizeValue(double v)
    {
-      if (v <= 8) v = 8;
+      if (v < 8) v = 8;
       else if (v < 12) v += 1;
       else if (v < 28) v += 2;
       else if (v < 40) v += 4;
@@ -613,6 +613,7 @@ public class MathTextBox : RichTextBox
       for (int i = 0; i < length; i++)
       {
          nextPos = curPos.GetNextInsertionPosition(LogicalDirection.Forward);
+         if (null == nextPos) break;
          TextRange curr = new(curPos, nextPos);
          object va = curr.GetPropertyValue(Inline.BaselineAlignmentProperty);
          if (null != va && va is BaselineAlignment)
@@ -632,6 +633,7 @@ public class MathTextBox : RichTextBox
       for (int i = 0; i < length; i++)
       {
          nextPos = curPos.GetNextInsertionPosition(LogicalDirection.Forward);
+         if (null == nextPos || i >= cList.Count) break;
          TextRange curr = new(curPos, nextPos);
          object va = curr.GetPropertyValue(Inline.BaselineAlignmentProperty);
          if (null != va && va is BaselineAlignment)
