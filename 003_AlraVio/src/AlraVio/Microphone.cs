@@ -30,8 +30,8 @@ namespace Alravio {
 
       // Two engines take turns: on each SpeechDetected the listening engine stops and the other
       // one starts.
-      rec1 = new SpeechRecognitionEngine();
-      rec2 = new SpeechRecognitionEngine();
+      rec1 = ri != null ? new SpeechRecognitionEngine(ri) : new SpeechRecognitionEngine();
+      rec2 = ri != null ? new SpeechRecognitionEngine(ri) : new SpeechRecognitionEngine();
 
       rec1.SpeechRecognized += Rec_SpeechRecognized;
       rec1.SpeechDetected += Rec_SpeechDetected;
@@ -88,26 +88,26 @@ namespace Alravio {
     static void LoadGrammar(SpeechRecognitionEngine rec) {
       // Each word is its own grammar; only these words are recognised, anything else is rejected
       // and beeps.
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("0")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("Zero")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("1")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("2")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("3")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("4")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("5")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("6")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("7")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("8")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("9")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("10")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("11")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("12")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("Point")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("Enter")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("Repeat")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("Get")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("New")));
-      rec.LoadGrammar(new Grammar(new GrammarBuilder("clear")));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("0") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("Zero") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("1") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("2") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("3") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("4") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("5") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("6") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("7") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("8") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("9") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("10") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("11") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("12") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("Point") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("Enter") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("Repeat") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("Get") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("New") { Culture = rec.RecognizerInfo.Culture }));
+      rec.LoadGrammar(new Grammar(new GrammarBuilder("clear") { Culture = rec.RecognizerInfo.Culture }));
     }
 
     /// <summary>
