@@ -54,6 +54,12 @@ namespace Alravio
             Microphone.InitMicrophone(this, textBox);
         }
 
+        public override void Dispose()
+        {
+            base.Dispose();
+            MicrophoneBox_Disposed(this, EventArgs.Empty);
+        }
+
         private void MicrophoneBox_Disposed(object sender, EventArgs e)
         {
            Microphone.Close();
