@@ -35,7 +35,11 @@ namespace Alravio
                 MainWindow.Self.Show();
                 MainWindow.Self.SetWindowColors();
             }
-            StartPage.HideStartPage();
+            if (StartPage.Self == this)
+            {
+                StartPage.Self = null;
+                IsStartPageVisible = false;
+            }
         }
 
         public static StartPage Self
