@@ -362,7 +362,7 @@ namespace Alravio
                 if (b != null && b.next != null && b.next.id == SymbolIdent.Colon)
                 {
                     c = b.next.next;
-                    if (c != null)
+                    if (c != null && c.id != SymbolIdent.BracketR)
                     {
                         if (c.id == SymbolIdent.Name)
                         {
@@ -473,6 +473,12 @@ namespace Alravio
                             "Arrays are not allowed here", t.name);
                         }
                         t = t.next;
+                    }
+                    if (t == null)
+                    {
+                        Error.SetErrorMsg(EN.e176, nbk.col, nbk.row, nbk.box);
+                        status = false;
+                        break;
                     }
                     rows++;
                     if (t.id == SymbolIdent.Semicolon)
@@ -842,7 +848,7 @@ namespace Alravio
                         case SymbolIdent.Colon:
                             if (t.next != null)
                             {
-                                t = t.next.next;
+                                t = t.next;
                             }
                             break;
                     }
@@ -850,7 +856,7 @@ namespace Alravio
                 if (t == null)
                 {
                     Error.UseErrorPos(EN.e110);
-
+                    break;
                 }
                 t.done = CalcState.csUsed;
                 t = t.next;
@@ -947,6 +953,7 @@ namespace Alravio
                 // bracket itself.
                 if (lastt == null) lastt = tk;
                 Error.SetErrorMsg(EN.e202, lastt.col, lastt.row, lastt.box);
+                retvalue = false;
             }
 
             tk.prev = prevt;
