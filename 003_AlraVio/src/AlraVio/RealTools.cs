@@ -68,7 +68,7 @@ namespace Alravio
             {
                 foreach (Number i in args)
                 {
-                    if (((i.typeFlag & NumTypeFlagSet.List) != 0) && ((i.options & NumberOptionsFlagSet.CanList) != 0))
+                    if (((i.typeFlag & NumTypeFlagSet.List) != 0) && ((i.options & NumberOptionsFlagSet.CanList) == 0))
                     {
                         Error.SetErrorMsg(EN.e163, i.col + 1, i.row, i.box);
                         return false;
@@ -86,7 +86,8 @@ namespace Alravio
         {
             if (args[min - 1] == null)
             {
-                Error.SetErrorMsg(EN.e155, args[0].col, args[0].row, args[0].box); // Too Few Parameters
+                if (args[0] == null) Error.UseErrorPos(EN.e155); // Too Few Parameters
+                else Error.SetErrorMsg(EN.e155, args[0].col, args[0].row, args[0].box); // Too Few Parameters
                 return false;
             }
             else if (args[max] != null)
