@@ -1040,7 +1040,7 @@ namespace Alravio
             while (retCode && !Error.IsError)
             {
                 retCode = ReadProgramDigit(ref tmpChar);
-                if (char.IsLetterOrDigit(tmpChar.baseChar) && char.ToUpper(tmpChar.baseChar) <= 'F')
+                if (retCode && char.IsLetterOrDigit(tmpChar.baseChar) && char.ToUpper(tmpChar.baseChar) <= 'F')
                 {
                     s += tmpChar.baseChar;
                 }
@@ -1094,7 +1094,7 @@ namespace Alravio
         /// <summary>
         /// Reads base-2 digits and writes their value in decimal, e.g. 1011 gives 11. The number
         /// ends at another character, at a gap, or at a digit whose flags differ from the first
-        /// digit's. More than Global.binLimit digits report e468.
+        /// digit's. Another digit reports e474, and more than Global.binLimit digits report e468.
         /// </summary>
         private bool ReadBin()
         {
@@ -1117,7 +1117,7 @@ namespace Alravio
                 }
                 else
                 {
-                    if (d.baseChar != 0 && (d.flags | CharFlagSet.cfPower) == 0)
+                    if (char.IsDigit(d.baseChar) && (d.flags & CharFlagSet.cfPower) == 0)
                     {
                         Error.SetErrorMsg(EN.e474, d.col, d.row, d.textGrid.mathBox);
 
@@ -1144,7 +1144,7 @@ namespace Alravio
         } //ReadBin;
 
         /// <summary>
-        /// Same scheme in base 8, e.g. 17 gives 15; the digits 8 and 9 end the number, and more
+        /// Same scheme in base 8, e.g. 17 gives 15; the digits 8 and 9 report e473, and more
         /// than Global.octLimit digits report e467.
         /// </summary>
         private bool ReadOctal()
@@ -1168,14 +1168,14 @@ namespace Alravio
                 }
                 else
                 {
-                    if (b.baseChar != 0 && (b.flags | CharFlagSet.cfPower) == 0)
+                    if (char.IsDigit(b.baseChar) && (b.flags & CharFlagSet.cfPower) == 0)
                     {
                         Error.SetErrorMsg(EN.e473, b.col, b.row, b.textGrid.mathBox);
                     }
                     break;
                 }
                 d = ReadProgramDigit(ref b);
-                if (Error.IsError || fs != b.flags)
+                if (!d || Error.IsError || fs != b.flags)
                 {
                     break;
                 }
@@ -2052,7 +2052,7 @@ namespace Alravio
                         }
                     case 958:
                         if ((readChar.flags & CharFlagSet.cfFractionBar) != 0) return b;
-                        cont = ReadSlash();
+                        cont = ReadSlash() && cont;
                         break;
                     case 470:
                         b = ReadRoot();
