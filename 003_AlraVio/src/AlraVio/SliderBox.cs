@@ -197,7 +197,7 @@ namespace Alravio {
 
 			rangeRect.Width = 52;
 			//need range?
-			if (trackBar.select) {
+			if (trackBar.select && trackBar.Maximum > 0) {
 				// Integer division comes first: with rangeSpace 200 and Maximum 30, one step is 6
 				// pixels, so selEnd 10 sits at 11 + 200 - 60 = 151.
 				rangeRect.Y = settingLine + rangeSpace - rangeSpace / trackBar.Maximum * trackBar.selEnd;
@@ -437,7 +437,7 @@ namespace Alravio {
 		public void ClearReferenceBoxFrom(int i) {
 			if (referenceName != null) {
 				while (i < refDisplay.textGrid.colCount) {
-					refDisplay.textGrid.textCell[i, 0] = referenceName[i];
+					refDisplay.textGrid.textCell[i, 0] = new TChar();
 					i++;
 				}
 				refDisplay.Refresh();
