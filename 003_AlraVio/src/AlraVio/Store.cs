@@ -410,7 +410,7 @@ namespace Alravio {
             }
             else
             {
-                eb.edit.Document = XamlReader.Load(txt) as FlowDocument;
+                eb.edit.Document = IsPlainDocumentXaml(txt) ? XamlReader.Load(txt) as FlowDocument : new FlowDocument();
             }
 
             if (textBoxExtension != null) {
@@ -423,6 +423,42 @@ namespace Alravio {
             eb.Refresh();
             eb.Visibility = Visibility.Visible;
             textBoxExtension = null;
+        }
+        static readonly HashSet<string> AllowedXamlElements = new HashSet<string> {
+            "FlowDocument", "Section", "Paragraph", "Run", "Span", "Bold", "Italic", "Underline", "LineBreak",
+            "Hyperlink", "List", "ListItem", "Table", "TableColumn", "TableRowGroup", "TableRow", "TableCell",
+            "Figure", "Floater", "BlockUIContainer", "InlineUIContainer", "Image", "BitmapImage",
+            "SolidColorBrush", "TextDecoration", "TextDecorationCollection"
+        };
+        // Checks that the stored text box markup only contains plain document elements
+        private static bool IsPlainDocumentXaml(Stream s) {
+            long start = s.Position;
+            System.Xml.XmlReaderSettings settings = new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Prohibit, XmlResolver = null };
+            try {
+                using (System.Xml.XmlReader xr = System.Xml.XmlReader.Create(s, settings)) {
+                    while (xr.Read()) {
+                        if (xr.NodeType != System.Xml.XmlNodeType.Element)
+                            continue;
+                        string[] parts = xr.LocalName.Split('.');
+                        if (xr.NamespaceURI != "http://schemas.microsoft.com/winfx/2006/xaml/presentation" || parts.Length > 2 || !AllowedXamlElements.Contains(parts[0]))
+                            return false;
+                        while (xr.MoveToNextAttribute()) {
+                            string ns = xr.NamespaceURI;
+                            if (ns.Length > 0 && ns != "http://www.w3.org/2000/xmlns/" && ns != "http://www.w3.org/XML/1998/namespace")
+                                return false;
+                            string v = xr.Value.TrimStart();
+                            if (v.StartsWith("{") && !v.StartsWith("{}") && v != "{x:Null}")
+                                return false;
+                        }
+                        xr.MoveToElement();
+                    }
+                }
+            } catch (System.Xml.XmlException) {
+                return false;
+            } finally {
+                s.Position = start;
+            }
+            return true;
         }
         static void LoadTextboxExtentions(System.IO.Stream fs, FileHeader fh) {
             textBoxExtension = new TextBoxExtension();
