@@ -57,6 +57,10 @@ namespace AlraVio
             host.Top = MathMarginTop;
             host.Width = (int)this.Width - MarginLeft - MarginRight;
             host.Height = (int)this.Height - MathMarginTop - MathMarginBottom;
+            WindowsFormsHost hostPlace = new WindowsFormsHost { Child = host };
+            Children.Add(hostPlace);
+            Canvas.SetLeft(hostPlace, MarginLeft);
+            Canvas.SetTop(hostPlace, MathMarginTop);
             
             basePanel = new StackPanel();
             basePanel.Orientation = Orientation.Vertical;
