@@ -323,6 +323,7 @@ namespace Alravio
                                 if(!(o is LabelBoxWpf))
                                 {
                                     UndoList[i].Box.Children.Remove(o as Box);
+                                    --n;
                                     (o as Box).FrameLeft += UndoList[i].Box.FrameLeft;
                                     (o as Box).FrameTop += UndoList[i].Box.FrameTop;
                                     // The freed box's left and top were added to the child, so the
@@ -370,12 +371,12 @@ namespace Alravio
                     {
                         // Starting at the first redo entry, the walk steps back past entries of
                         // the freed box. The entry where it stops is remembered by Id, because
-                        // removal shifts positions. Reaching 0 gives -1, and Index then ends at 0.
-                        while (Index > 0 && UndoList[Index].Box == box)
+                        // removal shifts positions. Stepping past 0 gives -1, and Index then ends at 0.
+                        while (Index >= 0 && UndoList[Index].Box == box)
                         {
                             restored = true;
                             --Index;
-                            if (Index <= 0)
+                            if (Index < 0)
                             {
                                 Index = -1;
                                 break;
