@@ -104,6 +104,10 @@ namespace AlraVio
       chartBox.FrameWidth = boxWidth;
       chartBox.FrameHeight = boxHeight;
       chartBox.movingEnabled = true;
+      Global.window.Activated -= new EventHandler(Window_Activated);
+      Global.window.Deactivated -= new EventHandler(Window_Deactivated);
+      Global.window.Closing -= new System.ComponentModel.CancelEventHandler(Window_Closing);
+      Global.window.StateChanged -= new EventHandler(Window_StateChanged);
     }
     private double leftPos = 0;
     private double topPos = 0;
