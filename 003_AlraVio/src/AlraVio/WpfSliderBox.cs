@@ -257,7 +257,8 @@ namespace Alravio
             set
             {
                 _IsSelStartActivated = value;
-                ToolBox.BtnRegion.Background = MediaDye.CheckedBtnBackground;
+                if (value) ToolBox.BtnRegion.Background = MediaDye.CheckedBtnBackground;
+                else ToolBox.BtnRegion.ClearValue(Control.BackgroundProperty);
             }
         }
 
