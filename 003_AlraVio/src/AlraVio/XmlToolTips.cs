@@ -21,6 +21,8 @@ namespace AlraVio
             string fileOXN = fileName + ".xml";
 
             FileStream inputFile = new FileStream(ToolTipPath + "\\" + fileOXN, FileMode.Open);
+            try
+            {
 
             // Runs before parsing, so any value the file supplies overrides what this call
             // assigned.
@@ -46,6 +48,11 @@ namespace AlraVio
                     case XmlNodeType.EndElement:
                         break;
                 }
+            }
+            }
+            finally
+            {
+                inputFile.Close();
             }
         }
 
