@@ -150,6 +150,7 @@ namespace AlraVio
             }
             else
             {
+                Box.ActualBoxChanged -= new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
                 Box.ActualBoxChanged += new Box.ActualBoxChangedEventHandler(Box_ActualBoxChanged);
                 StartFlash();
             }
@@ -158,12 +159,12 @@ namespace AlraVio
 
         /// <summary>
         /// Handles one pick armed by the anchor button: the next box made current becomes the
-        /// label's parent. Choosing the worksheet or any label ends the pick without moving
-        /// anything.
+        /// label's parent. Choosing no box, the worksheet or any label ends the pick without
+        /// moving anything.
         /// </summary>
         private void Box_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
         {
-            if (sender != Box.Worksheet && !(sender is LabelBoxWpf))
+            if (sender != null && sender != Box.Worksheet && !(sender is LabelBoxWpf))
             {
                 Box box = sender as Box;
                 // Anchoring to a box inside the label, or to the label itself, would make the
