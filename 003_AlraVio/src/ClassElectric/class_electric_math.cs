@@ -654,6 +654,8 @@ namespace ClassElectric
                 number.Mul(omega, t);
                 number.Add(number, phi);
                 number.Cos(number);
+                if (U != null)
+                    number.Mul(number, U);
 
                 Value = number;
             }
@@ -662,6 +664,8 @@ namespace ClassElectric
                 AlraVio.Number number = new AlraVio.Number();
                 number.Mul(omega, t);
                 number.Cos(number);
+                if (U != null)
+                    number.Mul(number, U);
 
                 Value = number;
             }
