@@ -57,6 +57,7 @@ namespace DisplayChart
                         Tools.CopyTXString(cb.AxisYReferenceName, out charNames);
                         string name = ListTools.XToStr(charNames);
 
+                        token = null;
                         int lbpos = name.IndexOf(';');
                         // Names containing ';' are not looked up here.
                         if (lbpos < 0)
@@ -303,7 +304,7 @@ namespace DisplayChart
                     {
                         DataPoint dp = new DataPoint
                         {
-                            XValue = cnt,
+                            XValue = xlist[cnt],
                             YValue = Math.Max(n.Val, cb.MinimumValueY)
                         };
                         dataPoints.Add(dp);
@@ -328,8 +329,23 @@ namespace DisplayChart
                 }
             }
             dataSeries.DataPoints = dataPoints;
+            SetTextXLabels(cb, dataSeries);
             cb.Chart2d.Series.Add(dataSeries);
             SetMarker(cb.Chart2d, bVisMarker);
+        }
+
+        static void SetTextXLabels(ChartBox cb, DataSeries dataSeries)
+        {
+            if (cb.xAxisToken == null || cb.xAxisToken.list == null || cb.xAxisToken.list.Count == 0 || cb.xAxisToken.list[0].list != null) return;
+            if ((cb.xAxisToken.list[0].typeFlag & (NumTypeFlagSet.NMERIC | NumTypeFlagSet.RCDATETIME | NumTypeFlagSet.RCTIME)) != 0 &&
+                (cb.xAxisToken.list[cb.xAxisToken.list.Count - 1].typeFlag & (NumTypeFlagSet.NMERIC | NumTypeFlagSet.RCDATETIME | NumTypeFlagSet.RCTIME)) != 0) return;
+            int i = 0;
+            foreach (IDataPoint dp in dataSeries.DataPoints)
+            {
+                if (i == cb.xAxisToken.list.Count) break;
+                dp.AxisXLabel = cb.xAxisToken.list[i].text;
+                i++;
+            }
         }
 
         static void ShowBubbleDataPointChart(ChartBox cb, RenderAs rs)
@@ -348,6 +364,7 @@ namespace DisplayChart
                 dataSeries.BubbleStyle = BubbleStyles.Style2;
 
                 int i = 0;
+                if (cb.token.list.Count > 1)
                 foreach (IDataPoint dp in cb.Chart2d.Series[0].DataPoints)
                 {
                     // Bubble sizes come from the second row, matched by index to the points kept
@@ -460,6 +477,13 @@ namespace DisplayChart
                             xlist.Add(i);
                             i++;
                         }
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < count; i++)
+                    {
+                        xlist.Add(i);
                     }
                 }
             }
