@@ -487,7 +487,7 @@ namespace FunctionListDialog
                             if (RectId.IsChecked == true)
                                 rectFunction++;
                             if (RectSolid.IsChecked == true) rectTag += ",\"solid\"";
-                            if (LineDash.IsChecked == true) rectTag += ",\"dash\"";
+                            if (RectDash.IsChecked == true) rectTag += ",\"dash\"";
                             if (RectDot.IsChecked == true) rectTag += ",\"dot\"";
                             if (RectThickness.IsChecked == true) rectTag += ",\"thickness:\"";
                             if (RectColor.IsChecked == true) rectTag += ",\"color:#\"";
