@@ -277,7 +277,7 @@ namespace AlraVio
             {
                 n[1].options |= NumberOptionsFlagSet.CanList;
             }
-            if (RealTools.CheckListError(n, 3, 5))
+            if (RealTools.CheckListError(n, 2, 2))
             {
                 double Rate;
                 double[] ValueArray;
@@ -885,8 +885,8 @@ namespace AlraVio
                     {
                         int l = s.Length + exponent;
                         s = s.Insert(l, ".");
-                        return s;
                     }
+                    return s;
                 }
                 else
                     if ((typeFlag & NumTypeFlagSet.List) != 0)
@@ -957,7 +957,7 @@ namespace AlraVio
 
                 for (int i = 0; i < list.Count; i++)
                 {
-                    if (list[0].typeFlag == NumTypeFlagSet.String)
+                    if (list[i].typeFlag == NumTypeFlagSet.String)
                     {
                         nex.maxStringLen = (Int16)Math.Max((Int32)nex.maxStringLen, list[i].text.Length);
                     }
@@ -1129,24 +1129,20 @@ namespace AlraVio
         {
             Number s = new Number(this);
 
-            s.big = big;
             s.exponent = exponent;
             s.box = box;
             s.col = col;
-            s.complex = new System.Numerics.Complex(complex.Real, complex.Imaginary);
+            s._complex = _complex;
             s.dc = dc;
-            s.dec = dec;
             s._infinity = _infinity;
             s.lg = lg;
             s.list = list;
-            s.nat = nat;
             s.options = options;
             s.real = real;
             s.row = row;
-            s.text = text;
+            s._text = _text;
             s.typeFlag = typeFlag;
             s.unit = unit;
-            s.val = val;
             s.watch = watch;
 
             if (nex != null)
@@ -1811,8 +1807,8 @@ namespace AlraVio
             {
                 if (l == r)
                 {
-                    this.list = new List<Number>(new Number[a.list.Count]);
-                    for (int i = 0; i < a.list.Count; i++)
+                    this.list = new List<Number>(new Number[Math.Min(a.list.Count, b.list.Count)]);
+                    for (int i = 0; i < Math.Min(a.list.Count, b.list.Count); i++)
                     {
                         this.list[i] = new Number();
                         x = this.list[i].Superposed(a.list[i], b.list[i], si);
@@ -2315,7 +2311,7 @@ namespace AlraVio
                 long b = Math.Abs(n.denominator);
                 do
                 {
-                    if (a == b)
+                    if (a == b || b == 0)
                     {
                         majorF = a;
                     }
@@ -2441,8 +2437,8 @@ namespace AlraVio
                 }
                 else
                 {
-                    Result.numerator = a.numerator / b.nat;
-                    Result.denominator = a.denominator;
+                    Result.numerator = a.numerator;
+                    Result.denominator = a.denominator * b.nat;
                 }
             }
             else if ((b.typeFlag & NumTypeFlagSet.Fraction) != 0)
@@ -3226,7 +3222,7 @@ namespace AlraVio
                                 break;
                             case MathAccuracyMode.BigNum:
                                 big = BigNumber.BigTrunc(a.big, (Int32)a.exponent);
-                                exponent = a.exponent;
+                                exponent = 0;
                                 break;
                         }
                     }
@@ -3526,7 +3522,7 @@ namespace AlraVio
 
         /// <summary>
         /// Fills the list with random values. Any draw that equals an earlier element is repeated,
-        /// so the values are distinct. The bound is the larger of the list's maximum and Count - 1.
+        /// so the values are distinct. The bound is the larger of the list's maximum and Count.
         /// </summary>
         public void URnd(Number a)
         {
@@ -3542,7 +3538,7 @@ namespace AlraVio
                 {
                     n = new Number();
                     n.Max(a);
-                    max = Math.Max(a.list.Count - 1, n.nat);
+                    max = Math.Max(a.list.Count, n.nat);
 
                     Clear();
                     CreateList(a.list.Count);
@@ -4391,11 +4387,10 @@ namespace AlraVio
                 }
                 else if (Mode.mathMode == MathAccuracyMode.BigNum)
                 {
-                    Number n = new Number(Math.Pow(10, (int)(a.exponent)));
-                    n.Mul(a, n);
-                    Number m = new Number(Math.Pow(10, (int)(b.exponent)));
-                    m.Mul(b, m);
-                    r = BigInteger.Compare(n.big, m.big);
+                    BigInteger n = a.big;
+                    BigInteger m = b.big;
+                    int e = Math.Min(a.exponent, b.exponent);
+                    r = BigInteger.Compare(n * BigInteger.Pow(10, a.exponent - e), m * BigInteger.Pow(10, b.exponent - e));
                 }
             }
             return r;
@@ -4461,7 +4456,7 @@ namespace AlraVio
                 {
                     while (i < list.Count)
                     {
-                        if (Number.Compare(list[i].list[col], b) != 0)
+                        if (Number.Compare(list[i].list[Math.Max(col, 0)], b) != 0)
                         {
                             list.RemoveAt(i);
                         }
@@ -4546,7 +4541,7 @@ namespace AlraVio
                 {
                     while (i < list.Count)
                     {
-                        if (Number.Compare(list[i].list[col], b) == 0)
+                        if (Number.Compare(list[i].list[Math.Max(col, 0)], b) == 0)
                         {
                             list.RemoveAt(i);
                         }
@@ -4614,7 +4609,7 @@ namespace AlraVio
                 {
                     while (i < list.Count)
                     {
-                        if (Number.Compare(list[i].list[col], b) > 0) i++;
+                        if (Number.Compare(list[i].list[Math.Max(col, 0)], b) > 0) i++;
                         else list.RemoveAt(i);
                     }
                 }
@@ -4677,7 +4672,7 @@ namespace AlraVio
                 {
                     while (i < list.Count)
                     {
-                        if (Number.Compare(list[i].list[col], b) < 0) i++;
+                        if (Number.Compare(list[i].list[Math.Max(col, 0)], b) < 0) i++;
                         else list.RemoveAt(i);
                     }
                 }
@@ -4746,7 +4741,7 @@ namespace AlraVio
                 {
                     while (i < list.Count)
                     {
-                        if (Number.Compare(list[i].list[col], b) < 0)
+                        if (Number.Compare(list[i].list[Math.Max(col, 0)], b) < 0)
                         {
                             list.RemoveAt(i);
                         }
@@ -4821,7 +4816,7 @@ namespace AlraVio
                 {
                     while (i < list.Count)
                     {
-                        if (Number.Compare(list[i].list[col], b) > 0)
+                        if (Number.Compare(list[i].list[Math.Max(col, 0)], b) > 0)
                         {
                             list.RemoveAt(i);
                         }
@@ -5153,7 +5148,7 @@ namespace AlraVio
                             break;
                         case MathAccuracyMode.BigNum:
                             big = ~BigNumber.BigTrunc(a.big, (Int32)a.exponent);
-                            exponent = a.exponent;
+                            exponent = 0;
                             break;
                     }
 
@@ -6836,7 +6831,7 @@ namespace AlraVio
 
         public bool Remove(List<Number> n)
         {
-            if (!RealTools.ParameterCounter(n, 1, 3))
+            if (!RealTools.ParameterCounter(n, 2, 3))
             {
                 return false;
             }
@@ -8559,7 +8554,7 @@ namespace AlraVio
                         return;
                     }
 
-                    this.Read(0);
+                    this.Abs(a);
                 }
                 catch (Exception ex)
                 {
