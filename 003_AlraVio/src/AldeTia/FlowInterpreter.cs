@@ -374,7 +374,7 @@ namespace AldeTia
                                 // A source ';' cannot go into XString as itself, because ';' ends
                                 // every token there. It is passed as a TChar carrying dblChar 1068
                                 // instead.
-                                TChar ch = new TChar { dblChar = 1068 };
+                                TChar ch = new TChar { dblChar = XChar.Semicolon };
                                 AppendXString(box, textBox, ch, i);
                                 AppendXString(box, textBox, ';', i);
                                 i++;

@@ -2298,7 +2298,7 @@ namespace Alravio
                 fontSize = (fontSize * 70 / 100);
             }
 
-            if (textGrid.textCell[aCol, aRow].dblChar == 470)
+            if (textGrid.textCell[aCol, aRow].dblChar == XChar.Root)
             {
                 X = X - MathFonts.ColWidth / 2;
             }

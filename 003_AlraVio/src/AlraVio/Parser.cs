@@ -212,16 +212,16 @@ namespace Alravio
                         case '+': Set(t, SymbolIdent.Plus, SymbolType.stOperator); break;
                         case '-': Set(t, SymbolIdent.Minus, SymbolType.stOperator); break;
                         case '*':
-                        case 8729: Set(t, SymbolIdent.Times, SymbolType.stOperator); break;
+                        case TelvoVio.CX.mul: Set(t, SymbolIdent.Times, SymbolType.stOperator); break;
                         case '/':
-                        case 958: Set(t, SymbolIdent.Slash, SymbolType.stOperator); break;
+                        case XChar.Slash: Set(t, SymbolIdent.Slash, SymbolType.stOperator); break;
                         case '^': Set(t, SymbolIdent.Power, SymbolType.stOperator); break;
                         case '<': Set(t, SymbolIdent.Less, SymbolType.stOperator); break;
                         case '>': Set(t, SymbolIdent.Greater, SymbolType.stOperator); break;
-                        case 8800: Set(t, SymbolIdent.NotEqual, SymbolType.stOperator); break;
-                        case 8801: Set(t, SymbolIdent.Equal, SymbolType.stOperator); break;
-                        case 8804: Set(t, SymbolIdent.LessEqual, SymbolType.stOperator); break;
-                        case 8805: Set(t, SymbolIdent.GreaterEqual, SymbolType.stOperator); break;
+                        case TelvoVio.CX.NotEqual: Set(t, SymbolIdent.NotEqual, SymbolType.stOperator); break;
+                        case TelvoVio.CX.Equal: Set(t, SymbolIdent.Equal, SymbolType.stOperator); break;
+                        case TelvoVio.CX.LessOrEqual: Set(t, SymbolIdent.LessEqual, SymbolType.stOperator); break;
+                        case TelvoVio.CX.GreaterOrEqual: Set(t, SymbolIdent.GreaterEqual, SymbolType.stOperator); break;
                         case '=':
                             // Inside a group '=' compares; outside it separates the segments.
                             Set(t, parens == 0 && brackets == 0 ? SymbolIdent.Assign : SymbolIdent.Equal, SymbolType.stOperator);
@@ -257,18 +257,18 @@ namespace Alravio
                             Set(t, SymbolIdent.BracketR, SymbolType.stSymbol);
                             break;
                         case ',': Set(t, SymbolIdent.Comma, SymbolType.stSymbol); break;
-                        case 1068: Set(t, SymbolIdent.Semicolon, SymbolType.stSymbol); break;
+                        case XChar.Semicolon: Set(t, SymbolIdent.Semicolon, SymbolType.stSymbol); break;
                         case ':': Set(t, SymbolIdent.Colon, SymbolType.stSymbol); break;
                         case 188: Set(t, SymbolIdent.DotPair, SymbolType.stSymbol); break;
                         case '\'': Set(t, SymbolIdent.Apostrophe, SymbolType.stSymbol); break;
                         case '.': Set(t, SymbolIdent.Qualifier, SymbolType.stSymbol); break;
-                        case 470: Set(t, SymbolIdent.Root, SymbolType.stSysFunction); break;
-                        case 500:
+                        case XChar.Root: Set(t, SymbolIdent.Root, SymbolType.stSysFunction); break;
+                        case XChar.Integral:
                             // The integral's function name follows; ProCalc.CalcIntegral runs it.
                             callFlags = TokenFlagSet.Function | TokenFlagSet.Integral;
                             integral = t;
                             continue;
-                        case 422:
+                        case XChar.FunctionDef:
                             // ƒ( starts the parameters of a definition, ƒname calls a function.
                             int k = j + 1;
                             while (k < segs.Count && segs[k].Length == 0) k++;

@@ -712,7 +712,7 @@ namespace Alravio
                 // A recognised function expects an argument, so no operator is awaited. The
                 // exceptions are deg, rad, loop and beta written without '(', which then act as
                 // operands.
-                if (IsFunctionsName(tmpStringLow) || a.dblChar == 339 || stream[operatorIndex].dblChar == 470)
+                if (IsFunctionsName(tmpStringLow) || a.dblChar == 339 || stream[operatorIndex].dblChar == XChar.Root)
                 {
                     switch (tmpStringLow)
                     {
@@ -1424,7 +1424,7 @@ namespace Alravio
             PutChar(';');
             InsertOperator();
             c = new TChar();
-            c.dblChar = 470;
+            c.dblChar = XChar.Root;
             PutChar(c);
 
             if ((tg.rootInfo[actCol, actRow].drawFlags & DrawRootFlagSet.dsRootZ1) != 0)
@@ -1508,7 +1508,7 @@ namespace Alravio
             bool retCode = true;
             PutChar(';');
             InsertOperator();
-            c.dblChar = 422;
+            c.dblChar = XChar.FunctionDef;
             PutChar(c);
             GetChar(ref readChar);
 
@@ -1808,7 +1808,7 @@ namespace Alravio
             integralName = "@" + integralName;
             virtualVarCnt++;
 
-            c.dblChar = 500;
+            c.dblChar = XChar.Integral;
 
             PutChar(c);
 
@@ -1865,7 +1865,7 @@ namespace Alravio
             // When a typed function definition follows, only "@N =" is written and integralMode
             // stays unset. Otherwise a code 422 header "(x)=" is generated, and integralMode lets
             // ScannGrid or the next assignment finish the integral.
-            if (readChar.dblChar == 422)
+            if (readChar.dblChar == XChar.FunctionDef)
             {
                 if (tg.textCell[nextCol, nextRow].baseChar == '(')
                 {
@@ -1875,7 +1875,7 @@ namespace Alravio
 
                 WriteToStream(integralName + ";=;");
                 c = new TChar();
-                c.dblChar = 422;
+                c.dblChar = XChar.FunctionDef;
                 PutChar(c);
                 WriteToStream(";(;x;);=");
             }
@@ -1883,7 +1883,7 @@ namespace Alravio
             {
                 WriteToStream(integralName + ";=;");
                 c = new TChar();
-                c.dblChar = 422;
+                c.dblChar = XChar.FunctionDef;
                 PutChar(c);
                 WriteToStream(";(;x;);=");
             }
@@ -2050,17 +2050,17 @@ namespace Alravio
                             b = ReadValue();
                             break;
                         }
-                    case 958:
+                    case XChar.Slash:
                         if ((readChar.flags & CharFlagSet.cfFractionBar) != 0) return b;
                         cont = ReadSlash() && cont;
                         break;
-                    case 470:
+                    case XChar.Root:
                         b = ReadRoot();
                         break;
-                    case 500:
+                    case XChar.Integral:
                         b = ReadIntegral();
                         break;
-                    case 422:
+                    case XChar.FunctionDef:
                         b = FunctionHandler();
                         break;
                     case 36:
@@ -2111,7 +2111,7 @@ namespace Alravio
                     case 505:
                     case 506:
                         PutChar(';');
-                        PutWord(1068);
+                        PutWord(XChar.Semicolon);
                         b = GetChar(ref readChar);
                         awaitOperator = false;
                         break;
@@ -2168,7 +2168,7 @@ namespace Alravio
                         if (semicolonAllowed)
                         {
                             a = new TChar();
-                            a.dblChar = 1068;
+                            a.dblChar = XChar.Semicolon;
                             PutChar(';');
                             PutChar(a);
                             b = GetChar(ref readChar);
