@@ -4898,7 +4898,7 @@ namespace AlraVio
                             case MathAccuracyMode.BigNum:
                                 // Integer part of log10 of the digits plus the decimal exponent.
                                 // For example, 1234 with exponent -2 gives log10(1234) - 2 ≈ 1.09.
-                                Read(BigInteger.Log10(a.big) + (int)a.exponent);
+                                Read(BigInteger.Log10(a.big) + a.exponent);
                                 break;
                         }
                     }
@@ -5978,7 +5978,7 @@ namespace AlraVio
             DateTime d;
             d = new DateTime();
             if (a.nat == 0) d = DateTime.Now;
-            else d = new DateTime((long)a.nat);
+            else d = new DateTime(a.nat);
             this.CreateList(6);
             this.list[0].Read(d.Year);
             this.list[1].Read(d.Month);

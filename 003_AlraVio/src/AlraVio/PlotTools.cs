@@ -469,20 +469,20 @@ namespace Alravio
         /// Convert complex to double arrays and plot them
         /// </summary>
         /// <param name="ni">complex number</param>
-        private static void _PlotComplex(System.Numerics.Complex ni, Chart chart, object mathbox)
+        private static void _PlotComplex(System.Numerics.Complex ni, Chart chart, Box mathbox)
         {
             // The first path runs (0, Im) → (Re, Im) → (Re, 0), giving dashed projections onto
             // both axes. For example, 3+4i gives (0,4), (3,4), (3,0).
             Number N1 = new();
             N1.CreateList(3);
-            N1.box = (Box)mathbox;
+            N1.box = mathbox;
             N1.list[0].Read(0);
             N1.list[1].Read(ni.Real);
             N1.list[2].Read(ni.Real);
 
             Number N2 = new();
             N2.CreateList(3);
-            N2.box = (Box)mathbox;
+            N2.box = mathbox;
             N2.list[0].Read(ni.Imaginary);
             N2.list[1].Read(ni.Imaginary);
             N2.list[2].Read(0);
@@ -493,7 +493,7 @@ namespace Alravio
             Nxy.Insert(0, N2);  // y
             Nxy.Insert(0, N1);  // x
             // set marker
-            Nxy.Add(new Number("dash") { box = (Box)mathbox });
+            Nxy.Add(new Number("dash") { box = mathbox });
 
             // These lists hold real values, so the nested Plot takes the list path and does not
             // enter PlotComplex again.
@@ -502,13 +502,13 @@ namespace Alravio
             // The second series is a line with circle markers from the origin to (Re, Im).
             Number N3 = new();
             N3.CreateList(2);
-            N3.box = (Box)mathbox;
+            N3.box = mathbox;
             N3.list[0].Read(0);
             N3.list[1].Read(ni.Real);
 
             Number N4 = new();
             N4.CreateList(2);
-            N4.box = (Box)mathbox;
+            N4.box = mathbox;
             N4.list[0].Read(0);
             N4.list[1].Read(ni.Imaginary);
 
@@ -516,8 +516,8 @@ namespace Alravio
 
             Narg.Insert(0, N4); // y
             Narg.Insert(0, N3); // x
-            Narg.Add(new Number("marker:circle") { box = (Box)mathbox });
-            Narg.Add(new Number("line") { box = (Box)mathbox });
+            Narg.Add(new Number("marker:circle") { box = mathbox });
+            Narg.Add(new Number("line") { box = mathbox });
 
             Plot(Narg);             // the others
 
@@ -538,7 +538,7 @@ namespace Alravio
         {
             // arg must hold exactly five ascending values: min, Q1, median, Q3, max. An optional
             // positive second argument selects the plot box.
-            object mathbox = n[0].box;
+            Box mathbox = n[0].box;
             List<Number> arg = n[0].list;
             string color = "color:#0000AA";
 
@@ -613,14 +613,14 @@ namespace Alravio
         /// <param name="idx">plot number</param>
         /// <param name="mathbox">parent math box</param>
         /// <param name="color">color</param>
-        private static List<Number> BuildLine(double x1, double y1, double x2, double y2, int idx, object mathbox, string color)
+        private static List<Number> BuildLine(double x1, double y1, double x2, double y2, int idx, Box mathbox, string color)
         {
             // The order matches Plot's two-list form: x list, y list, optional figure id, then
             // style strings. The id is left out when idx ≤ 0, because Plot would take any positive
             // scalar as the figure id.
             Number Nx = new ()
             {
-                box = (Box)mathbox
+                box = mathbox
             };
             Nx.CreateList(2);
             Nx.list[0].Read(x1);
@@ -628,7 +628,7 @@ namespace Alravio
 
             Number Ny = new ()
             {
-                box = (Box)mathbox
+                box = mathbox
             };
             Ny.CreateList(2);
             Ny.list[0].Read(y1);
@@ -637,9 +637,9 @@ namespace Alravio
             List<Number> r = new ();         // return list
             r.Add(Nx);                  // x
             r.Add(Ny);                  // y
-            if (idx > 0) r.Add(new Number((double)idx) { box = (Box)mathbox });
-            r.Add(new Number("line") { box = (Box)mathbox });        // marker
-            r.Add(new Number(color) { box = (Box)mathbox });
+            if (idx > 0) r.Add(new Number((double)idx) { box = mathbox });
+            r.Add(new Number("line") { box = mathbox });        // marker
+            r.Add(new Number(color) { box = mathbox });
             return r;
         }
 

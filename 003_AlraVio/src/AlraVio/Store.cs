@@ -1147,15 +1147,15 @@ namespace Alravio {
             }
             bw.Write(cb.referenceNumber);
             bw.Write(cb.ChartTitle);
-            bw.Write((int) cb.seriesColor.Length);
+            bw.Write(cb.seriesColor.Length);
             for (int j = 0; j < cb.seriesColor.Length; j++) {
-                bw.Write((int) cb.seriesColor[j].ToArgb());
+                bw.Write(cb.seriesColor[j].ToArgb());
             }
-            bw.Write((int) cb.SeriesName.Length);
+            bw.Write(cb.SeriesName.Length);
             for (int i = 0; i < cb.SeriesName.Length; i++) {
                 bw.Write(cb.SeriesName[i]);
             }
-            bw.Write((int) cb.legendBackColor.ToArgb());
+            bw.Write(cb.legendBackColor.ToArgb());
             int lc;
             System.Windows.Media.Color mc;
             try {
