@@ -314,8 +314,6 @@ namespace AldeTia
         public static bool ScanExpression(FlowBox box, TextBox textBox, string text)
         {
             int i;
-            long ltx = -1L;
-            long lty = -1L;
             bool flag = true;
             for (i = 0; i < text.Length;)
             {
@@ -366,7 +364,6 @@ namespace AldeTia
                                 AppendXString(box, textBox, text[i], i);
                                 AppendXString(box, textBox, ';', i);
                                 i++;
-                                ltx = 1L;
                                 break;
                             }
                         case ';':
@@ -378,7 +375,6 @@ namespace AldeTia
                                 AppendXString(box, textBox, ch, i);
                                 AppendXString(box, textBox, ';', i);
                                 i++;
-                                ltx = 1L;
                                 break;
                             }
                         case '#':
@@ -474,8 +470,6 @@ namespace AldeTia
                         case ' ':
                             {
                                 i++;
-                                ltx++;
-                                lty++;
                                 break;
                             }
                         case '\t':
@@ -494,8 +488,6 @@ namespace AldeTia
                     }
                 }
 
-                ltx--;
-                lty--;
                 // Checked after every token, so scanning stops at the first error.
                 if (Error.IsError)
                 {

@@ -2321,11 +2321,10 @@ namespace Alravio
             string expstr = "";
             Number nx = new Number();
 
-            int mul, ter;
+            int ter;
 
             if (n.unit.exponent == 2)
             {
-                mul = v / 6;
                 ter = v % 6;
 
                 nx.Mulf(n, new Number(Math.Pow(10, ter)));
@@ -2336,7 +2335,6 @@ namespace Alravio
             }
             else
             {
-                mul = v / 9;
                 ter = v % 9;
 
                 nx.Mulf(n, new Number(Math.Pow(10, ter)));
