@@ -327,13 +327,13 @@ namespace AlraVio
             if (b.val == b.nat)
             {
                 //整数可用
-                bool isrot = false;
-                if (b.nat < 0) isrot = true;
+                bool negativePower = false;
+                if (b.nat < 0) negativePower = true;
                 // Only integer exponents reach this branch. The mantissa is raised to |b| and the
                 // exponent scaled by |b|, since (m*10^e)^k = m^k * 10^(e*k).
                 v.big = BigInteger.Pow(a.big, Math.Abs((int)b.nat));
                 v.exponent = a.exponent * Math.Abs((int)b.nat);
-                if (isrot)
+                if (negativePower)
                 {
                     // A negative power is the reciprocal of the positive power; v is copied so
                     // that the division does not read its own output.

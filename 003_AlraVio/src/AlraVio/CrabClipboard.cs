@@ -404,10 +404,10 @@ namespace Alravio
             // -1 means outside a superscript, and '^' sets it to 0. Each '(' adds one and each ')'
             // subtracts one. Example "^(a(b))": the first '(' (0→1) and the final ')' (1→0, then
             // -1) are not written, while a, the inner parentheses and b all get Super.
-            int loBy0828 = -1;
+            int superscriptDepth = -1;
 
             // Set by '˅' and applied as Sub to the next written character only.
-            bool isHiMod = false;
+            bool nextIsSubscript = false;
 
             bool oldInsertMode = Mode.InsertMode;
 
@@ -467,12 +467,12 @@ namespace Alravio
 
                         // circumflex
                         case '^':
-                            loBy0828 = 0;
+                            superscriptDepth = 0;
                             break;
 
                         // modifier letter down arrowhead
                         case '˅':
-                            isHiMod = true;
+                            nextIsSubscript = true;
                             break;
 
                         default:
@@ -491,11 +491,11 @@ namespace Alravio
                                     stack[sp] = -1;
                                 sp++;
 
-                                if (loBy0828 >= 0)
+                                if (superscriptDepth >= 0)
                                 {
-                                    if (loBy0828 == 0)
+                                    if (superscriptDepth == 0)
                                         gotSomething = true;
-                                    ++loBy0828;
+                                    ++superscriptDepth;
                                 }
                             }
                             else
@@ -546,13 +546,13 @@ namespace Alravio
                                         tg.actCol = stackAt;
                                     }
 
-                                    if (loBy0828 >= 0)
+                                    if (superscriptDepth >= 0)
                                     {
-                                        if (loBy0828 == 1)
+                                        if (superscriptDepth == 1)
                                             gotSomething = true;
-                                        --loBy0828;
-                                        if (loBy0828 == 0)
-                                            --loBy0828;
+                                        --superscriptDepth;
+                                        if (superscriptDepth == 0)
+                                            --superscriptDepth;
                                     }
                                 }
 
@@ -617,12 +617,12 @@ namespace Alravio
 
                                         result = tg.InitChar(t.baseChar, tg.actCol, tg.actRow, out ret, true);
                                         tg.textCell[tg.actCol, tg.actRow].flags |= t.flags;
-                                        if (loBy0828 >= 0)
+                                        if (superscriptDepth >= 0)
                                             tg.textCell[tg.actCol, tg.actRow].flags |= CharFlagSet.Super;
-                                        if (isHiMod)
+                                        if (nextIsSubscript)
                                         {
                                             tg.textCell[tg.actCol, tg.actRow].flags |= CharFlagSet.Sub;
-                                            isHiMod = false;
+                                            nextIsSubscript = false;
                                         }
                                         tg.IncCursor();
                                         break;

@@ -7712,27 +7712,27 @@ namespace AlraVio
             {
                 if (Mode.mathMode == MathAccuracyMode.Decimal)
                 {
-                    decimal Pi, Mih;
+                    decimal plus, minus;
 
                     if (Rows_(a) == 2)
                     {
-                        Pi = a.list[0].list[0].dec * a.list[1].list[1].dec;
-                        Mih = a.list[1].list[0].dec * a.list[0].list[1].dec;
+                        plus = a.list[0].list[0].dec * a.list[1].list[1].dec;
+                        minus = a.list[1].list[0].dec * a.list[0].list[1].dec;
 
-                        this.Read(Pi - Mih);
+                        this.Read(plus - minus);
 
                     }
                     else if (Rows_(a) == 3)
                     {
-                        Pi = a.list[0].list[0].dec * a.list[1].list[1].dec * a.list[2].list[2].dec;
-                        Pi += a.list[0].list[1].dec * a.list[1].list[2].dec * a.list[2].list[0].dec;
-                        Pi += a.list[0].list[2].dec * a.list[1].list[0].dec * a.list[2].list[1].dec;
+                        plus = a.list[0].list[0].dec * a.list[1].list[1].dec * a.list[2].list[2].dec;
+                        plus += a.list[0].list[1].dec * a.list[1].list[2].dec * a.list[2].list[0].dec;
+                        plus += a.list[0].list[2].dec * a.list[1].list[0].dec * a.list[2].list[1].dec;
 
-                        Mih = a.list[0].list[2].dec * a.list[1].list[1].dec * a.list[2].list[0].dec;
-                        Mih += a.list[0].list[1].dec * a.list[1].list[0].dec * a.list[2].list[2].dec;
-                        Mih += a.list[0].list[0].dec * a.list[1].list[2].dec * a.list[2].list[1].dec;
+                        minus = a.list[0].list[2].dec * a.list[1].list[1].dec * a.list[2].list[0].dec;
+                        minus += a.list[0].list[1].dec * a.list[1].list[0].dec * a.list[2].list[2].dec;
+                        minus += a.list[0].list[0].dec * a.list[1].list[2].dec * a.list[2].list[1].dec;
 
-                        this.Read(Pi - Mih);
+                        this.Read(plus - minus);
 
                     }
                     else
@@ -7742,26 +7742,26 @@ namespace AlraVio
                 }
                 else
                 {
-                    double Pi, Mih;
+                    double plus, minus;
                     if (Rows_(a) == 2)
                     {
-                        Pi = a.list[0].list[0].val * a.list[1].list[1].val;
-                        Mih = a.list[1].list[0].val * a.list[0].list[1].val;
+                        plus = a.list[0].list[0].val * a.list[1].list[1].val;
+                        minus = a.list[1].list[0].val * a.list[0].list[1].val;
 
-                        this.Read(Pi - Mih);
+                        this.Read(plus - minus);
 
                     }
                     else if (Rows_(a) == 3)
                     {
-                        Pi = a.list[0].list[0].val * a.list[1].list[1].val * a.list[2].list[2].val;
-                        Pi += a.list[0].list[1].val * a.list[1].list[2].val * a.list[2].list[0].val;
-                        Pi += a.list[0].list[2].val * a.list[1].list[0].val * a.list[2].list[1].val;
+                        plus = a.list[0].list[0].val * a.list[1].list[1].val * a.list[2].list[2].val;
+                        plus += a.list[0].list[1].val * a.list[1].list[2].val * a.list[2].list[0].val;
+                        plus += a.list[0].list[2].val * a.list[1].list[0].val * a.list[2].list[1].val;
 
-                        Mih = a.list[0].list[2].val * a.list[1].list[1].val * a.list[2].list[0].val;
-                        Mih += a.list[0].list[1].val * a.list[1].list[0].val * a.list[2].list[2].val;
-                        Mih += a.list[0].list[0].val * a.list[1].list[2].val * a.list[2].list[1].val;
+                        minus = a.list[0].list[2].val * a.list[1].list[1].val * a.list[2].list[0].val;
+                        minus += a.list[0].list[1].val * a.list[1].list[0].val * a.list[2].list[2].val;
+                        minus += a.list[0].list[0].val * a.list[1].list[2].val * a.list[2].list[1].val;
 
-                        this.Read(Pi - Mih);
+                        this.Read(plus - minus);
 
                     }
                     else
@@ -8149,7 +8149,7 @@ namespace AlraVio
             }
             if (hz > 0 && zs > 0 && l == zs)
             {
-                Number qqq;
+                Number product;
                 this.Clear();
                 this.CreateList(hz);
                 for (int i = 0; i < hz; i++)
@@ -8167,13 +8167,13 @@ namespace AlraVio
                     {
                         for (int k = 0; k < l; k++)
                         {
-                            qqq = new Number();
-                            qqq.Mul(a.list[i].list[k], b.list[k].list[j]);
-                            list[i].list[j].Add(qqq);
+                            product = new Number();
+                            product.Mul(a.list[i].list[k], b.list[k].list[j]);
+                            list[i].list[j].Add(product);
                         }
                     }
                 }
-                qqq = null;
+                product = null;
             }
             else
             {
