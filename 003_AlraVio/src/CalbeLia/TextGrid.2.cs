@@ -779,7 +779,7 @@ namespace CalbeLia
 			int col;
 
 			// One snapshot covers the whole string. CanStore is lowered while the characters go in
-			// and raised again on success.
+			// and raised again on either exit.
 			UndoX.Store(mathBox, UndoAction.Restore);
 			UndoX.CanStore--;
 			for (int i = 0; i < s.Length; i++)
@@ -791,7 +791,11 @@ namespace CalbeLia
 						textCell[actCol, actRow].flags |= cf; 
 					IncCursor();
 				}
-				else return false;
+				else
+				{
+					UndoX.CanStore++;
+					return false;
+				}
 			}
 			UndoX.CanStore++;
 			usedCol = Math.Max(usedCol, actCol);
@@ -830,6 +834,7 @@ namespace CalbeLia
 				else
 				{
 					Mode.InsertMode = insert;
+					UndoX.CanStore++;
 					return false;
 				}
 
@@ -1147,7 +1152,7 @@ namespace CalbeLia
 			// NaN stands for the cursor row.
 			if (double.IsNaN(row))
 				row = actRow;
-			if (row <= 0)
+			if (row <= 0 || row > highRow)
 				return;
 			if (actCol < highCol) // rechts neben Bruch
 			{
@@ -1984,7 +1989,7 @@ namespace CalbeLia
 		/// <returns></returns>
 		public bool InsertCol(RedRect rect)
 		{
-			bool success = false;
+			bool success = true;
 
 			if (rect.right >= highCol - 1)
 			{
@@ -2024,6 +2029,7 @@ namespace CalbeLia
 			}
 			RedRect r = new RedRect();
 			//Block erkennen und verschieben
+			Router.SeekExpressionRect(this, i, row, ref r);
 			MoveBlockToLeft(r);
 		}
 		
@@ -2300,6 +2306,7 @@ namespace CalbeLia
 					return;
 			}
 			RedRect r = new RedRect();
+			Router.SeekExpressionRect(this, col, actRow, ref r);
 
 		    if (actCol < r.left || actCol > r.right)
 			{
@@ -3869,14 +3876,14 @@ namespace CalbeLia
 		#region Grid Tests
 		
 		/// <summary>
-		/// Columns run from sCol to eCol inclusive, rows from sRow up to but not including eRow.
+		/// Columns run from sCol to eCol inclusive, rows from sRow to eRow inclusive.
 		/// </summary>
 		public bool IsGridClear(int sCol, int eCol, int sRow, int eRow)
 		{
 			bool success = true;
 			for (var col = sCol; col <= eCol; col++)
 			{
-				for (var row = sRow; row < eRow; row++)
+				for (var row = sRow; row <= eRow; row++)
 				{
 					if (textCell[col, row].long64 != 0)
 					{
