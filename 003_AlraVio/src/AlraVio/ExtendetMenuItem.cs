@@ -91,10 +91,10 @@ namespace AlraVio
                 for (int j = 0; j <= tg.highRow; j++)
                 {
                     if (((CharFlagSet.cfUpper & tg.textCell[i, j].flags) != 0) &&
-                        ((CharFlagSet.Slash & tg.textCell[i, j + 1].flags) == 0))
+                        ((j == tg.highRow) || ((CharFlagSet.Slash & tg.textCell[i, j + 1].flags) == 0)))
                         tg.textCell[i, j].flags &= ~CharFlagSet.cfUpper;
                     if (((CharFlagSet.cfBottom & tg.textCell[i, j].flags) != 0) &&
-                        ((CharFlagSet.Slash & tg.textCell[i, j - 1].flags) == 0))
+                        ((j == 0) || ((CharFlagSet.Slash & tg.textCell[i, j - 1].flags) == 0)))
                         tg.textCell[i, j].flags &= ~CharFlagSet.cfBottom; 
                     if (((CharFlagSet.cfOutsideLeft & tg.textCell[i, j].flags) != 0) &&
                         (tg.textCell[i, j].dblChar == 0))
@@ -368,7 +368,7 @@ namespace AlraVio
                                 // then the bar end, after which scanning continues right of the
                                 // bar.
                                 Result = ScannDown(tg, i, pos.col, fromRow, aRow - 1);
-                                Result = ScannDown(tg, i, pos.col, aRow + 1, toRow);
+                                if (Result) Result = ScannDown(tg, i, pos.col, aRow + 1, toRow);
 
                                 i = pos.col;
                                 aRow = pos.row;
@@ -381,15 +381,15 @@ namespace AlraVio
                             // the one above is.
                             if (ch.baseChar == Characters.BoxIntegral)
                             {
-                                bussyMatrix[i, aRow - 1] = 0;
-                                bussyMatrix[i, aRow + 1] = 0;
-                                if (tg.textCell[i + 1, aRow + 1].dblChar == 0)
+                                if (aRow > 0) bussyMatrix[i, aRow - 1] = 0;
+                                if (aRow < tg.highRow) bussyMatrix[i, aRow + 1] = 0;
+                                if ((i == tg.highCol) || (aRow == tg.highRow) || (tg.textCell[i + 1, aRow + 1].dblChar == 0))
                                 {
                                     Error.SetErrorMsg(EvbeTra.EN.e126, i, aRow, (Box)tg.mathBox);
                                     return false;
 
                                 }
-                                if (tg.textCell[i + 1, aRow - 1].dblChar == 0)
+                                if ((aRow == 0) || (tg.textCell[i + 1, aRow - 1].dblChar == 0))
                                 {
                                     Error.SetErrorMsg(EvbeTra.EN.e127, i, aRow, (Box)tg.mathBox);
                                     return false;
@@ -399,12 +399,12 @@ namespace AlraVio
                                 // Example: sign at column 2, upper limit in columns 3 to 4, lower
                                 // in 3 to 5: the runs stop at 5 and 6, so k = 6.
                                 j = i + 1;
-                                while ((tg.textCell[j, aRow - 1].dblChar != 0) && (j <= tg.highCol))
+                                while ((j <= tg.highCol) && (tg.textCell[j, aRow - 1].dblChar != 0))
                                     j++;
                                 k = j;
 
                                 j = i + 1;
-                                while ((tg.textCell[j, aRow + 1].dblChar != 0) && (j <= tg.highCol))
+                                while ((j <= tg.highCol) && (tg.textCell[j, aRow + 1].dblChar != 0))
                                     j++;
                                 k = Math.Max(k, j);
 
@@ -793,8 +793,8 @@ namespace AlraVio
 
         /// <summary>
         /// Exactly one cell in column aCol of these rows must hold a char that isn't matrix-dem;
-        /// its row is the base row. A second one raises e144 and ends the scan; none gives false
-        /// and baseRow -1.
+        /// its row is the base row. A second one raises e144, ends the scan and gives false; none
+        /// gives false and baseRow -1.
         /// </summary>
         static bool GetBaseRow(TextGrid tg, int aCol, int fromRow, int toRow, ref int baseRow)
         {
@@ -809,6 +809,7 @@ namespace AlraVio
                     if (baseRow >= 0)
                     {
                         Error.SetErrorMsg(EvbeTra.EN.e144, aCol, a, (Box)tg.mathBox);
+                        Result = false;
                         break;
                     }
                     baseRow = a;
