@@ -30,6 +30,7 @@ namespace EvbeTra
         e132 = 33,    // Missing integral index variable
         e143 = 44,    // Hex out of range
         e144 = 45,    // Start of formula not well defined
+        e145 = 46,    // Not enough space for result
         e147 = 48,    // Missing root line
         e148 = 49,    // Missing root line or open bracket
         e149 = 50,    // Identifier of extern function or variable expected

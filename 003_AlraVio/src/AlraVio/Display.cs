@@ -3157,15 +3157,19 @@ namespace Alravio
                         }
 
                         // Multi-row results other than fractions go to a table view when the box
-                        // asks for one. Otherwise the text is copied into the math box next to the token.
+                        // asks for one. Otherwise the text is copied into the math box next to the
+                        // token, where cells already in use give e145 and stay as they are.
                         if ((tk.box as MathBox).tableBoxVisible && rb.textGrid.rowCount > 1 && (tk.typeFlag & NumTypeFlagSet.Fraction) == 0)
                         {
                             ResultToTableBox(rb, tk);
                         }
+                        else if (IncreaseMathBox(rb, tk))
+                        {
+                            CopyResultTable(rb, tk);
+                        }
                         else
                         {
-                            IncreaseMathBox(rb, tk);
-                            CopyResultTable(rb, tk);
+                            Error.SetErrorMsg(EN.e145, tk.col, tk.row, tk.box);
                         }
 
                         (tk.box as MathBox).textGrid.SetCursorPosition(savedCursor);
