@@ -404,15 +404,18 @@ namespace Alravio
         /// Reopen swaps sheets. The current sheet is first copied to memory, because ClearAll
         /// empties it. Then the reopen file is loaded and overwritten with that copy. The next
         /// reopen therefore brings back the sheet that was showing before. If loading throws,
-        /// SaveBackup is never reached and the reopen file stays as it was.
+        /// SaveBackup is never reached, the reopen file stays as it was and the copy in memory is
+        /// loaded back.
         /// </summary>
         public void CommandReopen_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
             Cursor = Cursors.Wait;
+            bool backupStored = false;
             try
             {
 
                 StoreBackup();
+                backupStored = true;
                 ClearAll(false, true);
 
                 readFile = new FileStream(reopenFileName, FileMode.Open);
@@ -437,6 +440,13 @@ namespace Alravio
             }
             catch (Exception ex)
             {
+                readFile?.Close();
+                if (backupStored)
+                {
+                    ClearAll(false, true);
+                    backup.Position = 0;
+                    Store.LoadFile(backup);
+                }
                 Tools.ShowMessage("Load file error", ex.Message);
             }
             Cursor = null;

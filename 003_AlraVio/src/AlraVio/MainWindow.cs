@@ -398,6 +398,7 @@ namespace Alravio
         public void CommandReopen_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             this.Cursor = System.Windows.Input.Cursors.Wait;
+            bool backupStored = false;
             
             try
             {
@@ -406,6 +407,7 @@ namespace Alravio
                 // sheet into reopenFileName. Running Reopen twice therefore brings the first sheet
                 // back.
                 StoreBackup();
+                backupStored = true;
                 ClearAll(false,true);
 
                 readFile = new FileStream(reopenFileName, FileMode.Open);
@@ -414,7 +416,8 @@ namespace Alravio
                 // name. While this stream is still open, the second FileStream on that path fails.
                 readFile.Close();
                 // This step is reached only when loading succeeded. After an error, reopenFileName
-                // still holds its earlier contents, but the worksheet may already be cleared.
+                // still holds its earlier contents, and the sheet on screen is loaded back from
+                // the copy in memory.
                 SaveBackup(reopenFileName);
 
                 // fileName is left unchanged here, so the sheet on screen no longer matches that
@@ -434,6 +437,13 @@ namespace Alravio
             }
             catch(Exception ex)
             {
+                readFile?.Close();
+                if (backupStored)
+                {
+                    ClearAll(false,true);
+                    backup.Position = 0;
+                    Store.LoadFile(backup);
+                }
                 Tools.ShowMessage("Load file error", ex.Message);
             }
 
