@@ -99,6 +99,22 @@ namespace AlraVio
 
         public static object ActualClassBox { get; set; }
 
+        bool _IsTransparent = false;
+        /// <summary>
+        /// As on a label box: the toolbar button follows, and turning transparency off brings back
+        /// the start colour.
+        /// </summary>
+        public bool IsTransparent
+        {
+            get { return _IsTransparent; }
+            set
+            {
+                _IsTransparent = value;
+                ToolBox.TransparencyChanged(value);
+                Background = value ? Brushes.Transparent : MediaDye.StartColorBrush;
+            }
+        }
+
         private void ClassBox_ActualBoxChanged(object sender, BoxChangeValueEventArgs e)
         {
             HasFocus = false;
@@ -149,7 +165,7 @@ namespace AlraVio
     {
         #region Eigenschaften
 
-        public LabelBoxWpf labelBox { get; set; }
+        public ClassBox labelBox { get; set; }
 
         private bool _IsAnchored = false;
 
@@ -164,6 +180,8 @@ namespace AlraVio
 
         public ClassToolBox(ClassBox lb) : this()
         {
+            labelBox = lb;
+
             // The label starts anchored, so the anchor button is shown as checked from the
             // beginning.
             IsAnchored = true;
