@@ -90,7 +90,7 @@ namespace Alravio
             // this call are not read.
             if (isComplex)
             {
-                PlotComplex(n, pb.Chart2d);
+                PlotComplex(n, pb.Chart2d, figureId);
                 return pb;
             }
 
@@ -396,10 +396,11 @@ namespace Alravio
             Number N1 = null, N2 = null, N3 = null, N4 = null;
             if (n[0].MathClassObj is GeometricClasses.Point point)
             {
-                N1 = point.x.Value;
-                N2 = point.y.Value;
-                N3 = n[1];
-                N4 = n[2];
+                // The same slots as the numeric form below: N2 and N4 feed the x list.
+                N1 = point.y.Value;
+                N2 = point.x.Value;
+                N3 = n[2];
+                N4 = n[1];
                 for (int x = 0; x < 3; x++)
                 {
                     n.RemoveAt(0);
@@ -453,14 +454,14 @@ namespace Alravio
         /// Convert complex input to double
         /// </summary>
         /// <param name="list">list of complex numbers</param>
-        private static void PlotComplex(List<Number> list, Chart chart)
+        private static void PlotComplex(List<Number> list, Chart chart, int figureId)
         {
             // Only complex entries are drawn, each by its own call; other arguments are ignored.
             for (int i = 0; i < list.Count; i++)
             {
                 if ((list[i].typeFlag & NumTypeFlagSet.Complex) != 0)
                 {
-                    _PlotComplex(list[i].complex, chart, list[i].box);
+                    _PlotComplex(list[i].complex, chart, list[i].box, figureId);
                 }
             }
         }
@@ -469,7 +470,7 @@ namespace Alravio
         /// Convert complex to double arrays and plot them
         /// </summary>
         /// <param name="ni">complex number</param>
-        private static void _PlotComplex(System.Numerics.Complex ni, Chart chart, Box mathbox)
+        private static void _PlotComplex(System.Numerics.Complex ni, Chart chart, Box mathbox, int figureId)
         {
             // The first path runs (0, Im) → (Re, Im) → (Re, 0), giving dashed projections onto
             // both axes. For example, 3+4i gives (0,4), (3,4), (3,0).
@@ -492,6 +493,9 @@ namespace Alravio
             // x and y value pairs
             Nxy.Insert(0, N2);  // y
             Nxy.Insert(0, N1);  // x
+            // The figure id goes before the styles, which Plot reads from the id on. The nested
+            // calls then draw into this figure's chart, which the label below indexes.
+            Nxy.Add(new Number(figureId) { box = mathbox });
             // set marker
             Nxy.Add(new Number("dash") { box = mathbox });
 
@@ -516,6 +520,7 @@ namespace Alravio
 
             Narg.Insert(0, N4); // y
             Narg.Insert(0, N3); // x
+            Narg.Add(new Number(figureId) { box = mathbox });
             Narg.Add(new Number("marker:circle") { box = mathbox });
             Narg.Add(new Number("line") { box = mathbox });
 
