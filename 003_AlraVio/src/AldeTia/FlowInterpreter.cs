@@ -110,7 +110,7 @@ namespace AldeTia
                 // Complex token, so it is not scanned again as an operator.
                 if (i < text.Length && text[i] == CX.Complex)   //#
                 {
-                    AppendXString(flowBox, textBox, ' ', i, SymbolIdent.Complex);//# opr
+                    AppendXString(flowBox, textBox, 'ÿ', i, SymbolIdent.Complex);//# opr
                     AppendXString(flowBox, textBox, ';', i);
                     i++;
                 }
