@@ -399,12 +399,12 @@ namespace AlraVio
                                 // Example: sign at column 2, upper limit in columns 3 to 4, lower
                                 // in 3 to 5: the runs stop at 5 and 6, so k = 6.
                                 j = i + 1;
-                                while ((j <= tg.highCol) && (tg.textCell[j, aRow - 1].dblChar != 0))
+                                while ((tg.textCell[j, aRow - 1].dblChar != 0) && (j <= tg.highCol))
                                     j++;
                                 k = j;
 
                                 j = i + 1;
-                                while ((j <= tg.highCol) && (tg.textCell[j, aRow + 1].dblChar != 0))
+                                while ((tg.textCell[j, aRow + 1].dblChar != 0) && (j <= tg.highCol))
                                     j++;
                                 k = Math.Max(k, j);
 
