@@ -5082,6 +5082,8 @@ namespace CalbeLia
 				{
 					if (MathKeyboard.IsControlKey)
 					{
+						// The snapshot of this keystroke, which Slash drops for its own.
+						SetUndo(KeyChar);
 						IncCursor();
 						TestForSlash( true);
 					}
